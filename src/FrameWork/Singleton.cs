@@ -37,6 +37,11 @@ namespace FrameWork
             }
         }
 
+        public static T GetInstance()
+        {
+            return Instance;
+        }
+
         public virtual void init(params object[] paraList) { }
         public virtual void clear() { }
     }

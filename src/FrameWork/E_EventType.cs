@@ -1,0 +1,7 @@
+namespace FrameWork
+{
+    public enum E_EventType
+    {
+        Click = 0
+    }
+}

@@ -1,0 +1,7 @@
+namespace FrameWork
+{
+    public interface ICommand
+    {
+        void execute(params object[] paramList);
+    }
+}

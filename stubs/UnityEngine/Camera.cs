@@ -1,0 +1,56 @@
+// Engine stand-in: Camera with Unity's screen/world mapping for an orthographic or perspective camera looking down z.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public sealed class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get { return Engine.objects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
+        }
+        public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
+
+        public bool orthographic { get; set; } = true;
+        public float orthographicSize { get; set; } = 5f;
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; }
+        public CameraClearFlags clearFlags { get; set; }
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
+        public int pixelWidth { get { return Screen.width; } }
+        public int pixelHeight { get { return Screen.height; } }
+
+        float halfHeight(float distance)
+        {
+            return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            float h = halfHeight(p.z);
+            float wx = (p.x / Screen.width * 2f - 1f) * h * aspect;
+            float wy = (p.y / Screen.height * 2f - 1f) * h;
+            Vector3 c = transform.position;
+            return new Vector3(c.x + wx, c.y + wy, c.z + p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            float distance = p.z - c.z;
+            float h = halfHeight(distance);
+            return new Vector3(((p.x - c.x) / (h * aspect) + 1f) * 0.5f * Screen.width, ((p.y - c.y) / h + 1f) * 0.5f * Screen.height, distance);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
+        public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
+        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(ViewportToScreenPoint(p)); }
+    }
+}

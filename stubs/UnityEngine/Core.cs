@@ -1,0 +1,420 @@
+// Engine stand-in: Time, Input, Screen, Application, Debug, Resources, yield instructions, attributes and the
+// asset and component types the scripts touch. Assets are blank placeholders; nothing is rendered.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public const float frameStep = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static float fixedDeltaTime { get; set; } = frameStep;
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float fixedTime { get { return time; } }
+        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+        public static float realtimeSinceStartup { get; private set; }
+        public static int frameCount { get; private set; }
+        internal static float levelLoadTime;
+
+        internal static void advance()
+        {
+            frameCount++;
+            unscaledDeltaTime = frameStep;
+            deltaTime = frameStep * timeScale;
+            time += deltaTime;
+            unscaledTime += frameStep;
+            realtimeSinceStartup += frameStep;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
+        Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+        public int tapCount { get; set; }
+    }
+
+    /// <summary>Keys and buttons are held from the host's Player calls; Down and Up are true for one frame.</summary>
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
+        static Vector2 nextScroll;
+
+        public static Vector3 mousePosition { get; internal set; }
+        public static Vector2 mouseScrollDelta { get; private set; }
+        public static int touchCount { get { return 0; } }
+        public static bool touchSupported { get { return false; } }
+        public static bool multiTouchEnabled { get; set; }
+        public static bool anyKey { get { return held.Count > 0; } }
+        public static bool anyKeyDown { get { return down.Count > 0; } }
+        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+
+        internal static void key(KeyCode k, bool isDown)
+        {
+            if (isDown) { held.Add(k); nextDown.Add(k); }
+            else { held.Remove(k); nextUp.Add(k); }
+        }
+        internal static void scroll(float delta) { nextScroll = new Vector2(0, delta); }
+
+        internal static void beginFrame()
+        {
+            down.Clear(); up.Clear();
+            down.UnionWith(nextDown); up.UnionWith(nextUp);
+            nextDown.Clear(); nextUp.Clear();
+            mouseScrollDelta = nextScroll;
+            nextScroll = Vector2.zero;
+        }
+        internal static void endFrame() { }
+
+        public static bool GetKey(KeyCode k) { return held.Contains(k); }
+        public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
+        public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
+        public static bool GetKey(string name) { return GetKey(keyOf(name)); }
+        public static bool GetKeyDown(string name) { return GetKeyDown(keyOf(name)); }
+        public static bool GetKeyUp(string name) { return GetKeyUp(keyOf(name)); }
+        public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
+        public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
+        public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
+
+        static KeyCode keyOf(string name)
+        {
+            switch (name)
+            {
+                case "up": return KeyCode.UpArrow;
+                case "down": return KeyCode.DownArrow;
+                case "left": return KeyCode.LeftArrow;
+                case "right": return KeyCode.RightArrow;
+                case "space": return KeyCode.Space;
+                case "escape": return KeyCode.Escape;
+                case "return": case "enter": return KeyCode.Return;
+            }
+            return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None;
+        }
+
+        /// <summary>Horizontal and Vertical from the arrow keys and WASD, "Mouse ScrollWheel" from the wheel.</summary>
+        public static float GetAxis(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
+                case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
+                case "Mouse ScrollWheel": return mouseScrollDelta.y * 0.1f;
+            }
+            return 0f;
+        }
+        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; }
+        public static float dpi { get { return 96f; } }
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+        public static Resolution[] resolutions
+        {
+            get
+            {
+                return new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1600, height = 900, refreshRate = 60 },
+                    new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
+            }
+        }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full, int refreshRate) { SetResolution(w, h, full); }
+    }
+
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13 }
+
+    public static class Application
+    {
+        static string _dataPath;
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static bool runInBackground { get; set; }
+        public static int targetFrameRate { get; set; } = -1;
+        public static string version { get { return "1.0"; } }
+        public static string productName { get { return "Game"; } }
+        public static bool quitRequested { get; private set; }
+
+        /// <summary>The folder in GAME_DATA_PATH, else ./data, created on first use.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+                if (string.IsNullOrEmpty(path)) path = Path.Combine(Directory.GetCurrentDirectory(), "data");
+                if (path != _dataPath) { Directory.CreateDirectory(path); _dataPath = path; }
+                return path;
+            }
+        }
+        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
+        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+
+        public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
+        public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
+        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
+        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+    }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild { get { return true; } }
+        public static void Log(object message) { Console.WriteLine(message); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+        public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
+        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+    }
+
+    /// <summary>A prefab or asset the host registered under its path; art nothing registered is a new blank one.</summary>
+    public static class Resources
+    {
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static Object Load(string path, Type type)
+        {
+            if (StandIn.Player.Assets.TryGetValue(path, out Object asset) && type.IsInstanceOfType(asset)) return asset;
+            if (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material))
+            {
+                Object blank = (Object)Activator.CreateInstance(type, true);
+                blank.name = Path.GetFileName(path);
+                return blank;
+            }
+            return null;
+        }
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            List<T> all = new List<T>();
+            foreach (var pair in StandIn.Player.Assets)
+            {
+                if (pair.Key.StartsWith(path) && pair.Value is T t) all.Add(t);
+            }
+            return all.ToArray();
+        }
+        public static void UnloadUnusedAssets() { }
+    }
+
+    public class YieldInstruction { }
+    public class CustomYieldInstruction : IEnumerator
+    {
+        public virtual bool keepWaiting { get { return false; } }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        internal float until;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal readonly float seconds;
+        internal float until;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
+    }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> _predicate;
+        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
+        public override bool keepWaiting { get { return !_predicate(); } }
+    }
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> _predicate;
+        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
+        public override bool keepWaiting { get { return _predicate(); } }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator root;
+        internal readonly string methodName;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object wait;
+        internal int frame;
+        internal bool done;
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            this.owner = owner;
+            root = routine;
+            this.methodName = methodName;
+            if (routine != null) stack.Push(routine);
+        }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+    }
+
+    // ---- attributes ----
+    public class PropertyAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+    }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+
+    // ---- assets ----
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+    public class Texture2D : Texture
+    {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+    public class Material : Object
+    {
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+        readonly Dictionary<string, object> _props = new Dictionary<string, object>();
+        public void SetColor(string name, Color c) { if (name == "_Color") color = c; _props[name] = c; }
+        public Color GetColor(string name) { return name == "_Color" ? color : _props.TryGetValue(name, out object v) ? (Color)v : Color.clear; }
+        public void SetFloat(string name, float v) { _props[name] = v; }
+        public float GetFloat(string name) { return _props.TryGetValue(name, out object v) ? (float)v : 0f; }
+        public void SetTexture(string name, Texture t) { _props[name] = t; }
+        public bool HasProperty(string name) { return true; }
+    }
+    public class Font : Object
+    {
+        public Material material { get; set; } = new Material();
+    }
+    public class TextAsset : Object
+    {
+        readonly string _text;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { _text = text; }
+        public string text { get { return _text; } }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
+    }
+    public class AudioClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    // ---- rendering components (state only) ----
+    public class Renderer : Component
+    {
+        Material _material = new Material();
+        public bool enabled { get; set; } = true;
+        public Material material { get { return _material; } set { _material = value; } }
+        public Material sharedMaterial { get { return _material; } set { _material = value; } }
+        public Material[] materials { get { return new[] { _material }; } set { _material = value.Length > 0 ? value[0] : null; } }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+    }
+    public class MeshRenderer : Renderer { }
+    [RequireComponent(typeof(MeshRenderer))]
+    public class TextMesh : Component
+    {
+        public string text { get; set; } = "";
+        public Font font { get; set; }
+        public Color color { get; set; } = Color.white;
+        public int fontSize { get; set; }
+        public float characterSize { get; set; } = 1f;
+    }
+}
+
+namespace UnityEngine
+{
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+    }
+}

@@ -1,0 +1,49 @@
+// Engine stand-in: colliders and rigidbodies as state. There is no simulation; contacts come from the host's
+// Player.Contact.
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+    }
+    public class BoxCollider : Collider
+    {
+        public Vector3 size { get; set; } = Vector3.one;
+        public Vector3 center { get; set; }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
+    }
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+    }
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+    }
+    public class PolygonCollider2D : Collider2D
+    {
+        public Vector2[] points { get; set; } = new Vector2[0];
+    }
+
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public sealed class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public float gravityScale { get; set; } = 1f;
+        public float mass { get; set; } = 1f;
+        public bool isKinematic { get; set; }
+        public RigidbodyType2D bodyType { get; set; }
+        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
+        public void MovePosition(Vector2 p) { position = p; }
+        public void AddForce(Vector2 force) { velocity += force / mass * Time.fixedDeltaTime; }
+    }
+}

@@ -1,0 +1,254 @@
+// Engine stand-in: UnityEngine.UI components as state (text, colour, sprite, value) and the Selectable/Button/Slider
+// behaviour the scripts rely on. Nothing is drawn.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public class RectTransform : Transform
+    {
+        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
+        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 offsetMin { get; set; }
+        public Vector2 offsetMax { get; set; }
+        public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+        }
+        internal void copyFrom(RectTransform o)
+        {
+            sizeDelta = o.sizeDelta; anchorMin = o.anchorMin; anchorMax = o.anchorMax; pivot = o.pivot; offsetMin = o.offsetMin; offsetMax = o.offsetMax;
+        }
+        public enum Axis { Horizontal, Vertical }
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public int sortingOrder { get; set; }
+        public float scaleFactor { get; set; } = 1f;
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; set; } = new Texture2D();
+        public Rect rect { get; set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" }; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public virtual Material material { get; set; }
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+        public virtual void SetAllDirty() { }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        public virtual string text { get; set; } = "";
+        public Font font { get; set; }
+        public int fontSize { get; set; } = 14;
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool supportRichText { get; set; } = true;
+        public float lineSpacing { get; set; } = 1f;
+        public float preferredWidth { get { return text.Length * fontSize * 0.5f; } }
+        public float preferredHeight { get { return fontSize; } }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public Sprite sprite { get; set; }
+        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public bool preserveAspect { get; set; }
+        public void SetNativeSize() { }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
+    }
+
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color disabledColor { get; set; }
+        public static ColorBlock defaultColorBlock { get { return new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.gray, disabledColor = Color.gray }; } }
+    }
+
+    [Serializable]
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite { get; set; }
+        public Sprite pressedSprite { get; set; }
+        public Sprite disabledSprite { get; set; }
+    }
+
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    {
+        protected enum SelectionState { Normal, Highlighted, Pressed, Disabled }
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+        bool _interactable = true;
+        bool _pointerInside, _pointerDown, _selected;
+
+        public bool interactable { get { return _interactable; } set { _interactable = value; DoStateTransition(currentSelectionState, false); } }
+        public Graphic targetGraphic { get; set; }
+        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+        public Transition transition { get; set; } = Transition.ColorTint;
+        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public SpriteState spriteState { get; set; }
+        protected SelectionState currentSelectionState { get; private set; }
+
+        public virtual bool IsInteractable() { return _interactable; }
+
+        protected override void Awake()
+        {
+            if (targetGraphic == null) targetGraphic = GetComponent<Graphic>();
+        }
+
+        SelectionState evaluate()
+        {
+            if (!IsInteractable()) return SelectionState.Disabled;
+            if (_pointerDown && _pointerInside) return SelectionState.Pressed;
+            if (_pointerInside || _selected) return SelectionState.Highlighted;
+            return SelectionState.Normal;
+        }
+
+        void refresh() { DoStateTransition(evaluate(), false); }
+
+        protected virtual void DoStateTransition(SelectionState state, bool instant)
+        {
+            currentSelectionState = state;
+            if (transition == Transition.ColorTint && targetGraphic != null)
+            {
+                ColorBlock c = colors;
+                targetGraphic.color = state == SelectionState.Normal ? c.normalColor : state == SelectionState.Highlighted ? c.highlightedColor
+                    : state == SelectionState.Pressed ? c.pressedColor : c.disabledColor;
+            }
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
+            _pointerDown = true;
+            refresh();
+        }
+        public virtual void OnPointerUp(PointerEventData eventData) { _pointerDown = false; refresh(); }
+        public virtual void OnPointerEnter(PointerEventData eventData) { _pointerInside = true; refresh(); }
+        public virtual void OnPointerExit(PointerEventData eventData) { _pointerInside = false; refresh(); }
+        public virtual void OnSelect(BaseEventData eventData) { _selected = true; refresh(); }
+        public virtual void OnDeselect(BaseEventData eventData) { _selected = false; refresh(); }
+        public virtual void Select()
+        {
+            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
+            else OnSelect(null);
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        ButtonClickedEvent _onClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get { return _onClick; } set { _onClick = value; } }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            if (!IsActive() || !IsInteractable()) return;
+            _onClick.Invoke();
+        }
+    }
+
+    public class Slider : Selectable, IDragHandler
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float> { }
+
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+
+        float _value;
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1f;
+        public bool wholeNumbers { get; set; }
+        public Direction direction { get; set; }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float normalizedValue
+        {
+            get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
+            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
+        }
+        public virtual float value
+        {
+            get { return _value; }
+            set { set(value, true); }
+        }
+        protected virtual void set(float input, bool sendCallback)
+        {
+            float v = Mathf.Clamp(input, minValue, maxValue);
+            if (wholeNumbers) v = Mathf.Round(v);
+            if (_value == v) return;
+            _value = v;
+            if (sendCallback) onValueChanged.Invoke(v);
+        }
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            RectTransform rt = transform as RectTransform;
+            float width = rt != null ? rt.sizeDelta.x : 100f;
+            if (width > 0f) normalizedValue += eventData.delta.x / width;
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+        bool _isOn;
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public bool isOn { get { return _isOn; } set { if (_isOn == value) return; _isOn = value; onValueChanged.Invoke(value); } }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
+    }
+}
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+}
