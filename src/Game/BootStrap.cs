@@ -116,6 +116,11 @@ namespace Game
 
 	public class BootStrap : ABootStrap
 	{
+		public enum BOOTSTPAPEVENT
+		{
+			PLAY_EXTRA_GAME = EventID.EV_PLAY_GAME
+		}
+
 		public delegate void LifeCircleCallback();
 
 		public float portalSpeed = 3f;

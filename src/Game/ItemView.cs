@@ -9,6 +9,11 @@ namespace Game
     //UI类 注册相关监听
     public class ItemView : BaseEntity
     {
+        public enum ItemEvent
+        {
+            ItemChanged = 108
+        }
+
         private GameObject _template;
 
         public RectTransform _scrollRectContent;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using DragonBones;//添加引用
 using FrameWork;
 using Game;
 

@@ -62,7 +62,7 @@ namespace Game
         protected override void init()
         {
             //取第一个碰撞器为流速检测器
-            LPFixture[] fixtureList = GetChildren<LPFixture>();
+            LPFixture[] fixtureList = this.GetChildren<LPFixture>();
             for (int i = 0; i < fixtureList.Length; i++)
             {
                 if (!fixtureList[i].H<GateEvent>())
@@ -244,7 +244,7 @@ namespace Game
             {
                 canPick = enable;
 
-                ParticleSystem[] particles = GetChildren<ParticleSystem>();
+                ParticleSystem[] particles = this.GetChildren<ParticleSystem>();
                 if (canPick)
                 {
                     foreach (ParticleSystem particle in particles)

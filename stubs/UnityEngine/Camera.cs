@@ -22,7 +22,9 @@ namespace UnityEngine
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; }
         public CameraClearFlags clearFlags { get; set; }
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
+        float? _aspect;
+        /// <summary>The screen's ratio until a value is set.</summary>
+        public float aspect { get { return _aspect ?? (float)Screen.width / Screen.height; } set { _aspect = value; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
 
@@ -46,6 +48,14 @@ namespace UnityEngine
             float distance = p.z - c.z;
             float h = halfHeight(distance);
             return new Vector3(((p.x - c.x) / (h * aspect) + 1f) * 0.5f * Screen.width, ((p.y - c.y) / h + 1f) * 0.5f * Screen.height, distance);
+        }
+
+        /// <summary>From the near plane into the view: straight down z for an orthographic camera, away from the camera
+        /// for a perspective one.</summary>
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            Vector3 origin = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
+            return new Ray(origin, orthographic ? Vector3.forward : origin - transform.position);
         }
 
         public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }

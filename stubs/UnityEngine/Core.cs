@@ -68,6 +68,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static Vector2 mouseScrollDelta { get; private set; }
         public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get { return new Touch[0]; } }
         public static bool touchSupported { get { return false; } }
         public static bool multiTouchEnabled { get; set; }
         public static bool anyKey { get { return held.Count > 0; } }
@@ -143,6 +144,7 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; }
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static float dpi { get { return 96f; } }
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         public static Resolution[] resolutions
@@ -156,6 +158,8 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, bool full, int refreshRate) { SetResolution(w, h, full); }
     }
+
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13 }
@@ -189,6 +193,7 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
+        public static int levelCount { get { return SceneManagement.SceneManager.sceneCountInBuildSettings; } }
         public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
         public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
@@ -347,7 +352,11 @@ namespace UnityEngine
     {
         public Material() { }
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
+        public Material(Material source)
+        {
+            color = source.color; shader = source.shader; mainTexture = source.mainTexture;
+            foreach (var p in source._props) _props[p.Key] = p.Value;
+        }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
@@ -357,6 +366,10 @@ namespace UnityEngine
         public void SetFloat(string name, float v) { _props[name] = v; }
         public float GetFloat(string name) { return _props.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void SetTexture(string name, Texture t) { _props[name] = t; }
+        public Vector2 mainTextureOffset { get { return vector("offset:_MainTex", Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }
+        public void SetTextureOffset(string name, Vector2 value) { _props["offset:" + name] = value; }
+        public void SetTextureScale(string name, Vector2 value) { _props["scale:" + name] = value; }
+        Vector2 vector(string key, Vector2 otherwise) { return _props.TryGetValue(key, out object v) ? (Vector2)v : otherwise; }
         public bool HasProperty(string name) { return true; }
     }
     public class Font : Object

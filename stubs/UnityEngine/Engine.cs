@@ -135,6 +135,7 @@ namespace UnityEngine
             if (!b.enabledCalled) return;
             b.enabledCalled = false;
             if (b is MonoBehaviour mb) call(mb, "OnDisable");
+            else if (b is Animator a) a.rewind();
         }
 
         internal static void refreshEnabled(Behaviour b)
@@ -522,6 +523,7 @@ namespace UnityEngine
                 each("Update");
                 runInvokes();
                 runCoroutines();
+                Animator.advance(objects.ToArray(), Time.deltaTime);
                 each("LateUpdate");
                 each("OnGUI");
                 runDestroys();

@@ -80,13 +80,10 @@ namespace UnityEngine.EventSystems
         IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ISelectHandler, IDeselectHandler, IUpdateSelectedHandler
     {
         [Serializable]
-        public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
-
-        [Serializable]
         public class Entry
         {
             public EventTriggerType eventID = EventTriggerType.PointerClick;
-            public TriggerEvent callback = new TriggerEvent();
+            public Events.UnityEvent<BaseEventData> callback = new Events.UnityEvent<BaseEventData>();
         }
 
         List<Entry> _delegates;

@@ -236,6 +236,36 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Dragging moves the content with the pointer along the allowed axes; no bounds, elasticity or inertia.</summary>
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+        Vector2 _pointerStart, _contentStart;
+        bool _dragging;
+
+        public RectTransform content { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+
+        public virtual void OnBeginDrag(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || content == null) return;
+            _pointerStart = eventData.position;
+            _contentStart = content.anchoredPosition;
+            _dragging = true;
+        }
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (!_dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive() || content == null) return;
+            Vector2 pos = _contentStart + (eventData.position - _pointerStart);
+            Vector2 now = content.anchoredPosition;
+            content.anchoredPosition = new Vector2(horizontal ? pos.x : now.x, vertical ? pos.y : now.y);
+        }
+        public virtual void OnEndDrag(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left) _dragging = false;
+        }
+    }
+
     public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]

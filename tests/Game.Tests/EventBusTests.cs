@@ -62,7 +62,6 @@ namespace Game.Tests
         public void J32_commands_are_found_by_type_and_loops_run_in_fixed_update_while_running()
         {
             Stage.load(() => { });
-            Boot.ensure();
             EventManager.dispatchCmd<ProbeCommand>(1, "x");
             Assert.Equal(new object[] { 1, "x" }, ProbeCommand.last);
 

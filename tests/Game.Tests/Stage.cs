@@ -10,8 +10,8 @@ using UnityEngine.StandIn;
 namespace Game.Tests
 {
     /// <summary>
-    /// Test helper: a data folder of its own, a fresh scene for each test, and the bootstrap that
-    /// the game keeps across scenes.
+    /// Test helper: a data folder of its own, the game started from its Logo scene, and a fresh
+    /// scene for each test with the canvas and camera that every scene holds.
     /// </summary>
     static class Stage
     {
@@ -23,10 +23,32 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
         }
 
+        /// <summary>
+        /// The game as the player starts it: the Logo scene, where BootStrap wakes and stays.
+        /// </summary>
+        public static void start()
+        {
+            Example.StartScene.register();
+            SceneManager.LoadScene(Example.StartScene.Logo);
+            Player.Frame(10);
+        }
+
+        /// <summary>
+        /// A scene of the test's own, after the game has started.
+        /// </summary>
         public static void load(Action build)
         {
+            if (ABootStrap.GetInstance<BootStrap>() == null)
+            {
+                start();
+            }
             string name = "Test" + (++_scenes);
-            Player.Scenes[name] = build;
+            Player.Scenes[name] = () =>
+            {
+                Example.StartScene.makeCanvas();
+                Example.StartScene.makeCamera().AddComponent<CameraView>();
+                build();
+            };
             SceneManager.LoadScene(name);
         }
 
@@ -40,24 +62,3 @@ namespace Game.Tests
     }
 }
 
-namespace Game.Tests
-{
-    /// <summary>
-    /// Test helper: until Game.BootStrap joins the build, the frame pump that ABootStrap gives
-    /// (EventManager.update, Timer.update) comes from this plain subclass.
-    /// </summary>
-    public class Boot : ABootStrap
-    {
-        protected override void registerController() { }
-        protected override void loadConfig() { }
-        protected override void initDB() { }
-
-        public static void ensure()
-        {
-            if (GetInstance<ABootStrap>() == null)
-            {
-                new GameObject("BootStrap").AddComponent<Boot>();
-            }
-        }
-    }
-}

@@ -13,7 +13,6 @@ namespace Game.Tests
         public void J33_timer_fires_after_its_delay_loops_and_can_be_cancelled()
         {
             Stage.load(() => { });
-            Boot.ensure();
             int once = 0, looped = 0, cancelled = 0;
             Timer.create(() => once++, 0.1f, false);
             Timer.create(() => looped++, 0.1f, false, 3);
@@ -31,7 +30,6 @@ namespace Game.Tests
         public void J33_real_time_timer_runs_while_the_game_is_paused()
         {
             Stage.load(() => { });
-            Boot.ensure();
             int real = 0, scaled = 0;
             Time.timeScale = 0f;
             Timer.create(() => real++, 0.1f);
@@ -52,7 +50,6 @@ namespace Game.Tests
                 ticker = go.AddComponent<Ticker>();
                 ticker.seconds = 2;
             });
-            Boot.ensure();
             List<object> ended = new List<object>();
             EventManager.addAction(4, p => ended.Add(p));
             Text text = ticker.GetComponent<Text>();

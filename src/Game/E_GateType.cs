@@ -1,0 +1,10 @@
+namespace Game
+{
+    public enum E_GateType
+    {
+        COMMON,
+        TRANS,
+        PUMP,
+        EMITTER
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using UnityEngine;
+
+namespace Game
+{
+    /// <summary>
+    /// Liquid flags a save keeps in LiquidManager.expireLiquidList.
+    /// </summary>
+    public class LiquidType
+    {
+        public const int LiquidType_redFlag = 1;
+    }
+
+    /// <summary>
+    /// Particle system indexes: system 0 is the ordinary blue water.
+    /// </summary>
+    public class WaterType
+    {
+        public const int WATER_BLUE = 0;
+    }
+
+    /// <summary>
+    /// Questions about the scene's liquid, answered by the liquid plug-in: how many particles lie in
+    /// a fixture's shape, and revealing or recolouring liquid.
+    /// </summary>
+    public class LiquidManager
+    {
+        public static readonly LiquidManager instance = new LiquidManager();
+
+        public List<int> expireLiquidList = new List<int>();
+
+        private LPManager _lpMan;
+
+        private LiquidManager()
+        {
+        }
+
+        public LPManager LpMan
+        {
+            get
+            {
+                if (_lpMan == null)
+                {
+                    _lpMan = UnityEngine.Object.FindObjectOfType<LPManager>();
+                }
+                return _lpMan;
+            }
+        }
+
+        public void clear()
+        {
+            expireLiquidList.Clear();
+        }
+
+        public void addExpireLiquid(int type)
+        {
+            if (!expireLiquidList.Contains(type))
+            {
+                expireLiquidList.Add(type);
+            }
+        }
+
+        /// <summary>
+        /// Whether particles of that system, or of any system for -1, lie in the fixture.
+        /// </summary>
+        public bool exisParticle(LPFixture fixture, int systemIndex = -1)
+        {
+            if (LpMan == null || fixture == null)
+            {
+                return false;
+            }
+            for (int i = 0; i < LpMan.ParticleSystems.Length; i++)
+            {
+                if ((systemIndex < 0 || i == systemIndex) && getParticleNum(fixture, i) > 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The number of particles of that system in the fixture's shape.
+        /// </summary>
+        public int getParticleNum(LPFixture fixture, int systemIndex)
+        {
+            if (LpMan == null || fixture == null || systemIndex < 0 || systemIndex >= LpMan.ParticleSystems.Length)
+            {
+                return 0;
+            }
+            Transform t = fixture.transform;
+            IntPtr found = LPAPIParticleSystems.GetParticlesInShape(LpMan.GetPtr(), LpMan.getParticle(systemIndex).GetPtr(), fixture.GetShape(),
+                t.position.x, t.position.y, t.eulerAngles.z * Mathf.Deg2Rad);
+            return Marshal.ReadInt32(found);
+        }
+
+        /// <summary>
+        /// Pours a background's hidden liquid group into its particle system.
+        /// </summary>
+        public void showLique(LPParticleGroup group, LPParticleSystem system)
+        {
+            if (group != null && system != null)
+            {
+                group.Initialise(system);
+            }
+        }
+
+        public void changeParticleColor(Color color)
+        {
+            if (LpMan == null)
+            {
+                return;
+            }
+            foreach (LPParticleSystem system in LpMan.ParticleSystems)
+            {
+                foreach (LPParticle particle in system.Particles)
+                {
+                    particle._Color = color;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Game
+{
+    public enum TransState
+    {
+        NONE,
+        TRANSA,
+        TRANSB
+    }
+}
