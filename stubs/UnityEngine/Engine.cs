@@ -71,7 +71,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                // As in Unity, a message that throws is logged and the frame goes on.
+                Debug.LogException(e.InnerException);
             }
             return true;
         }
@@ -412,11 +413,12 @@ namespace UnityEngine
                 {
                     more = top.MoveNext();
                 }
-                catch
+                catch (Exception e)
                 {
                     co.done = true;
                     coroutines.Remove(co);
-                    throw;
+                    Debug.LogException(e);
+                    return;
                 }
                 if (co.done) return;
                 if (!more)

@@ -13,7 +13,19 @@ namespace Game.Tests
         [Fact]
         public void J01_start_loads_the_logo_scene_and_shows_the_title_menu()
         {
-            Stage.start();
+            StringWriter log = new StringWriter();
+            System.IO.TextWriter console = System.Console.Out;
+            System.Console.SetOut(log);
+            try
+            {
+                Stage.start();
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+
+            Assert.DoesNotContain("Exception", log.ToString());
 
             Assert.NotNull(EventManager.getController<ItemController>());
             Assert.NotNull(EventManager.getController<CameraController>());
