@@ -14,6 +14,10 @@ namespace Game.Tests
         public override void handleEvent(int eventID, params object[] paramList) { received.Add(paramList); }
     }
 
+    public class LateController : BaseController
+    {
+    }
+
     public class ProbeEntity : BaseEntity
     {
         public List<int> received = new List<int>();
@@ -59,6 +63,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J32_an_entity_enabled_before_its_controller_is_handed_to_it_on_registration()
+        {
+            Stage.load(() => { });
+            LateEntity entity = Stage.make("late").AddComponent<LateEntity>();
+            LateController controller = new LateController();
+
+            EventManager.registerController(controller);
+
+            Assert.Same(entity, controller.CurrentEntity);
+        }
+
+        public class LateEntity : BaseEntity
+        {
+            public override System.Type ControllerType { get { return typeof(LateController); } }
+        }
+
+        [Fact]
         public void J32_commands_are_found_by_type_and_loops_run_in_fixed_update_while_running()
         {
             Stage.load(() => { });
@@ -96,6 +117,40 @@ namespace Game.Tests
             Player.Click(trigger.gameObject, 1);
             FilterService.instance.init();
             Assert.Equal(2, got.Count);
+        }
+
+        [Fact]
+        public void J32_a_command_click_sends_its_command_and_not_its_events_and_once_only_clicks_once()
+        {
+            Stage.load(() => { });
+            CommandSwitch trigger = Stage.make("portal").AddComponent<CommandSwitch>();
+            trigger.eventIDs = new[] { 9004 };
+            trigger.eventParams = new[] { "" };
+            trigger.eventOnce = true;
+            List<object> got = new List<object>();
+            EventManager.addAction(9004, p => got.Add(p));
+            Player.Frame();
+            ProbeCommand.last = null;
+
+            Player.Click(trigger.gameObject);
+            Assert.Same(trigger.gameObject, ProbeCommand.last[0]);
+            Assert.Empty(got);
+
+            ProbeCommand.last = null;
+            Player.Click(trigger.gameObject);
+            Assert.Null(ProbeCommand.last);
+        }
+
+        /// <summary>
+        /// Set up as GateEvent sets up a portal gate.
+        /// </summary>
+        public class CommandSwitch : BaseEvent
+        {
+            protected override void init()
+            {
+                command = typeof(ProbeCommand);
+                notifyType = E_NotifyType.Command;
+            }
         }
 
         public class SwitchEvent : BaseEvent { }
