@@ -13,12 +13,9 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float fixedDeltaTime { get; set; } = frameStep;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float fixedTime { get { return time; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         internal static float levelLoadTime;
@@ -50,11 +47,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     /// <summary>Keys and buttons are held from the host's Player calls; Down and Up are true for one frame.</summary>
@@ -69,10 +63,7 @@ namespace UnityEngine
         public static Vector2 mouseScrollDelta { get; private set; }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static bool touchSupported { get { return false; } }
         public static bool multiTouchEnabled { get; set; }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
         internal static void key(KeyCode k, bool isDown)
@@ -128,7 +119,6 @@ namespace UnityEngine
             }
             return 0f;
         }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
     }
 
     public struct Resolution
@@ -145,8 +135,6 @@ namespace UnityEngine
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static float dpi { get { return 96f; } }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         public static Resolution[] resolutions
         {
             get
@@ -162,20 +150,13 @@ namespace UnityEngine
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13 }
 
     public static class Application
     {
         static string _dataPath;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
         public static string version { get { return "1.0"; } }
-        public static string productName { get { return "Game"; } }
         public static bool quitRequested { get; private set; }
 
         /// <summary>The folder in GAME_DATA_PATH, else ./data, created on first use.</summary>
@@ -191,11 +172,9 @@ namespace UnityEngine
         }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
         public static int levelCount { get { return SceneManagement.SceneManager.sceneCountInBuildSettings; } }
         public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
-        public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
@@ -204,15 +183,12 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Console.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
         public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -246,7 +222,6 @@ namespace UnityEngine
             }
             return all.ToArray();
         }
-        public static void UnloadUnusedAssets() { }
     }
 
     public class YieldInstruction { }
@@ -263,26 +238,6 @@ namespace UnityEngine
         internal readonly float seconds;
         internal float until;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        internal float until;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return !_predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return _predicate(); } }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -307,7 +262,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
     }
 
@@ -316,11 +270,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -329,9 +278,6 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 
     // ---- assets ----
     public class Texture : Object
@@ -361,16 +307,10 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         readonly Dictionary<string, object> _props = new Dictionary<string, object>();
-        public void SetColor(string name, Color c) { if (name == "_Color") color = c; _props[name] = c; }
-        public Color GetColor(string name) { return name == "_Color" ? color : _props.TryGetValue(name, out object v) ? (Color)v : Color.clear; }
-        public void SetFloat(string name, float v) { _props[name] = v; }
-        public float GetFloat(string name) { return _props.TryGetValue(name, out object v) ? (float)v : 0f; }
-        public void SetTexture(string name, Texture t) { _props[name] = t; }
         public Vector2 mainTextureOffset { get { return vector("offset:_MainTex", Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }
         public void SetTextureOffset(string name, Vector2 value) { _props["offset:" + name] = value; }
         public void SetTextureScale(string name, Vector2 value) { _props["scale:" + name] = value; }
         Vector2 vector(string key, Vector2 otherwise) { return _props.TryGetValue(key, out object v) ? (Vector2)v : otherwise; }
-        public bool HasProperty(string name) { return true; }
     }
     public class Font : Object
     {
@@ -395,11 +335,8 @@ namespace UnityEngine
         Material _material = new Material();
         public bool enabled { get; set; } = true;
         public Material material { get { return _material; } set { _material = value; } }
-        public Material sharedMaterial { get { return _material; } set { _material = value; } }
         public Material[] materials { get { return new[] { _material }; } set { _material = value.Length > 0 ? value[0] : null; } }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
     public class MeshRenderer : Renderer { }
     [RequireComponent(typeof(MeshRenderer))]
@@ -409,7 +346,6 @@ namespace UnityEngine
         public Font font { get; set; }
         public Color color { get; set; } = Color.white;
         public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
     }
 }
 
@@ -421,7 +357,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }

@@ -395,7 +395,6 @@ namespace UnityEngine
             switch (w)
             {
                 case WaitForSeconds s: return Time.time < s.until;
-                case WaitForSecondsRealtime r: return Time.realtimeSinceStartup < r.until;
                 case Coroutine c: return !c.done;
                 case CustomYieldInstruction y: return y.keepWaiting;
                 case AsyncOperation op: return !op.isDone;
@@ -430,7 +429,6 @@ namespace UnityEngine
                 object current = top.Current;
                 if (current is IEnumerator nested) { co.stack.Push(nested); continue; }
                 if (current is WaitForSeconds s) s.until = Time.time + s.seconds;
-                if (current is WaitForSecondsRealtime r) r.until = Time.realtimeSinceStartup + r.seconds;
                 co.wait = current;
                 co.frame = Time.frameCount;
                 return;
@@ -441,18 +439,10 @@ namespace UnityEngine
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.done || co.frame == Time.frameCount || co.wait is WaitForFixedUpdate) continue;
+                if (co.done || co.frame == Time.frameCount) continue;
                 if (co.owner == null || !co.owner.gameObject.activeInHierarchy) continue;
                 if (waiting(co)) continue;
                 step(co);
-            }
-        }
-
-        static void runFixedCoroutines()
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-            {
-                if (!co.done && co.wait is WaitForFixedUpdate && co.frame != Time.frameCount && co.owner != null) step(co);
             }
         }
 
@@ -520,7 +510,6 @@ namespace UnityEngine
                 SceneManagement.SceneManager.loadPending();
                 runStarts();
                 each("FixedUpdate");
-                runFixedCoroutines();
                 runStarts();
                 each("Update");
                 runInvokes();

@@ -35,7 +35,6 @@ namespace UnityEngine.EventSystems
         static EventSystem _current;
         public static EventSystem current { get { return _current; } set { _current = value; } }
         public GameObject currentSelectedGameObject { get; private set; }
-        public bool sendNavigationEvents { get; set; } = true;
         protected override void OnEnable() { if (_current == null) _current = this; }
         protected override void OnDisable() { if (_current == this) _current = null; }
         public void SetSelectedGameObject(GameObject selected)
@@ -43,7 +42,6 @@ namespace UnityEngine.EventSystems
             currentSelectedGameObject = selected;
             if (selected != null) ExecuteEvents.Execute(selected, new BaseEventData(this), ExecuteEvents.selectHandler);
         }
-        public bool IsPointerOverGameObject() { return false; }
     }
 
     public class BaseEventData
@@ -51,7 +49,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { }
         public bool used { get; private set; }
         public void Use() { used = true; }
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -61,16 +58,11 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public int clickCount { get; set; }
         public float clickTime { get; set; }
-        public int pointerId { get; set; }
         public bool dragging { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject lastPress { get; set; }
     }
 
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
@@ -120,10 +112,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown((PointerEventData)d);
         public static EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp((PointerEventData)d);
         public static EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick((PointerEventData)d);
-        public static EventFunction<IBeginDragHandler> beginDragHandler = (h, d) => h.OnBeginDrag((PointerEventData)d);
-        public static EventFunction<IDragHandler> dragHandler = (h, d) => h.OnDrag((PointerEventData)d);
-        public static EventFunction<IEndDragHandler> endDragHandler = (h, d) => h.OnEndDrag((PointerEventData)d);
-        public static EventFunction<IScrollHandler> scrollHandler = (h, d) => h.OnScroll((PointerEventData)d);
         public static EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
 
         /// <summary>Every active, enabled component of target that handles T.</summary>

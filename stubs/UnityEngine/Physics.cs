@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
     }
     public class BoxCollider2D : Collider2D
     {
@@ -32,18 +31,13 @@ namespace UnityEngine
         public Vector2[] points { get; set; } = new Vector2[0];
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
-        public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
-        public RigidbodyType2D bodyType { get; set; }
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-        public void MovePosition(Vector2 p) { position = p; }
-        public void AddForce(Vector2 force) { velocity += force / mass * Time.fixedDeltaTime; }
     }
 }

@@ -26,8 +26,6 @@ namespace FMODUnity
         float _volume = 1f;
         readonly Dictionary<string, float> _parameters = new Dictionary<string, float>();
 
-        public float Volume { get { return _volume; } }
-
         public void Play()
         {
             _playing = true;
@@ -51,11 +49,6 @@ namespace FMODUnity
         public void SetParameter(string name, float value)
         {
             _parameters[name] = value;
-        }
-
-        public float GetParameter(string name)
-        {
-            return _parameters.TryGetValue(name, out float value) ? value : 0f;
         }
 
         void OnDisable()
