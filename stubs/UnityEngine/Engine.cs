@@ -14,7 +14,6 @@ namespace UnityEngine
         public MonoBehaviour target;
         public string methodName;
         public float time;
-        public float repeat;
     }
 
     internal static class Engine
@@ -43,21 +42,6 @@ namespace UnityEngine
             }
             methods[key] = found;
             return found;
-        }
-
-        internal static object invokeReturn(MonoBehaviour mb, string name, object arg)
-        {
-            MethodInfo m = find(mb.GetType(), name);
-            if (m == null) return null;
-            try
-            {
-                return m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException);
-                throw e.InnerException;
-            }
         }
 
         internal static bool call(MonoBehaviour mb, string name, object arg = null, bool withArg = false)
@@ -372,9 +356,9 @@ namespace UnityEngine
 
         // ---- coroutines and invoke ----
 
-        internal static Coroutine startCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
+        internal static Coroutine startCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine(owner, routine, methodName);
+            Coroutine co = new Coroutine(owner, routine);
             if (routine == null) { co.done = true; return co; }
             coroutines.Add(co);
             step(co);
@@ -446,19 +430,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void addInvoke(MonoBehaviour mb, string name, float time, float repeat)
+        internal static void addInvoke(MonoBehaviour mb, string name, float time)
         {
-            invokes.Add(new Invocation { target = mb, methodName = name, time = Time.time + time, repeat = repeat });
+            invokes.Add(new Invocation { target = mb, methodName = name, time = Time.time + time });
         }
 
         internal static void cancelInvoke(MonoBehaviour mb, string name)
         {
             invokes.RemoveAll(i => i.target == (object)mb && (name == null || i.methodName == name));
-        }
-
-        internal static bool isInvoking(MonoBehaviour mb, string name)
-        {
-            return invokes.Any(i => i.target == (object)mb && (name == null || i.methodName == name));
         }
 
         static void runInvokes()
@@ -467,8 +446,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(i) || Time.time < i.time) continue;
                 if (i.target == null) { invokes.Remove(i); continue; }
-                if (i.repeat > 0f) i.time += i.repeat; else invokes.Remove(i);
-                if (!i.target.isActiveAndEnabled && i.repeat > 0f) continue;
+                invokes.Remove(i);
                 call(i.target, i.methodName);
             }
         }

@@ -218,20 +218,11 @@ namespace UnityEngine
     {
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            return Engine.startCoroutine(this, (IEnumerator)Engine.invokeReturn(this, methodName, value), methodName);
-        }
-        public void StopCoroutine(IEnumerator routine) { Engine.stopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.stopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { Engine.stopCoroutines(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { Engine.stopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { Engine.addInvoke(this, methodName, time, -1f); }
+        public void Invoke(string methodName, float time) { Engine.addInvoke(this, methodName, time); }
         public void CancelInvoke() { Engine.cancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.cancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.isInvoking(this, methodName); }
-        public bool IsInvoking() { return Engine.isInvoking(this, null); }
 
     }
 
