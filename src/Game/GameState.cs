@@ -1,0 +1,14 @@
+using FrameWork;
+
+namespace Game
+{
+    /// <summary>
+    /// Game-state events of the props and mini games, under the EventID that each one's payload matches.
+    /// </summary>
+    public enum GameState
+    {
+        GAME_OVER = EventID.EV_MARIOBROS_GAMEOVER,
+        ANIMATION_OVER = EventID.EV_MARIOBROS_DESTROY_SLIME,
+        GAME_TRIGGER_STATE = EventID.ACHIEVE_Pink_TOYCAR
+    }
+}
