@@ -13,12 +13,20 @@ namespace Example
     public static class StartScene
     {
         public const string Logo = "Logo";
+        public const string Logo2 = "Logo2";
+        public const string Chapter0 = "Chapter0";
+        public const string Chapter1 = "Chapter1";
+        public const string FCGame = "FCGame";
 
         public static readonly string[] LogoButtons = { "continue", "load", "options", "exit", "Credits", "bonus", "collectables" };
 
         public static void register()
         {
             Player.Scenes[Logo] = buildLogo;
+            Player.Scenes[Logo2] = buildLogo2;
+            Player.Scenes[Chapter0] = buildChapter;
+            Player.Scenes[Chapter1] = buildChapter;
+            Player.Scenes[FCGame] = buildFCGame;
         }
 
         static void buildLogo()
@@ -39,6 +47,21 @@ namespace Example
             GameObject cameraRoot = makeCamera();
             boot.SetActive(true);
 
+            makeTitle(canvas);
+            cameraRoot.AddComponent<CameraView>();
+        }
+
+        /// <summary>
+        /// The title scene the game goes back to: the Logo scene without BootStrap, which stays loaded.
+        /// </summary>
+        static void buildLogo2()
+        {
+            makeTitle(makeCanvas());
+            makeCamera().AddComponent<CameraView>();
+        }
+
+        static void makeTitle(GameObject canvas)
+        {
             GameObject events = new GameObject("EventSystem");
             events.AddComponent<UnityEngine.EventSystems.EventSystem>();
             GameObject title = child(canvas, "LogoView");
@@ -50,7 +73,52 @@ namespace Example
                 child(button, "Text").AddComponent<Text>().text = name;
             }
             title.AddComponent<LogoView>();
-            cameraRoot.AddComponent<CameraView>();
+        }
+
+        /// <summary>
+        /// A chapter: the liquid world, and the camera with its zones ("wall1" the main one), its path
+        /// "path1" and the chapter-start path "logo", each path made of cameraPathCfg nodes 0 and 1.
+        /// </summary>
+        static void buildChapter()
+        {
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            new GameObject("LPManager").AddComponent<LPManager>();
+            makeCanvas();
+            GameObject cameraRoot = makeCamera();
+            cameraRoot.SetActive(false);
+            CameraView view = cameraRoot.AddComponent<CameraView>();
+            view.zone = new GameObject("Zone");
+            GameObject wall = child(view.zone, "wall1");
+            view.mainZone = wall.AddComponent<PolygonCollider2D>();
+            view.mainZone.points = new[] { new Vector2(-20, -10), new Vector2(20, -10), new Vector2(20, 10), new Vector2(-20, 10) };
+            view.cameraPath = new GameObject("CameraPath");
+            makePath(child(view.cameraPath, "path1"), new Vector3(5, 0, 0), new Vector3(10, 5, 0));
+            view.logo = makePath(new GameObject("logo"), new Vector3(-10, 0, 0), Vector3.zero);
+            cameraRoot.SetActive(true);
+        }
+
+        static GameObject makePath(GameObject path, Vector3 first, Vector3 second)
+        {
+            Vector3[] nodes = { first, second };
+            for (short i = 0; i < nodes.Length; i++)
+            {
+                cameraPathCfg node = child(path, "node" + i).AddComponent<cameraPathCfg>();
+                node.id = i;
+                node.moveTime = 1;
+                node.size = 30;
+                node.transform.position = nodes[i];
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// The scene of the FC game console.
+        /// </summary>
+        static void buildFCGame()
+        {
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            makeCanvas();
+            makeCamera().AddComponent<CameraView>();
         }
 
         /// <summary>
