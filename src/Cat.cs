@@ -1,5 +1,4 @@
 using UnityEngine;
-using DragonBones;//添加引用
 using FrameWork;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DragonBones;
 using FrameWork;
 using Game;
 

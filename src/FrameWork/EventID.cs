@@ -70,6 +70,7 @@ namespace FrameWork
 
         public const int EV_PLAY_TETRIS = 600;
         public const int EV_ARCADE_BALL = 601;
+        public const int UP_CHAPTER_BALL = EV_ARCADE_BALL;
 
         //游戏中事件
         public const int EV_PLAY_GAME = 620;

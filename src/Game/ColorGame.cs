@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using FrameWork;
-using SoundManager = FrameWork.SoundManager;
 using FMODUnity;
 
 namespace Game

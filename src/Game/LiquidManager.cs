@@ -97,10 +97,14 @@ namespace Game
         }
 
         /// <summary>
-        /// Pours a background's hidden liquid group into its particle system.
+        /// Pours a background's hidden liquid group into its particle system (by default the one it names).
         /// </summary>
-        public void showLique(LPParticleGroup group, LPParticleSystem system)
+        public void showLique(LPParticleGroup group, LPParticleSystem system = null)
         {
+            if (group != null && system == null && LpMan != null)
+            {
+                system = LpMan.getParticle(group.ParticleSystemImIn);
+            }
             if (group != null && system != null)
             {
                 group.Initialise(system);
