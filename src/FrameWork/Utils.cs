@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -101,6 +102,45 @@ namespace FrameWork
                 poly[n * 2 - 1 - i] = line[i] - normal;
             }
             return poly;
+        }
+
+        public static int toInt(string str)
+        {
+            return str.toInt();
+        }
+
+        public static short toShort(string str)
+        {
+            return short.Parse(str);
+        }
+
+        public static float toFloat(string str)
+        {
+            return float.Parse(str, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The parts of str between separators; "" gives none.
+        /// </summary>
+        public static string[] toArray(string str, char separator)
+        {
+            return str.Split(new char[] { separator }, System.StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        public static int[] toIntArr(string str, char separator)
+        {
+            return System.Array.ConvertAll(toArray(str, separator), toInt);
+        }
+
+        public static float[] toFloatArr(string str, char separator)
+        {
+            return System.Array.ConvertAll(toArray(str, separator), toFloat);
+        }
+
+        public static Vector3 toVector3(string str, char separator)
+        {
+            float[] values = toFloatArr(str, separator);
+            return new Vector3(values[0], values[1], values[2]);
         }
     }
 }

@@ -305,6 +305,26 @@ namespace Game
             }
 		}
 
+		protected override void Update()
+		{
+			base.Update();
+			onUpdate?.Invoke();
+		}
+
+		protected override void FixedUpdate()
+		{
+			base.FixedUpdate();
+			onFixedUpdate?.Invoke();
+		}
+
+		private void LateUpdate() { onLatedUpdate?.Invoke(); }
+
+		private void OnGUI() { onGUI?.Invoke(); }
+
+		private void OnDestroy() { onDestroy?.Invoke(); }
+
+		private void OnApplicationQuit() { onApplicationQuit?.Invoke(); }
+
 		private void OnLevelWasLoaded(int level)
 		{
 			Debug.Log("OnLevelWasLoaded");

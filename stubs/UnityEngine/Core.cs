@@ -177,7 +177,7 @@ namespace UnityEngine
         public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); Engine.quit(); }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 

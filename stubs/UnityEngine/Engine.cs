@@ -468,6 +468,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Application.Quit: every running behaviour gets OnApplicationQuit.</summary>
+        internal static void quit() { each("OnApplicationQuit"); }
+
         static void runStarts()
         {
             foreach (MonoBehaviour mb in live().ToArray())
