@@ -77,7 +77,7 @@ namespace Example
 
         /// <summary>
         /// A chapter: the liquid world, and the camera with its zones ("wall1" the main one), its path
-        /// "path1" and the chapter-start path "logo", each path made of cameraPathCfg nodes 0 and 1.
+        /// "path1" and the chapter-start path "logo" beside it, each path made of cameraPathCfg nodes 0 and 1.
         /// </summary>
         static void buildChapter()
         {
@@ -93,7 +93,9 @@ namespace Example
             view.mainZone.points = new[] { new Vector2(-20, -10), new Vector2(20, -10), new Vector2(20, 10), new Vector2(-20, 10) };
             view.cameraPath = new GameObject("CameraPath");
             makePath(child(view.cameraPath, "path1"), new Vector3(5, 0, 0), new Vector3(10, 5, 0));
-            view.logo = makePath(new GameObject("logo"), new Vector3(-10, 0, 0), Vector3.zero);
+            view.logo = makePath(child(view.cameraPath, "logo"), new Vector3(-10, 0, 0), Vector3.zero);
+            view.maskCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
+            view.inMaskCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
             cameraRoot.SetActive(true);
         }
 

@@ -20,6 +20,7 @@ public class CameraView : FrameWork.BaseEntity
     readonly FrameWork.StatePath _fsInmask = new FrameWork.StatePath(Game.CameraState.INMASK.ToString());
     readonly FrameWork.StatePath _fsOutmask = new FrameWork.StatePath(Game.CameraState.OUTMASK.ToString());
     readonly FrameWork.StatePath _fsDefault = new FrameWork.StatePath(Game.CameraState.DEFAULT.ToString());
+    readonly FrameWork.StatePath _fsGuide = new FrameWork.StatePath(Game.CameraState.GUIDEING.ToString());
     [Tooltip("游戏的主区域")]
     public PolygonCollider2D mainZone;
 
@@ -109,6 +110,7 @@ public class CameraView : FrameWork.BaseEntity
         dictState[Game.CameraState.INMASK] = _fsInmask;
         dictState[Game.CameraState.OUTMASK] = _fsOutmask;
         dictState[Game.CameraState.DEFAULT] = _fsDefault;
+        dictState[Game.CameraState.GUIDEING] = _fsGuide;
 
         FSMAI.AddState(_fsLogo, OnLogoEneter, logoUpdata, OnLogoExit);
         FSMAI.AddState(_fsMask, onMaskEnter, maskUpdata, onMaskExit);
@@ -117,6 +119,7 @@ public class CameraView : FrameWork.BaseEntity
         FSMAI.AddState(_fsInmask, OnInMaskEneter, inMaskUpdata, OnInMaskExit);
         FSMAI.AddState(_fsOutmask, OnOutMaskEneter, outMaskUpdata, OnOutMaskExit);
         FSMAI.AddState(_fsDefault, OnDefaultEneter, onUpdate, OnDefaultExit);
+        FSMAI.AddState(_fsGuide, null, null, null);
     }
 
     
@@ -315,7 +318,7 @@ public class CameraView : FrameWork.BaseEntity
         {
             BootStrap.GetInstance<BootStrap>().onActionMode = true;
             EventManager.dispatchEvent(105, false);
-            if (curCameraState == Game.CameraState.LOGOING)
+            if (curCameraState != Game.CameraState.LOGOING)
             {
                 cameraStateList.Add(Game.CameraState.OUTMASK);
                 this.setState(Game.CameraState.LOGOING, logo.name);
@@ -854,14 +857,14 @@ public class CameraView : FrameWork.BaseEntity
         }
         else if (Input.GetAxis("Mouse ScrollWheel") < 0)
         {
-            if (Camera.main.fieldOfView <= maxSize)
+            if (Camera.main.fieldOfView + whellStep <= maxSize)
             {
                 Camera.main.fieldOfView += whellStep;
             }
         }
         else if (Input.GetAxis("Mouse ScrollWheel") > 0)
         {
-            if (Camera.main.fieldOfView >= minSize)
+            if (Camera.main.fieldOfView - whellStep >= minSize)
             {
                 Camera.main.fieldOfView -= whellStep;
             }

@@ -216,12 +216,12 @@ namespace Game
             writer.WritePropertyName("musicVolume");
             writer.Write(musicVolume);
             writer.WritePropertyName("lastSceneType");
-            // Both values are taken from DWSceneManager here, so the ones init loaded are replaced
-            // on every save.
-            lastSceneType = Singleton<DWSceneManager>.Instance.savetype;
+            // Both values are taken from DWSceneManager once a slot is played; until then the ones
+            // init loaded stay.
+            if (Singleton<DWSceneManager>.Instance.savetype != saveType.NONE) lastSceneType = Singleton<DWSceneManager>.Instance.savetype;
             writer.Write((int)lastSceneType);
             writer.WritePropertyName("lastSceneParm");
-            lastSceneParm = Singleton<DWSceneManager>.Instance.curSceneParm;
+            if (Singleton<DWSceneManager>.Instance.savetype != saveType.NONE) lastSceneParm = Singleton<DWSceneManager>.Instance.curSceneParm;
             writer.Write(lastSceneParm);
             writer.WritePropertyName("extramGame");
             writer.Write(Utils.listToString(extramGame));

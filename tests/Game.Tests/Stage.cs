@@ -29,7 +29,15 @@ namespace Game.Tests
         public static void start()
         {
             Example.StartScene.register();
-            SceneManager.LoadScene(Example.StartScene.Logo);
+            if (ABootStrap.GetInstance<BootStrap>() != null)
+            {
+                // back to the title as the game goes there, so DWSceneManager knows the scene
+                Singleton<DWSceneManager>.Instance.loadScene(Example.StartScene.Logo);
+            }
+            else
+            {
+                SceneManager.LoadScene(Example.StartScene.Logo);
+            }
             Player.Frame(10);
         }
 
