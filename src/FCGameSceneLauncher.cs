@@ -1,8 +1,6 @@
 using UnityEngine;
 using FrameWork;
-using FMOD.Studio;
 using FMODUnity;
-using SoundManager = FrameWork.SoundManager;
 
 public class FCGameSceneLauncher : MonoBehaviour
 {

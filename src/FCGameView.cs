@@ -182,6 +182,7 @@ public class FCGameView : BaseEntity
             
 
             EventManager.dispatchEvent(EventKey.DESTROY_TIPS);
+            isReplay = true;
             // Replay waits a second inside replayGame before rebuilding the game.
             StartCoroutine(replayGame(paramList));
 
@@ -298,7 +299,7 @@ public class FCGameView : BaseEntity
                         objWin.SetActive(false);
                         objFail.SetActive(true);
                     }
-                    else if(player.playType == PlayType.PLAYER01)
+                    else if(player.playType == PlayType.PLAYER02)
                     {
                         player01_win.SetActive(true);
                     }

@@ -118,7 +118,10 @@ namespace Game
 	{
 		public enum BOOTSTPAPEVENT
 		{
-			PLAY_EXTRA_GAME = EventID.EV_PLAY_GAME
+			PLAY_EXTRA_GAME = EventID.EV_PLAY_GAME,
+			BOOTSTRAP_RESTART = EventID.EV_REPLAY_GAME,
+			BOOTSTRAP_OUTPUTMODE = EventID.EV_END_GAME,
+			BOOTSTRAP_CONTINUE = EventID.EV_CAMER_RESUME
 		}
 
 		public delegate void LifeCircleCallback();
@@ -340,6 +343,8 @@ namespace Game
 			EventManager.registerController(new CameraController());
 			EventManager.registerController(new ItemController());
 			EventManager.registerController(new TestController());
+			// The FC host builds the game on PLAY_EXTRA_GAME (its PLAY_GAME); the start phase follows.
+			EventManager.addAction((int)BOOTSTPAPEVENT.PLAY_EXTRA_GAME, id => EventManager.dispatchEvent(EventKey.START_GAME_PHASE));
 			Singleton<DWSceneManager>.Instance.initManager();
 			clickSound.init();
 			initOther();

@@ -1,11 +1,7 @@
 using System;
-using File = FrameWork.File;
-using XType = FrameWork.XType;
-using XNode = FrameWork.XNode;
 using FrameWork;
 using UnityObject = UnityEngine.Object;
 using SystemObject = System.Object;
-using UObject = FrameWork.UObject;
 
 namespace Game
 {

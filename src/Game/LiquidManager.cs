@@ -121,5 +121,64 @@ namespace Game
                 }
             }
         }
+            /// <summary>
+        /// The mean colour (0-1) of that system's particles in the fixture's shape; black when there are none.
+        /// </summary>
+        public Color getAvarageColor(LPFixture fixture, int systemIndex)
+        {
+            int count = getParticleNum(fixture, systemIndex);
+            if (count == 0)
+            {
+                return new Color(0, 0, 0, 0);
+            }
+            Transform t = fixture.transform;
+            IntPtr sys = LpMan.getParticle(systemIndex).GetPtr();
+            int[] indices = new int[count + 1];
+            Marshal.Copy(LPAPIParticleSystems.GetParticlesInShape(LpMan.GetPtr(), sys, fixture.GetShape(), t.position.x, t.position.y,
+                t.eulerAngles.z * Mathf.Deg2Rad), indices, 0, count + 1);
+            float[] details = new float[count * 4 + 1];
+            Marshal.Copy(LPAPIParticles.GetSelectedParticlesDetails(sys, indices, false, true, false, false, false, false), details, 0, details.Length);
+            float[] sum = new float[4];
+            for (int i = 0; i < count * 4; i++)
+            {
+                sum[i % 4] += details[1 + i];
+            }
+            return new Color(sum[0], sum[1], sum[2], sum[3]) * (1f / (255f * count));
+        }
+
+        /// <summary>
+        /// How near a colour is to the target, 0 to 1: one less the largest channel difference once both are scaled
+        /// to their brightest channel, so a darker or thinner mix of the same hue still gives 1. Black gives 0.
+        /// </summary>
+        public float getColorPercent(Color target, Color color)
+        {
+            float t = Mathf.Max(target.r, Mathf.Max(target.g, target.b));
+            float c = Mathf.Max(color.r, Mathf.Max(color.g, color.b));
+            if (t <= 0f || c <= 0f)
+            {
+                return 0f;
+            }
+            float diff = Mathf.Max(Mathf.Abs(target.r / t - color.r / c), Mathf.Max(Mathf.Abs(target.g / t - color.g / c), Mathf.Abs(target.b / t - color.b / c)));
+            return 1f - diff;
+        }
+
+        /// <summary>
+        /// Pauses every liquid trigger and event in the scene, so that an FC game's liquid sets none of them off.
+        /// </summary>
+        public void CloseAllTrigger()
+        {
+            foreach (FrameWork.BaseEvent e in UnityEngine.Object.FindObjectsOfType<FrameWork.BaseEvent>())
+            {
+                e.isPause = true;
+            }
+        }
+
+        public void openAllTrigger()
+        {
+            foreach (FrameWork.BaseEvent e in UnityEngine.Object.FindObjectsOfType<FrameWork.BaseEvent>())
+            {
+                e.isPause = false;
+            }
+        }
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FrameWork;
-using FanSetting;
 
 namespace Game
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using FrameWork;
 using System.Linq;
-using FanSetting;
 using UnityEngine.UI;
 
 namespace Game
