@@ -176,8 +176,8 @@ public class AchieveView : BaseEntity
             int[] tColor = new int[4] { int.Parse(val1[0]), int.Parse(val1[1]), int.Parse(val1[2]), int.Parse(val1[3]) };
             Color color1 = new Color(tColor[0], tColor[1], tColor[2]);
             List<LPParticle> list = LiquidManager.instance.getAllParticleInShape(_triggerBox, 0);
-            if (list == null || list.Count < 0) return;
-            Color color2 = LiquidManager.instance.getAvarageColor(list);
+            if (list == null || list.Count == 0) return;
+            Color color2 = LiquidManager.instance.getAvarageColor(list) * 255;
             if (LiquidManager.instance.getCompColor2(color1, color2) < tColor[3])
             {
                 AchieveManager.Instance.saveAchieve((int)GameEvent.DINOSAUR_ACHEIVE);
@@ -277,10 +277,10 @@ public class AchieveView : BaseEntity
                 if (gravity == Vector3.zero)
                 {
                     List<LPParticle> list = LiquidManager.instance.getAllParticleInShape(_goldFcGame, 0);
-                    if (list == null || list.Count < 0) return;
+                    if (list == null || list.Count == 0) return;
                     if (list.Count > particleNum)
                     {
-                        Color color2 = LiquidManager.instance.getAvarageColor(list);
+                        Color color2 = LiquidManager.instance.getAvarageColor(list) * 255;
                         if (LiquidManager.instance.getCompColor2(goldFcGameColor, color2) < goldFcGameLostRate)
                         {
                             AchieveManager.Instance.saveAchieve((int)GameEvent.CHECK_FC_GAME_EXIST);

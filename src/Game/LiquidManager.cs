@@ -125,5 +125,63 @@ namespace Game
                 }
             }
         }
+
+        /// <summary>
+        /// Whether particles of any system lie in the box, while it is not dirty from a recent change.
+        /// </summary>
+        public bool exisParticleEx(LPFixtureBox box)
+        {
+            return box != null && !box.isDirty && exisParticle(box);
+        }
+
+        public bool exisParticleColor(LPFixtureBox box, int systemIndex, Color color)
+        {
+            return getAllParticleInShape(box, systemIndex).Exists(particle => particle._Color == color);
+        }
+
+        /// <summary>
+        /// The particles of that system that lie in the fixture's shape.
+        /// </summary>
+        public List<LPParticle> getAllParticleInShape(LPFixture fixture, int systemIndex)
+        {
+            List<LPParticle> list = new List<LPParticle>();
+            LPParticleSystem system = LpMan == null || fixture == null ? null : LpMan.getParticle(systemIndex);
+            if (system == null)
+            {
+                return list;
+            }
+            int[] found = system.GetParticlesInShape(fixture.GetShape(), fixture.transform);
+            for (int i = 1; i <= found[0]; i++)
+            {
+                list.Add(system.Particles[found[i]]);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// The mean colour of the particles, channels 0-1; clear when there are none.
+        /// </summary>
+        public Color getAvarageColor(List<LPParticle> particles)
+        {
+            Color sum = Color.clear;
+            foreach (LPParticle particle in particles)
+            {
+                sum += particle._Color;
+            }
+            return particles.Count == 0 ? sum : sum * (1f / particles.Count);
+        }
+
+        public Color getAvarageColor(LPFixtureBox box, int systemIndex)
+        {
+            return getAvarageColor(getAllParticleInShape(box, systemIndex));
+        }
+
+        /// <summary>
+        /// The distance between two colours' red, green and blue, in the colours' own scale.
+        /// </summary>
+        public float getCompColor2(Color a, Color b)
+        {
+            return Mathf.Sqrt((a.r - b.r) * (a.r - b.r) + (a.g - b.g) * (a.g - b.g) + (a.b - b.b) * (a.b - b.b));
+        }
     }
 }
