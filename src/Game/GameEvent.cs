@@ -25,9 +25,9 @@ namespace Game
         INSIDE_MASK = EventID.EV_CAMERA_CLEARSTATE,
 
         // Achievements: each name takes one EventID achievement id, the one AchieveView saves under it.
-        // Fixed by the code: the toy car, the rescue zone, the dino egg heart, the sound detector
-        // (20014), the fish in the heart (20022), the diaries and the FC games. A revoking event takes
-        // an id outside defaultachieveList; the rest are paired in order without evidence.
+        // Set by the code: the toy car, the rescue zone, the dino egg heart, the sound detector (20014),
+        // the fish in the heart (20022), the diaries and the FC games. A revoking event takes an id
+        // outside defaultachieveList. The other pairings are guesses.
         DOUBT_ACHEIVE = EventID.ACHIEVE_NONSMOKER,
         GESTURE_ACHEIVE = EventID.USE_SMOKER,
         SHOCKBALL_ACHEIVE = EventID.ACHIEVE_FLOWER,
