@@ -27,6 +27,7 @@ namespace Example
             Player.Scenes[Chapter0] = buildChapter;
             Player.Scenes[Chapter1] = buildChapter;
             Player.Scenes[FCGame] = buildFCGame;
+            StartWindows.register();
         }
 
         static void buildLogo()

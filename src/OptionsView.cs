@@ -5,7 +5,6 @@ using UIFrameWork;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
-using SerializeExtension;
 using System.Xml.Serialization;
 
 
@@ -130,6 +129,8 @@ public class OptionsView : UIBaseWindow
     /// </summary>
     void OnEnable()
     {
+       _objMusicProgress.enabled = true;
+       _objSoundProgress.enabled = true;
        _objResolutionText.text = Screen.width + "x" + Screen.height;
        if (Screen.fullScreen)
        {
@@ -187,9 +188,6 @@ public class OptionsView : UIBaseWindow
 
 
 
-    /// <summary>
-    /// Stores the percent truncated while the label rounds: 0.999 shows "100" but saves 99.
-    /// </summary>
     public void UpdateSoundText(float value)
     {
         if (_objSoundPercent != null)
@@ -197,7 +195,7 @@ public class OptionsView : UIBaseWindow
             _objSoundPercent.text = Mathf.RoundToInt(value * 100).ToString();
             ABootStrap.GetInstance<BootStrap>().changeSoundVolume(value);
             AudioManager.instance.changeAllSoundVolume(value);
-            GConfig.Instance.soundVolume = (int)(value * 100);
+            GConfig.Instance.soundVolume = Mathf.RoundToInt(value * 100);
         }
     }
 
@@ -214,7 +212,7 @@ public class OptionsView : UIBaseWindow
                 }
             }
             AudioManager.instance.changeAllMusicVolume(value);
-            GConfig.Instance.musicVolume = (int)(value * 100);
+            GConfig.Instance.musicVolume = Mathf.RoundToInt(value * 100);
         }
     }
 

@@ -28,6 +28,15 @@ namespace Game
         private InventoryCollectionUI _collection;
         private InventoryEntranceView _collectionEntrance;
 
+        private ViewManager()
+        {
+            BootStrap boot = ABootStrap.GetInstance<BootStrap>();
+            if (boot != null)
+            {
+                boot.onUpdate += onEscape;
+            }
+        }
+
         public static ViewManager GetInstance()
         {
             if (_instance == null)
@@ -107,6 +116,18 @@ namespace Game
                         _shown.Add(w);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Escape in a chapter, with no window shown, opens the pause menu.
+        /// </summary>
+        private void onEscape()
+        {
+            DWSceneManager scenes = DWSceneManager.Instance;
+            if (Input.GetKeyDown(KeyCode.Escape) && !isHaveUI() && !scenes.isLogoScene && !scenes.isExtraGameScene)
+            {
+                ShowWindow(WindowID.WindowID_Setting);
             }
         }
 
