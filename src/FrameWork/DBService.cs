@@ -222,7 +222,7 @@ namespace FrameWork
             // an insert.
             lock (_lock)
             {
-                T temp=_conn.Table<T>().Where(x => x.Id == t.Id).FirstOrDefault();
+                object temp = _conn.Find(t.Id, _conn.GetMapping(t.GetType()));
                 if (temp == null)
                 {
                     t.save();

@@ -59,6 +59,7 @@ public class Localization : MonoBehaviour
     /// <param name="langID"></param>
     public void setLang(int langID)
     {
+        key = langID;
         string str = Singleton<LanguageManager>.Instance.getLocalization(langID);
         if (_text != null)
         {

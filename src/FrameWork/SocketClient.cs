@@ -73,12 +73,12 @@ namespace FrameWork
             {
                 if (_socket != null)
                 {
+                    _socket.EndConnect(result);
                     if (_socket.Connected)
                     {
-                        _socket.EndConnect(result);
+                        _connected = true;
                         _recvThread = new Thread(recv);
                         _recvThread.Start();
-                        _connected = true;
                         _listener.onConnected();
                     }
                     else

@@ -30,6 +30,7 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(hash(stateName), layer, normalizedTime); }
 
         public void SetBool(string name, bool value) { _bools[name] = value; }
+        public bool GetBool(string name) { return _bools.TryGetValue(name, out bool value) && value; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

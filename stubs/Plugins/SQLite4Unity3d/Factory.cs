@@ -9,6 +9,8 @@ namespace SQLite4Unity3d
     public interface ISQLiteConnection : IDisposable
     {
         T Find<T>(object pk) where T : new();
+        object Find(object pk, TableMapping map);
+        TableMapping GetMapping(Type type, CreateFlags createFlags = CreateFlags.None);
         TableQuery<T> Table<T>() where T : new();
         int Insert(object obj);
         int Update(object obj);
