@@ -129,10 +129,15 @@ public static class LPAPIParticles
     }
 
     /// <summary>
-    /// Forces act at the next physics step, and there is none here.
+    /// Each selected particle takes the force for one fixed step: its velocity changes by force / mass x step.
     /// </summary>
     public static void ApplyForceToSelectedParticles(IntPtr particleSystem, int[] countAndIndices, float x, float y)
     {
+        LPParticleSystem system = LPHandles.Get<LPParticleSystem>(particleSystem);
+        if (system != null)
+        {
+            system.ApplyForce(countAndIndices, new Vector2(x, y));
+        }
     }
 
     /// <summary>
@@ -155,10 +160,15 @@ public static class LPAPIParticles
 public static class LPAPIParticleGroups
 {
     /// <summary>
-    /// Forces act at the next physics step, and there is none here.
+    /// The force is shared out over the group's particles, for one fixed step.
     /// </summary>
     public static void ApplyForceToParticleGroup(IntPtr particleGroup, float x, float y)
     {
+        LPParticleGroup group = LPHandles.Get<LPParticleGroup>(particleGroup);
+        if (group != null)
+        {
+            group.ApplyForce(new Vector2(x, y));
+        }
     }
 }
 

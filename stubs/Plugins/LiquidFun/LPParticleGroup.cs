@@ -85,6 +85,22 @@ public abstract class LPParticleGroup : MonoBehaviour
         return transform.position;
     }
 
+    internal void ApplyForce(Vector2 force)
+    {
+        int count = GetParticleCount();
+        if (count == 0)
+        {
+            return;
+        }
+        foreach (LPParticle particle in _system.Particles)
+        {
+            if (particle.group == _group)
+            {
+                particle.Velocity += LPParticleSystem.Impulse(force / count);
+            }
+        }
+    }
+
     // Offsets of the particles from the component's position, in world units.
     internal abstract List<Vector2> Layout();
 }

@@ -98,6 +98,28 @@ public class LPParticleSystem
         return contacts;
     }
 
+    /// <summary>
+    /// The velocity change a force gives one particle in one fixed step; a particle's mass is its stride squared
+    /// (density 1), as LiquidFun has it.
+    /// </summary>
+    internal static Vector3 Impulse(Vector2 force)
+    {
+        return (Vector3)(force * (Time.fixedDeltaTime / (Stride * Stride)));
+    }
+
+    internal void ApplyForce(int[] countAndIndices, Vector2 force)
+    {
+        int count = countAndIndices == null || countAndIndices.Length == 0 ? 0 : Math.Min(countAndIndices[0], countAndIndices.Length - 1);
+        for (int i = 1; i <= count; i++)
+        {
+            int index = countAndIndices[i];
+            if (index >= 0 && index < Particles.Count)
+            {
+                Particles[index].Velocity += Impulse(force);
+            }
+        }
+    }
+
     internal int Add(Vector2 position, Vector2 velocity, Color color, float lifeTime, int userData, object group)
     {
         LPParticle stored = new LPParticle();

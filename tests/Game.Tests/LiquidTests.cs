@@ -1,0 +1,259 @@
+using System.Collections.Generic;
+using FrameWork;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Liquid triggers, gates, pumps, emitters and portals (J19-J22). The stand-in does not make liquid flow, so a
+    /// test puts particles where the liquid would be.
+    /// </summary>
+    public class LiquidTests
+    {
+        static LPManager world;
+
+        static void scene(System.Action build)
+        {
+            Stage.load(() =>
+            {
+                world = new GameObject("LPManager").AddComponent<LPManager>();
+                build();
+            });
+        }
+
+        static GameObject child(GameObject parent, string name, params System.Type[] components)
+        {
+            GameObject go = new GameObject(name, components);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        static void pour(int system, Vector2 at, int count = 3)
+        {
+            LPParticleSystem sys = world.getParticle(system);
+            for (int i = 0; i < count; i++)
+            {
+                LPAPIParticles.CreateParticleInSystem(sys.GetPtr(), 0, at.x + i * 0.05f, at.y, 0, 0, 0, 0, 255, 255, 0);
+            }
+        }
+
+        static int framesPast(float seconds)
+        {
+            return (int)System.Math.Ceiling(seconds / Time.fixedDeltaTime) + 2;
+        }
+
+        [Fact]
+        public void J19_liquid_held_in_a_gate_trigger_past_trigger_time_opens_the_sibling_gate_once()
+        {
+            GameObject door = null;
+            scene(() =>
+            {
+                door = new GameObject("door");
+                child(door, "gate", typeof(BoxCollider2D), typeof(LPFixtureBox), typeof(GateEvent));
+                child(door, "trigger", typeof(LPFixtureBox), typeof(TriggerEvent)).GetComponent<TriggerEvent>().controlSensor = true;
+            });
+            GateEvent gate = door.GetComponentInChildren<GateEvent>();
+            TriggerEvent trigger = door.GetComponentInChildren<TriggerEvent>();
+            Player.Frame();
+            Assert.True(trigger.GetComponent<LPFixtureBox>().IsSensor);
+            Assert.False(gate.IsOpen);
+
+            float wait = ABootStrap.GetInstance<BootStrap>().triggerTime;
+            pour(0, Vector2.zero);
+            Player.Frame(framesPast(wait) - 5);
+            Assert.False(gate.IsOpen);
+            Player.Frame(5);
+            Assert.True(gate.IsOpen);
+            Assert.True(trigger.IsResumeActive);
+            Assert.False(trigger.CheckTrigger);
+
+            Player.Frame(framesPast(wait));
+            Assert.True(gate.IsOpen);
+        }
+
+        [Fact]
+        public void J19_a_background_trigger_pours_its_liquid_once_shows_its_sprite_and_makes_its_item_pickable()
+        {
+            GameObject shelf = null;
+            scene(() =>
+            {
+                shelf = new GameObject("shelf", typeof(BoxCollider2D));
+                PickItemEvent item = shelf.AddComponent<PickItemEvent>();
+                item.pickConditon = E_PickCond.BG_SHOW;
+                GameObject water = child(shelf, "water");
+                water.transform.position = new Vector3(5, 0, 0);
+                water.AddComponent<LPParticleGroupCircle>().ParticleSystemImIn = 1;
+                GameObject trigger = child(shelf, "trigger", typeof(LPFixtureBox));
+                TriggerEvent ev = trigger.AddComponent<TriggerEvent>();
+                ev.triggerType = E_TriggerType.BG_TRIGGER;
+                ev.triggerOnce = false;
+                ev.loopTime = 0.1f;
+                child(trigger, "bg", typeof(SpriteRenderer));
+            });
+            PickItemEvent pick = shelf.GetComponent<PickItemEvent>();
+            SpriteRenderer bg = shelf.GetComponentInChildren<SpriteRenderer>();
+            Player.Frame();
+            Assert.False(bg.enabled);
+            Assert.False(pick.canPick);
+            Assert.Empty(world.getParticle(1).Particles);
+
+            pour(0, Vector2.zero);
+            Player.Frame(framesPast(ABootStrap.GetInstance<BootStrap>().triggerTime));
+            int poured = world.getParticle(1).Particles.Count;
+            Assert.True(poured > 0);
+            Assert.True(bg.enabled);
+            Assert.True(pick.canPick);
+
+            Player.Frame(20);
+            Assert.Equal(poured, world.getParticle(1).Particles.Count);
+        }
+
+        [Fact]
+        public void J20_a_click_on_a_gate_opens_it_toggles_its_target_sends_its_event_and_shows_its_sign_until_back_time()
+        {
+            GameObject door = null;
+            scene(() =>
+            {
+                door = new GameObject("door");
+                GateEvent gate = child(door, "gate", typeof(BoxCollider2D), typeof(LPFixtureBox)).AddComponent<GateEvent>();
+                gate.canClick = true;
+                gate.backTime = 1f;
+                gate.eventIDs = new[] { 9201 };
+                gate.eventParams = new[] { "" };
+                child(door, "target").AddComponent<Target>().source = door.transform;
+            });
+            GateEvent gate = door.GetComponentInChildren<GateEvent>();
+            Target target = door.GetComponentInChildren<Target>();
+            List<object> sent = new List<object>();
+            EventManager.addAction(9201, o => sent.Add(o));
+            Player.Frame();
+            Assert.NotNull(gate.transform.Find("sign_open"));
+
+            Player.Click(gate.gameObject);
+            Assert.True(gate.IsOpen);
+            Assert.True(target.isOpen);
+            Assert.Equal(new object[] { gate.gameObject }, sent);
+            Player.Frame();
+            Assert.Null(gate.transform.Find("sign_open"));
+            Assert.NotNull(gate.transform.Find("sign_close"));
+
+            Player.Frame(55);
+            Assert.False(gate.IsOpen);
+            Assert.False(target.isOpen);
+        }
+
+        [Fact]
+        public void J20_click_filters_pass_as_many_clicks_as_coded_and_a_box_reaching_a_cube_makes_its_gate_clickable()
+        {
+            GameObject root = null;
+            scene(() =>
+            {
+                root = new GameObject("filters");
+                MulEvent mul = child(root, "mul", typeof(BoxCollider2D)).AddComponent<MulEvent>();
+                mul.num = 2;
+                mul.eventIDs = new[] { 9202 };
+                mul.eventParams = new[] { "mul" };
+                AchieveEvent achieve = child(root, "achieve", typeof(BoxCollider2D)).AddComponent<AchieveEvent>();
+                achieve.eventIDs = new[] { 9202 };
+                achieve.eventParams = new[] { "achieve" };
+                GateEvent gate = child(root, "gate", typeof(BoxCollider2D), typeof(LPFixtureBox)).AddComponent<GateEvent>();
+                child(root, "cube", typeof(BoxCollider2D)).AddComponent<QubeDie>().openGate = gate;
+                child(root, "box", typeof(BoxCollider2D)).tag = "Box";
+            });
+            List<object> sent = new List<object>();
+            EventManager.addAction(9202, o => sent.Add(o));
+            Player.Frame();
+            GateEvent gate = root.GetComponentInChildren<GateEvent>();
+            gate.diabelclick();
+            for (int i = 0; i < 3; i++)
+            {
+                Player.Click(root.transform.Find("mul").gameObject);
+                Player.Click(root.transform.Find("achieve").gameObject);
+            }
+            Assert.Equal(3, sent.Count);
+            Assert.False(gate.CanResponce);
+
+            Player.Contact(root.transform.Find("cube").gameObject, root.transform.Find("box").gameObject);
+            Assert.True(gate.CanResponce && gate.canClick);
+        }
+
+        [Fact]
+        public void J21_an_open_pump_pushes_the_liquid_in_its_box_and_an_open_emitter_pours_a_group_every_period()
+        {
+            Target pump = null, emitter = null;
+            scene(() =>
+            {
+                GameObject pipe = new GameObject("pipe", typeof(LPFixtureBox));
+                pump = child(pipe, "pump").AddComponent<Target>();
+                pump.type = E_GateType.PUMP;
+                pump.source = pipe.transform;
+                pump.transform.position = new Vector3(0, 1, 0);
+                GameObject tap = new GameObject("tap");
+                tap.transform.position = new Vector3(10, 0, 0);
+                tap.AddComponent<LPParticleGroupCircle>().ParticleSystemImIn = 2;
+                emitter = child(tap, "emitter").AddComponent<Target>();
+                emitter.type = E_GateType.EMITTER;
+                emitter.index = 2;
+                emitter.frequency = 0.5f;
+                emitter.source = tap.transform;
+                emitter.transform.position = new Vector3(11, 0, 0);
+            });
+            pour(0, Vector2.zero);
+            pour(0, new Vector2(3, 0), 1);
+            Player.Frame(3);
+            Assert.All(world.getParticle(0).Particles, p => Assert.Equal(Vector3.zero, p.Velocity));
+            Assert.Empty(world.getParticle(2).Particles);
+
+            pump.openTarget(0f);
+            emitter.openTarget(0f);
+            Player.Frame(10);
+            List<LPParticle> water = world.getParticle(0).Particles;
+            float strength = ABootStrap.GetInstance<BootStrap>().pumpStrength;
+            Assert.True(water[0].Velocity.y > 0 && water[0].Velocity.x == 0);
+            Assert.Equal(water[0].Velocity.y / strength, water[1].Velocity.y / strength, 3);
+            Assert.Equal(Vector3.zero, water[3].Velocity);
+            List<LPParticle> poured = world.getParticle(2).Particles;
+            int group = poured.Count;
+            Assert.True(group > 0);
+            Assert.Equal(new Vector3(1, 0, 0), poured[0].Velocity);
+            Player.Frame(25);
+            Assert.Equal(2 * group, poured.Count);
+
+            pump.openTarget(0f, false);
+            emitter.openTarget(0f, false);
+            Player.Frame();
+            Vector3 pushed = water[0].Velocity;
+            Player.Frame(30);
+            Assert.Equal(pushed, water[0].Velocity);
+            Assert.Equal(2 * group, poured.Count);
+        }
+
+        [Fact]
+        public void J21_dragging_a_target_moves_it_to_the_pointer_and_shows_its_line_until_release()
+        {
+            Target target = null;
+            DragEvent drag = null;
+            scene(() =>
+            {
+                GameObject pipe = new GameObject("pipe");
+                target = child(pipe, "target", typeof(LineRenderer)).AddComponent<Target>();
+                target.source = pipe.transform;
+                drag = child(pipe, "handle", typeof(BoxCollider2D)).AddComponent<DragEvent>();
+                drag.target = target;
+            });
+            Player.Frame();
+            Player.Mouse(new Vector3(Screen.width / 2f + 50, Screen.height / 2f, 0));
+            Player.Frame();
+            drag.OnDrag(null);
+            Vector3 expected = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 25));
+            Assert.Equal(expected, target.transform.position);
+            Assert.True(expected.x > 0);
+            Assert.True(target.IsShowLine && target.GetComponent<LineRenderer>().enabled);
+            Player.Frame();
+            drag.OnPointerUp(null);
+            Assert.False(target.GetComponent<LineRenderer>().enabled);
+        }
+    }
+}
