@@ -255,5 +255,129 @@ namespace Game.Tests
             drag.OnPointerUp(null);
             Assert.False(target.GetComponent<LineRenderer>().enabled);
         }
+
+        // A portal as the scenes hold it: the clickable TRANS gate and the mouth that absorbs, whose box lies behind
+        // its opening (the side away from the aim).
+        static TransItem portal(string name, Vector3 at, Vector3 aim)
+        {
+            GameObject root = new GameObject(name);
+            root.SetActive(false);
+            root.tag = "Trans";
+            root.transform.position = at;
+            GameObject gate = child(root, "gate", typeof(BoxCollider2D), typeof(LPFixtureBox));
+            GateEvent ge = gate.AddComponent<GateEvent>();
+            ge.gateType = E_GateType.TRANS;
+            ge.canClick = true;
+            GameObject mouth = child(root, "mouth", typeof(LPFixtureBox));
+            mouth.GetComponent<LPFixtureBox>().Offset = -0.6f * (Vector2)aim;
+            AbsorbsParticle absorbs = mouth.AddComponent<AbsorbsParticle>();
+            absorbs.target = child(mouth, "aim");
+            absorbs.target.transform.localPosition = aim;
+            TransItem item = root.AddComponent<TransItem>();
+            item.box2D = gate.GetComponent<BoxCollider2D>();
+            root.SetActive(true);
+            return item;
+        }
+
+        [Fact]
+        public void J22_left_and_right_clicks_pair_two_portals_that_pass_liquid_and_boxes_from_one_to_the_other()
+        {
+            TransItem a = null, b = null;
+            GameObject crate = null;
+            Singleton<TransMitManger>.Instance.clear();
+            scene(() =>
+            {
+                new GameObject("save").AddComponent<SaveGameObject>();
+                a = portal("portalA", new Vector3(-5, 0, 0), Vector3.left);
+                b = portal("portalB", new Vector3(5, 0, 0), Vector3.up);
+                crate = new GameObject("crate", typeof(BoxCollider2D), typeof(LPFixtureBox), typeof(LPBody));
+                crate.tag = "Box";
+            });
+            Player.Frame();
+            LPParticleSystem water = world.getParticle(0);
+            for (int i = 0; i < 3; i++)
+            {
+                LPAPIParticles.CreateParticleInSystem(water.GetPtr(), 0, -4.4f, -0.1f * i, 2, 0, 10, 20, 200, 255, 0);
+            }
+            Player.Frame();
+            Assert.All(water.Particles, p => Assert.Equal(-4.4f, p.Position.x));
+
+            Player.Click(a.transform.Find("gate").gameObject);
+            Player.Click(b.transform.Find("gate").gameObject, 1);
+            Assert.Equal(TransState.TRANSA, a.transState);
+            Assert.Equal(TransState.TRANSB, b.transState);
+            Assert.True(a.isOpen && b.isOpen);
+
+            Player.Frame();
+            Assert.Equal(3, water.Particles.Count);
+            foreach (LPParticle p in water.Particles)
+            {
+                Assert.True(Mathf.Abs(p.Position.x - 5) <= 0.1f && p.Position.y == 0);
+                Assert.Equal(new Vector3(0, 2, 0), p.Velocity);
+                Assert.Equal(new Color(10 / 255f, 20 / 255f, 200 / 255f, 1), p._Color);
+            }
+
+            Player.Contact(crate, a.transform.Find("mouth").gameObject);
+            Player.Frame();
+            Assert.True(crate == null);
+            GameObject moved = GameObject.Find("crate");
+            Assert.Equal(new Vector3(5, 1, 0), moved.transform.position);
+            System.IntPtr velocity = LPAPIBody.GetBodyLinearVelocity(moved.GetComponent<LPBody>().GetPtr());
+            Assert.Equal(1f, System.Runtime.InteropServices.Marshal.PtrToStructure<float>(velocity + 4));
+
+            Player.Click(a.transform.Find("gate").gameObject, 1);
+            Assert.Equal(TransState.TRANSB, b.transState);
+        }
+
+        [Fact]
+        public void J22_portal_boxes_solid_portals_and_a_box_trigger_that_opens_a_destroyer_wall()
+        {
+            GameObject box = null, falling = null, solid = null, stopper = null, cart = null;
+            Destroyer wall = null;
+            scene(() =>
+            {
+                box = new GameObject("box", typeof(BoxCollider2D), typeof(LPFixtureBox), typeof(LPBody));
+                box.AddComponent<PortalBox>().bornPoint = new GameObject("born").transform;
+                box.GetComponent<PortalBox>().bornPoint.position = new Vector3(0, 8, 0);
+                solid = new GameObject("solid", typeof(LPFixtureBox));
+                solid.AddComponent<SolidProtal>().Other = new GameObject("exit");
+                solid.GetComponent<SolidProtal>().Other.transform.position = new Vector3(20, 0, 0);
+                falling = new GameObject("ball", typeof(BoxCollider2D), typeof(LPFixtureBox), typeof(LPBody));
+                wall = new GameObject("wall", typeof(LPFixtureBox)).AddComponent<Destroyer>();
+                wall.transform.position = new Vector3(-10, 0, 0);
+                new GameObject("portal").AddComponent<PortalTransaction>().destroyWall = wall;
+                cart = new GameObject("cart", typeof(BoxCollider2D));
+                stopper = new GameObject("stopper", typeof(BoxCollider2D));
+                stopper.AddComponent<BoxcolliderTriger>().Colloder = cart.GetComponent<BoxCollider2D>();
+            });
+            Player.Frame();
+            GameObject mark = new GameObject("mark", typeof(BoxCollider2D));
+            mark.tag = "PortalBox";
+            Player.Contact(box, mark);
+            Player.Frame();
+            Assert.True(box == null);
+            Assert.Equal(new Vector3(0, 8, 0), GameObject.Find("box").transform.position);
+
+            LPBody body = falling.GetComponent<LPBody>();
+            body.Initialise(world);
+            LPAPIBody.SetBodyLinearVelocity(body.GetPtr(), 1, -5);
+            Player.Contact(solid, falling);
+            Player.Frame();
+            Assert.True(falling == null);
+            GameObject ball = GameObject.Find("ball");
+            Assert.Equal(new Vector3(20, 2, 0), ball.transform.position);
+            System.IntPtr velocity = LPAPIBody.GetBodyLinearVelocity(ball.GetComponent<LPBody>().GetPtr());
+            Assert.Equal(5f, System.Runtime.InteropServices.Marshal.PtrToStructure<float>(velocity + 4));
+
+            pour(0, new Vector2(-10, 0));
+            Player.Contact(stopper, new GameObject("other", typeof(BoxCollider2D)));
+            Player.Frame();
+            Assert.False(wall.isOpen);
+            Assert.Equal(3, world.getParticle(0).Particles.Count);
+            Player.Contact(stopper, cart);
+            Player.Frame();
+            Assert.True(wall.isOpen);
+            Assert.Empty(world.getParticle(0).Particles);
+        }
     }
 }

@@ -45,15 +45,32 @@ namespace UnityEngine.StandIn
         /// <summary>Trigger enter (or exit) both ways, 2D or 3D by their colliders.</summary>
         public static void Contact(GameObject a, GameObject b, bool enter = true)
         {
+            touching.RemoveAll(p => p.Key == a && p.Value == b);
+            if (enter) touching.Add(new KeyValuePair<GameObject, GameObject>(a, b));
             touch(a, b, enter);
             touch(b, a, enter);
         }
 
-        static void touch(GameObject self, GameObject other, bool enter)
+        // Pairs in contact since their enter: each physics step they get trigger stay, as in Unity, until the exit.
+        static readonly List<KeyValuePair<GameObject, GameObject>> touching = new List<KeyValuePair<GameObject, GameObject>>();
+
+        internal static void stay()
         {
+            touching.RemoveAll(p => p.Key == null || p.Value == null);
+            foreach (KeyValuePair<GameObject, GameObject> p in touching.ToArray())
+            {
+                touch(p.Key, p.Value, null);
+                touch(p.Value, p.Key, null);
+            }
+        }
+
+        static void touch(GameObject self, GameObject other, bool? enter)
+        {
+            if (self == null || other == null) return;
             Collider2D other2D = other.GetComponent<Collider2D>();
             Collider other3D = other.GetComponent<Collider>();
-            string message = other2D != null ? (enter ? "OnTriggerEnter2D" : "OnTriggerExit2D") : (enter ? "OnTriggerEnter" : "OnTriggerExit");
+            string phase = enter == null ? "Stay" : enter.Value ? "Enter" : "Exit";
+            string message = "OnTrigger" + phase + (other2D != null ? "2D" : "");
             object arg = other2D != null ? (object)other2D : other3D;
             foreach (MonoBehaviour mb in self.GetComponents<MonoBehaviour>().ToArray())
             {
