@@ -491,6 +491,7 @@ namespace UnityEngine
                 SceneManagement.SceneManager.loadPending();
                 runStarts();
                 each("FixedUpdate");
+                StandIn.Player.stay();
                 runStarts();
                 each("Update");
                 runInvokes();
