@@ -572,9 +572,12 @@ namespace Game
                     }
                     if (destroyIDs.Count > 0)
                     {
+                        destroyIDs.Sort((x, y) => AllModels[y].ViewSort.CompareTo(AllModels[x].ViewSort));
                         foreach (int destroy in destroyIDs)
                         {
+                            int sort = AllModels[destroy].ViewSort;
                             AllModels.Remove(destroy);
+                            rearrangeItem(sort);
                         }
                         destroyIDs.Clear();
                     }

@@ -301,11 +301,9 @@ namespace Game
                     sendParams.Add(eventParams);
 
                     this.sendEvent(PlaceItemEventType.USE_NOTIFY, sendParams);
-                    isUse = true;
                 }
                 else
                 {
-                    isUse = true;
                     this.sendEvent(PlaceItemEventType.USE_NOTIFY, this);
                     
                 }

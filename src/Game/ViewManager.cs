@@ -177,11 +177,16 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The panel is hidden until shown, so it is looked up beside its entrance, as InventoryMask
+        /// finds the entrance beside it.
+        /// </summary>
         public void showCollection(bool show)
         {
             if (_collection == null)
             {
-                _collection = Object.FindObjectOfType<InventoryCollectionUI>();
+                InventoryEntranceView entrance = Object.FindObjectOfType<InventoryEntranceView>();
+                _collection = entrance != null ? entrance.transform.parent.GetComponentInChildren<InventoryCollectionUI>(true) : null;
             }
             if (_collection != null)
             {
