@@ -509,6 +509,13 @@ namespace UnityEngine
             SceneManagement.SceneManager.loadPending();
         }
 
+        /// <summary>The end of the frame that delivered input: due destroys, then a scene asked for.</summary>
+        internal static void endDelivery()
+        {
+            runDestroys();
+            SceneManagement.SceneManager.loadPending();
+        }
+
         static void runDestroys()
         {
             foreach (var pair in destroys.ToArray())

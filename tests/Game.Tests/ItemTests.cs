@@ -93,7 +93,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A place spot for an item, with the liquid it pours and the sprite it shows once placed.
+        /// A place spot for an item, with the liquid it pours, the target it opens and the sprite it shows once
+        /// placed.
         /// </summary>
         static PlaceItemEvent spot(int id)
         {
@@ -105,6 +106,7 @@ namespace Game.Tests
             place.canPlace = true;
             place.action = E_PlaceAction.PLACE_POS;
             child(go, "liquid").AddComponent<LPParticleGroupCircle>();
+            child(go, "target").AddComponent<Target>();
             GameObject sprite = child(go, "sprite");
             sprite.AddComponent<SpriteRenderer>();
             sprite.SetActive(false);
@@ -152,16 +154,21 @@ namespace Game.Tests
         [Fact]
         public void J14_an_item_not_pickable_yet_shows_1002_and_its_conditions_unlock_it()
         {
-            PickItemEvent locked = null, byCollider = null, byAnimation = null, byLiquid = null;
+            PickItemEvent locked = null, byCollider = null, byFall = null, byAnimation = null, byLiquid = null, byBackground = null;
             GameObject ball = null;
             scene(() =>
             {
                 locked = item(5, false);
                 byCollider = item(12, false, E_PickCond.COLLIDER);
+                byFall = item(10, false, E_PickCond.COLLIDER_ANIM);
+                byFall.gameObject.AddComponent<Animator>();
                 byAnimation = item(13, false, E_PickCond.ANIMATOR);
                 byAnimation.animator = byAnimation.gameObject.AddComponent<Animator>();
                 byLiquid = item(3, false, E_PickCond.TRIGGER);
                 child(byLiquid.gameObject, "flow").AddComponent<LPFixtureBox>();
+                byBackground = item(4, false, E_PickCond.BG_SHOW);
+                byBackground.transform.position = new Vector3(5, 0, 0);
+                child(byBackground.gameObject, "bg").AddComponent<TriggerEvent>().triggerType = E_TriggerType.BG_TRIGGER;
                 ball = Stage.make("ball", typeof(CircleCollider2D));
             });
 
@@ -172,14 +179,20 @@ namespace Game.Tests
             Assert.True(locked.gameObject.activeSelf);
 
             Player.Contact(byCollider.gameObject, ball);
+            Player.Contact(byFall.gameObject, ball);
             Assert.True(byCollider.canPick);
+            Assert.False(byFall.canPick);
             Assert.True(byAnimation.canPick);
             Assert.False(byLiquid.canPick);
             water().CreateParticle(new LPParticle { Position = byLiquid.transform.position });
+            water().CreateParticle(new LPParticle { Position = byBackground.transform.position });
             Player.Frame(90);
+            Assert.True(byFall.canPick);
             Assert.False(byLiquid.canPick);
+            Assert.False(byBackground.canPick);
             Player.Frame(20);
             Assert.True(byLiquid.canPick);
+            Assert.True(byBackground.canPick);
         }
 
         [Fact]
@@ -276,7 +289,50 @@ namespace Game.Tests
             Assert.True(vase.isUse);
             Assert.False(vase.GetComponent<Collider2D>().enabled);
             Assert.True(water().partsNum > 0);
+            Assert.True(vase.GetComponentInChildren<Target>().isOpen);
             Assert.True(vase.F("sprite").activeSelf);
+        }
+
+        [Fact]
+        public void J16_a_spot_placing_after_the_item_animation_keeps_it_in_use_and_a_broken_spot_shows_1007()
+        {
+            PickItemEvent coin = null, hammer = null;
+            PlaceItemEvent machine = null, nail = null, vase = null;
+            GameObject rock = null;
+            scene(() =>
+            {
+                coin = item(Constant.ITEM_COIN_ID, false, autoClick: true);
+                child(coin.gameObject, "anim").AddComponent<Animator>();
+                hammer = item(Constant.ITEM_HAMMER, false, autoClick: true);
+                machine = spot(Constant.ITEM_COIN_ID);
+                machine.action = E_PlaceAction.PLAY_ANIM;
+                nail = spot(Constant.ITEM_HAMMER);
+                nail.action = E_PlaceAction.DESTROY;
+                vase = spot(Constant.ITEM_FLOWER);
+                vase.canBreak = true;
+                rock = Stage.make("vaseBreakCollider", typeof(BoxCollider2D));
+            });
+
+            Player.Click(bar().F("4"));
+            Player.Click(machine.gameObject);
+            Assert.Equal(machine.transform, coin.transform.parent);
+            Assert.False(machine.isUse);
+            Player.Click(bar().F("13"));
+            Assert.Equal("Another item is still in use.", errorText());
+            Player.Frame(55);
+            Assert.True(machine.isUse);
+            Assert.Equal(0, controller().CurrentUseItem);
+
+            Player.Click(bar().F("13"));
+            Player.Click(nail.gameObject);
+            Player.Frame();
+            Assert.True(hammer == null);
+            Assert.True(nail.isUse);
+
+            Player.Contact(vase.gameObject, rock);
+            Player.Click(vase.gameObject);
+            Assert.Equal("It's broken and can't be used any more.", errorText());
+            Assert.False(vase.isUse);
         }
 
         [Fact]

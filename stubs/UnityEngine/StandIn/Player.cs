@@ -24,14 +24,24 @@ namespace UnityEngine.StandIn
 
         public static void MouseButton(int button, bool down) { Input.key(KeyCode.Mouse0 + button, down); }
 
-        /// <summary>Pointer down, up and click on target's handlers, EventTrigger and Button.</summary>
+        /// <summary>Pointer down, up and click on target's handlers, EventTrigger and Button. As the EventSystem delivers
+        /// them inside a frame, what they destroy or load goes when they are done.</summary>
         public static void Click(GameObject target, int button = 0)
         {
             PointerEventData data = pointer(target, button);
             data.pointerPress = target;
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+            Engine.inFrame = true;
+            try
+            {
+                ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+                ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+                ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+            }
+            finally
+            {
+                Engine.inFrame = false;
+            }
+            Engine.endDelivery();
         }
 
         /// <summary>Pointer enter / exit.</summary>
