@@ -127,6 +127,8 @@ public class SaveGameObject : MonoBehaviour
     {
         GameObject copy = Instantiate(v.gameObject);
         copy.transform.SetParent(v.transform.parent);
+        copy.name = v.name;
+        copy.transform.position = pos;
         copy.transform.localScale = v.transform.localScale;
         if (copy.GetComponent<MeshRenderer>())
             copy.GetComponent<MeshRenderer>().enabled = true;
@@ -134,10 +136,6 @@ public class SaveGameObject : MonoBehaviour
         if (body != null && lpMan)
         {
             var newbody = copy.GetComponent<LPBody>();
-            copy.name = v.name;
-            // Name and position are set only in the physics branch, so other clones keep the
-            // "(Clone)" name and the original position.
-            copy.transform.position = pos;
             // The clone copies the Initialised flag, so it is cleared to force a new body.
             newbody.Initialised = false;
             newbody.Initialise(lpMan);

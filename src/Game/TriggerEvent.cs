@@ -42,11 +42,9 @@ namespace  Game
         /// </summary>
         public Material ActiveMterial;
         /// <summary>
-        /// The getter copies the inspector flag into triggerData every read, and the setter also
-        /// writes the inspector flag, not the assigned value, so setting IsShow never changes what
-        /// it returns.
+        /// The getter copies the inspector flag into triggerData every read.
         /// </summary>
-        public bool IsShow { get { triggerData.isShow = isShow; return triggerData.isShow; } set { triggerData.isShow = isShow; } }
+        public bool IsShow { get { triggerData.isShow = isShow; return triggerData.isShow; } set { isShow = value; triggerData.isShow = value; } }
 
         public bool controlSensor = false;
         public bool checkEmpty = false;

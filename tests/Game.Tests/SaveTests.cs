@@ -164,5 +164,87 @@ namespace Game.Tests
             Assert.Equal(0.6f, slot.percent);
             Assert.Equal("resume_poral", Singleton<GConfig>.Instance.lastSceneParm);
         }
+    
+        /// <summary>
+        /// What a chapter holds for its saves: the saved objects (a physics box, a gate, a sprite, the ladle and
+        /// the fish), a liquid trigger and two items.
+        /// </summary>
+        static void savedScene()
+        {
+            GameObject box = Stage.make("box", typeof(LPBody), typeof(LPFixtureBox), typeof(MeshRenderer));
+            GateEvent gate = Stage.make("gate", typeof(BoxCollider2D), typeof(LPFixtureBox), typeof(GateEvent)).GetComponent<GateEvent>();
+            SpriteRenderer flower = Stage.make("flower", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            GameObject ladleObject = Stage.make("ladle");
+            ladleObject.SetActive(false);
+            Ladle ladle = ladleObject.AddComponent<Ladle>();
+            ladle.sprite = Stage.make("ladleSprite", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            ladle.mj = ladleObject.AddComponent<LPJointMouse>();
+            ladleObject.SetActive(true);
+            Fish fish = Stage.make("fish", typeof(Fish)).GetComponent<Fish>();
+            fish.sprite = fish.gameObject.AddComponent<SpriteRenderer>();
+            fish.deadSprite = Stage.make("deadFish", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            Stage.make("trigger", typeof(LPFixtureBox), typeof(TriggerEvent)).GetComponent<TriggerEvent>().triggerID = 3;
+            foreach (int id in new[] { 1, 3 })
+            {
+                Stage.make("item" + id, typeof(BoxCollider2D), typeof(PickItemEvent)).GetComponent<PickItemEvent>().itemID = id;
+            }
+            // made last, so the objects it restores have started before it
+            SaveGameObject saved = Stage.make("SaveGameObject", typeof(SaveGameObject)).GetComponent<SaveGameObject>();
+            saved.saveObjList = new List<GameObject> { box };
+            saved.saveGateList = new List<GateEvent> { gate };
+            saved.savaShowList = new List<SpriteRenderer> { flower };
+            saved.saveLadle = ladle;
+            saved.saveFish = fish;
+        }
+
+        [Fact]
+        public void J12_loading_a_slot_restores_the_saved_scene()
+        {
+            Stage.start();
+            DWSceneManager scenes = Singleton<DWSceneManager>.Instance;
+            System.Action chapter = Player.Scenes["Chapter0"];
+            Player.Scenes["Chapter0"] = () => { chapter(); savedScene(); };
+            try
+            {
+                scenes.savetype = saveType.FIRSSAVE;
+                scenes.loadScene("Chapter0");
+                Player.Frame(2);
+                SaveGameObject saved = Object.FindObjectOfType<SaveGameObject>();
+                saved.saveObjList[0].transform.position = new Vector3(2, 3, 0);
+                saved.saveGateList[0].activeClick(true);
+                saved.savaShowList[0].material.color = Color.red;
+                saved.saveLadle.setActive(true);
+                saved.saveFish.isShow = true;
+                saved.saveFish.transform.position = new Vector3(4, 1, 0);
+                Object.FindObjectOfType<TriggerEvent>().isShow = true;
+                LiquidManager.instance.addExpireLiquid(LiquidType.LiquidType_redFlag);
+                Camera.main.fieldOfView = 20;
+                Player.Click(saveTrigger(GameEventID.GameEvent_SceneSave, "40,3,4,0", 5));
+                waitSave();
+
+                scenes.loadLastScene(saveType.FIRSSAVE);
+                Player.Frame(3);
+                saved = Object.FindObjectOfType<SaveGameObject>();
+                Assert.Equal(new Vector3(2, 3, 0), saved.saveObjList[0].transform.position);
+                Assert.Equal("box", saved.saveObjList[0].name);
+                Assert.True(saved.saveObjList[0].GetComponent<LPBody>().Initialised);
+                Assert.True(saved.saveGateList[0].IsResumeActive);
+                Assert.Equal(Color.red, saved.savaShowList[0].color);
+                Assert.Equal(Color.red, saved.savaShowList[0].material.color);
+                Assert.True(saved.saveLadle.getActive());
+                Assert.Equal(new Vector3(4, 1, 0), Object.FindObjectOfType<Fish>().transform.position);
+                Assert.True(Object.FindObjectOfType<TriggerEvent>().IsShow);
+                Assert.Contains(LiquidType.LiquidType_redFlag, LiquidManager.instance.expireLiquidList);
+                Assert.Contains(5, scenes.saveTriggerIndex);
+                CameraView view = Object.FindObjectOfType<CameraView>();
+                Assert.Equal(new Vector3(3, 4, 0), view.transform.position);
+                Assert.Equal(20f, Camera.main.fieldOfView);
+                Assert.Equal(CameraState.OUTMASK, view.curCameraState);
+            }
+            finally
+            {
+                Player.Scenes["Chapter0"] = chapter;
+            }
+        }
     }
 }
