@@ -5,7 +5,7 @@ namespace UIFrameWork
     /// </summary>
     public enum SysEventID
     {
-        SysID_ShowAlpha = 29,
-        SysID_HideAlpha = 30
+        SysID_ShowAlpha = 37,
+        SysID_HideAlpha = 38
     }
 }

@@ -165,7 +165,8 @@ namespace Game.Tests
 
         /// <summary>
         /// config.dat with a new-chapter save in slot 1, a save in slot 2 and slot 3 empty, read
-        /// as the game reads it; then the load screen from the pause menu of a chapter.
+        /// as the game reads it; then the load screen from the pause menu of a chapter played
+        /// from slot 1.
         /// </summary>
         static void loadScreen()
         {
@@ -176,6 +177,7 @@ namespace Game.Tests
                 + "{\"Type\":2,\"isNewChapter\":false,\"SceneName\":\"Chapter0\",\"Index\":3,\"time\":\"2026-02-03 11:12:13\",\"percent\":\"0.25\"}]}");
             GConfig.Instance.init();
             go(Example.StartScene.Chapter0);
+            scenes.savetype = saveType.FIRSSAVE;
             key(KeyCode.Escape);
             click("Setting(Clone)/Load");
         }
@@ -191,6 +193,8 @@ namespace Game.Tests
             Assert.Equal(LanguageManager.Instance.getLocalization(901), text("Load(Clone)/2/heart/chapter"));
             Assert.Equal("", text("Load(Clone)/3/time"));
 
+            click("Load(Clone)/1/heart");
+            Assert.False(GameObject.Find("Load(Clone)/1/delete").GetComponent<UIButton>().interactable);
             click("Load(Clone)/2/heart");
             click("Load(Clone)/2/delete");
             Assert.Equal(LanguageManager.Instance.getLocalization(920), text("MessageUI(Clone)/text"));
