@@ -125,5 +125,117 @@ namespace Game
                 }
             }
         }
+            /// <summary>
+        /// The mean colour (0-1) of that system's particles in the fixture's shape; black when there are none.
+        /// </summary>
+        public Color getAvarageColor(LPFixture fixture, int systemIndex)
+        {
+            int count = getParticleNum(fixture, systemIndex);
+            if (count == 0)
+            {
+                return new Color(0, 0, 0, 0);
+            }
+            Transform t = fixture.transform;
+            IntPtr sys = LpMan.getParticle(systemIndex).GetPtr();
+            int[] indices = new int[count + 1];
+            Marshal.Copy(LPAPIParticleSystems.GetParticlesInShape(LpMan.GetPtr(), sys, fixture.GetShape(), t.position.x, t.position.y,
+                t.eulerAngles.z * Mathf.Deg2Rad), indices, 0, count + 1);
+            float[] details = new float[count * 4 + 1];
+            Marshal.Copy(LPAPIParticles.GetSelectedParticlesDetails(sys, indices, false, true, false, false, false, false), details, 0, details.Length);
+            float[] sum = new float[4];
+            for (int i = 0; i < count * 4; i++)
+            {
+                sum[i % 4] += details[1 + i];
+            }
+            return new Color(sum[0], sum[1], sum[2], sum[3]) * (1f / (255f * count));
+        }
+
+        /// <summary>
+        /// How near a colour is to the target, 0 to 1: one less the largest channel difference once both are scaled
+        /// to their brightest channel, so a darker or thinner mix of the same hue still gives 1. Black gives 0.
+        /// </summary>
+        public float getColorPercent(Color target, Color color)
+        {
+            float t = Mathf.Max(target.r, Mathf.Max(target.g, target.b));
+            float c = Mathf.Max(color.r, Mathf.Max(color.g, color.b));
+            if (t <= 0f || c <= 0f)
+            {
+                return 0f;
+            }
+            float diff = Mathf.Max(Mathf.Abs(target.r / t - color.r / c), Mathf.Max(Mathf.Abs(target.g / t - color.g / c), Mathf.Abs(target.b / t - color.b / c)));
+            return 1f - diff;
+        }
+
+        /// <summary>
+        /// Pauses every liquid trigger and event in the scene, so that an FC game's liquid sets none of them off.
+        /// </summary>
+        public void CloseAllTrigger()
+        {
+            foreach (FrameWork.BaseEvent e in UnityEngine.Object.FindObjectsOfType<FrameWork.BaseEvent>())
+            {
+                e.isPause = true;
+            }
+        }
+
+        public void openAllTrigger()
+        {
+            foreach (FrameWork.BaseEvent e in UnityEngine.Object.FindObjectsOfType<FrameWork.BaseEvent>())
+            {
+                e.isPause = false;
+            }
+        }
+
+        /// <summary>
+        /// Whether particles of any system lie in the box, while it is not dirty from a recent change.
+        /// </summary>
+        public bool exisParticleEx(LPFixtureBox box)
+        {
+            return box != null && !box.isDirty && exisParticle(box);
+        }
+
+        public bool exisParticleColor(LPFixtureBox box, int systemIndex, Color color)
+        {
+            return getAllParticleInShape(box, systemIndex).Exists(particle => particle._Color == color);
+        }
+
+        /// <summary>
+        /// The particles of that system that lie in the fixture's shape.
+        /// </summary>
+        public List<LPParticle> getAllParticleInShape(LPFixture fixture, int systemIndex)
+        {
+            List<LPParticle> list = new List<LPParticle>();
+            LPParticleSystem system = LpMan == null || fixture == null ? null : LpMan.getParticle(systemIndex);
+            if (system == null)
+            {
+                return list;
+            }
+            int[] found = system.GetParticlesInShape(fixture.GetShape(), fixture.transform);
+            for (int i = 1; i <= found[0]; i++)
+            {
+                list.Add(system.Particles[found[i]]);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// The mean colour of the particles, channels 0-1; clear when there are none.
+        /// </summary>
+        public Color getAvarageColor(List<LPParticle> particles)
+        {
+            Color sum = Color.clear;
+            foreach (LPParticle particle in particles)
+            {
+                sum += particle._Color;
+            }
+            return particles.Count == 0 ? sum : sum * (1f / particles.Count);
+        }
+
+        /// <summary>
+        /// The distance between two colours' red, green and blue, in the colours' own scale.
+        /// </summary>
+        public float getCompColor2(Color a, Color b)
+        {
+            return Mathf.Sqrt((a.r - b.r) * (a.r - b.r) + (a.g - b.g) * (a.g - b.g) + (a.b - b.b) * (a.b - b.b));
+        }
     }
 }

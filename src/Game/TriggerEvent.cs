@@ -44,7 +44,7 @@ namespace  Game
         /// <summary>
         /// The getter copies the inspector flag into triggerData every read.
         /// </summary>
-        public bool IsShow { get { triggerData.isShow = isShow; return triggerData.isShow; } set { isShow = value; triggerData.isShow = value; } }
+        public bool IsShow { get { triggerData.isShow = isShow; return triggerData.isShow; } set { triggerData.isShow = isShow = value; } }
 
         public bool controlSensor = false;
         public bool checkEmpty = false;

@@ -28,6 +28,15 @@ namespace Game
         private InventoryCollectionUI _collection;
         private InventoryEntranceView _collectionEntrance;
 
+        private ViewManager()
+        {
+            BootStrap boot = ABootStrap.GetInstance<BootStrap>();
+            if (boot != null)
+            {
+                boot.onUpdate += onEscape;
+            }
+        }
+
         public static ViewManager GetInstance()
         {
             if (_instance == null)
@@ -110,6 +119,18 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Escape in a chapter, with no window shown, opens the pause menu.
+        /// </summary>
+        private void onEscape()
+        {
+            DWSceneManager scenes = DWSceneManager.Instance;
+            if (Input.GetKeyDown(KeyCode.Escape) && !isHaveUI() && !scenes.isLogoScene && !scenes.isExtraGameScene)
+            {
+                ShowWindow(WindowID.WindowID_Setting);
+            }
+        }
+
         public bool isHaveUI()
         {
             return _shown.Exists(w => w != null && w.gameObject.activeInHierarchy);
@@ -177,11 +198,16 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The panel is hidden until shown, so it is looked up beside its entrance, as InventoryMask
+        /// finds the entrance beside it.
+        /// </summary>
         public void showCollection(bool show)
         {
             if (_collection == null)
             {
-                _collection = Object.FindObjectOfType<InventoryCollectionUI>();
+                InventoryEntranceView entrance = Object.FindObjectOfType<InventoryEntranceView>();
+                _collection = entrance != null ? entrance.transform.parent.GetComponentInChildren<InventoryCollectionUI>(true) : null;
             }
             if (_collection != null)
             {
