@@ -91,6 +91,7 @@ namespace Game.Tests
         [Fact]
         public void J03_options_sliders_set_volumes_and_save_on_release_resolution_steps_and_applies()
         {
+            Screen.SetResolution(1920, 1080, true);
             title();
             click("Canvas/LogoView/options");
             UISlider sound = GameObject.Find("Canvas/Options(Clone)/sound").GetComponent<UISlider>();
@@ -105,7 +106,6 @@ namespace Game.Tests
             Assert.Equal(30, (int)JsonHelper.readFile("config.dat")["soundVolume"]);
             Assert.Equal(60, (int)JsonHelper.readFile("config.dat")["musicVolume"]);
 
-            Screen.SetResolution(1920, 1080, true);
             click("Canvas/Options(Clone)/resolution/Right");
             Assert.Equal("1920x1080", text("Canvas/Options(Clone)/resolution/progress"));
             click("Canvas/Options(Clone)/resolution/Left");
@@ -196,6 +196,7 @@ namespace Game.Tests
             click("Load(Clone)/1/heart");
             Assert.False(GameObject.Find("Load(Clone)/1/delete").GetComponent<UIButton>().interactable);
             click("Load(Clone)/2/heart");
+            Assert.NotNull(GameObject.Find("Load(Clone)/2/load"));
             click("Load(Clone)/2/delete");
             Assert.Equal(LanguageManager.Instance.getLocalization(920), text("MessageUI(Clone)/text"));
             click("MessageUI(Clone)/cancel");
