@@ -91,6 +91,7 @@ namespace Game.Tests
         [Fact]
         public void J03_options_sliders_set_volumes_and_save_on_release_resolution_steps_and_applies()
         {
+            Screen.SetResolution(1920, 1080, true);
             title();
             click("Canvas/LogoView/options");
             UISlider sound = GameObject.Find("Canvas/Options(Clone)/sound").GetComponent<UISlider>();
@@ -105,7 +106,6 @@ namespace Game.Tests
             Assert.Equal(30, (int)JsonHelper.readFile("config.dat")["soundVolume"]);
             Assert.Equal(60, (int)JsonHelper.readFile("config.dat")["musicVolume"]);
 
-            Screen.SetResolution(1920, 1080, true);
             click("Canvas/Options(Clone)/resolution/Right");
             Assert.Equal("1920x1080", text("Canvas/Options(Clone)/resolution/progress"));
             click("Canvas/Options(Clone)/resolution/Left");
@@ -165,7 +165,8 @@ namespace Game.Tests
 
         /// <summary>
         /// config.dat with a new-chapter save in slot 1, a save in slot 2 and slot 3 empty, read
-        /// as the game reads it; then the load screen from the pause menu of a chapter.
+        /// as the game reads it; then the load screen from the pause menu of a chapter played
+        /// from slot 1.
         /// </summary>
         static void loadScreen()
         {
@@ -176,6 +177,7 @@ namespace Game.Tests
                 + "{\"Type\":2,\"isNewChapter\":false,\"SceneName\":\"Chapter0\",\"Index\":3,\"time\":\"2026-02-03 11:12:13\",\"percent\":\"0.25\"}]}");
             GConfig.Instance.init();
             go(Example.StartScene.Chapter0);
+            scenes.savetype = saveType.FIRSSAVE;
             key(KeyCode.Escape);
             click("Setting(Clone)/Load");
         }
@@ -191,7 +193,10 @@ namespace Game.Tests
             Assert.Equal(LanguageManager.Instance.getLocalization(901), text("Load(Clone)/2/heart/chapter"));
             Assert.Equal("", text("Load(Clone)/3/time"));
 
+            click("Load(Clone)/1/heart");
+            Assert.False(GameObject.Find("Load(Clone)/1/delete").GetComponent<UIButton>().interactable);
             click("Load(Clone)/2/heart");
+            Assert.NotNull(GameObject.Find("Load(Clone)/2/load"));
             click("Load(Clone)/2/delete");
             Assert.Equal(LanguageManager.Instance.getLocalization(920), text("MessageUI(Clone)/text"));
             click("MessageUI(Clone)/cancel");
