@@ -55,7 +55,7 @@ public class LiquidSoundDetecor : MonoBehaviour
             // The shape is placed in the plane by x, y position and z rotation only.
             IntPtr selectedParticles = LPAPIParticleSystems.GetParticlesInShape(Game.LiquidManager.instance.LpMan.GetPtr(), sys.GetPtr(),
                 checkBoxs[i].GetShape(), checkBoxs[i].transform.position.x, checkBoxs[i].transform.position.y, 
-                checkBoxs[i].transform.rotation.eulerAngles.z);
+                checkBoxs[i].transform.rotation.eulerAngles.z * Mathf.Deg2Rad);
             
             int[] selectParticlesCount = new int[1];
             // The native result starts with an int holding the number of selected particles; only
