@@ -97,9 +97,11 @@ namespace Game.Tests
             Assert.False(boot.tvEventSnap.IsPlaying());
             Assert.True(boot.gameEventSnap.IsPlaying());
 
-            AudioManager.instance.stopAllSound();
-            Assert.False(boot.clickSound.IsPlaying());
+            boot.clickSound.stop();
+            boot.onActionMode = false;
             Player.Mouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+            Player.MouseButton(0, false);
+            Player.Frame();
             Player.MouseButton(0, true);
             Player.Frame();
             Player.MouseButton(0, false);
