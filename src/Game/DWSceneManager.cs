@@ -375,6 +375,7 @@ namespace Game
 		public void LoadNexeScene()
 		{
 			isResume = false;
+			isNewChapter = false;
 			// Any scene other than Chapter0 leads back to Chapter0.
 			if (curScene == UIResourceDefine.SceneInBuild [SceneID.SceneID_Chapter0]) {
 				loadScene (UIResourceDefine.SceneInBuild [SceneID.SceneID_Chapter1]);

@@ -25,9 +25,7 @@ namespace Game.Tests
             System.Console.SetOut(log);
             try
             {
-                Stage.start();
-                DWSceneManager scenes = Singleton<DWSceneManager>.Instance;
-                scenes.savetype = saveType.NONE;
+                DWSceneManager scenes = SaveTests.newGame(saveType.NONE);
                 scenes.loadScene("Chapter0");
                 Player.Frame(300);
                 CameraView view = Object.FindObjectOfType<CameraView>();

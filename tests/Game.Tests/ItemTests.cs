@@ -14,7 +14,7 @@ namespace Game.Tests
         /// template "Item" (background, button, icon, description, a name label), the scroll strip and the
         /// shared description panel.
         /// </summary>
-        static ItemView bar()
+        internal static ItemView bar()
         {
             BootStrap boot = ABootStrap.GetInstance<BootStrap>();
             if (boot == null)

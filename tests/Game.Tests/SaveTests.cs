@@ -16,6 +16,22 @@ namespace Game.Tests
             return Path.Combine(Application.persistentDataPath, name);
         }
 
+        /// <summary>
+        /// The game started, and a new game in the given slot set up as the load screen sets it before it
+        /// loads a chapter.
+        /// </summary>
+        internal static DWSceneManager newGame(saveType type)
+        {
+            Stage.start();
+            DWSceneManager scenes = Singleton<DWSceneManager>.Instance;
+            scenes.isResume = false;
+            scenes.isNewChapter = false;
+            scenes.isNeedSave = true;
+            scenes.percent = 0;
+            scenes.savetype = type;
+            return scenes;
+        }
+
         [Fact]
         public void J08_config_defaults_written_when_absent_and_settings_read_back()
         {
@@ -92,10 +108,7 @@ namespace Game.Tests
         [Fact]
         public void J10_checkpoint_trigger_writes_the_slot_once_per_trigger()
         {
-            Stage.start();
-            DWSceneManager scenes = Singleton<DWSceneManager>.Instance;
-            scenes.savetype = saveType.THIRDSAVE;
-            scenes.percent = 0;
+            DWSceneManager scenes = newGame(saveType.THIRDSAVE);
             scenes.loadScene("Chapter0");
             Player.Frame(2);
             TriggerEvent liquidTrigger = Stage.make("trigger", typeof(LPFixtureBox), typeof(TriggerEvent)).GetComponent<TriggerEvent>();
@@ -135,11 +148,7 @@ namespace Game.Tests
         [Fact]
         public void J11_chapter_start_and_portal_saves()
         {
-            Stage.start();
-            DWSceneManager scenes = Singleton<DWSceneManager>.Instance;
-            scenes.savetype = saveType.SCCONDSAVE;
-            scenes.isNeedSave = true;
-            scenes.percent = 0.5f;
+            DWSceneManager scenes = newGame(saveType.SCCONDSAVE);
             scenes.loadScene("Chapter1");
             Player.Frame(2);
             Assert.False(File.Exists(dataFile("SCCONDSAVE_new.dat")));
@@ -197,18 +206,27 @@ namespace Game.Tests
             saved.saveFish = fish;
         }
 
+        static void pick(int id)
+        {
+            PickItemEvent item = PickItemEvent.GetItemByItemId(id);
+            item.autoClick = true;
+            EventManager.dispatchEvent((int)ItemController.EItemSatuts.ItemPick, item);
+        }
+
         [Fact]
         public void J12_loading_a_slot_restores_the_saved_scene()
         {
-            Stage.start();
-            DWSceneManager scenes = Singleton<DWSceneManager>.Instance;
+            DWSceneManager scenes = newGame(saveType.FIRSSAVE);
+            ItemTests.bar();
+            ItemController items = EventManager.getController<ItemController>();
             System.Action chapter = Player.Scenes["Chapter0"];
             Player.Scenes["Chapter0"] = () => { chapter(); savedScene(); };
             try
             {
-                scenes.savetype = saveType.FIRSSAVE;
+                items.allclear(true);
                 scenes.loadScene("Chapter0");
                 Player.Frame(2);
+                pick(1);
                 SaveGameObject saved = Object.FindObjectOfType<SaveGameObject>();
                 saved.saveObjList[0].transform.position = new Vector3(2, 3, 0);
                 saved.saveGateList[0].activeClick(true);
@@ -222,8 +240,12 @@ namespace Game.Tests
                 Player.Click(saveTrigger(GameEventID.GameEvent_SceneSave, "40,3,4,0", 5));
                 waitSave();
 
+                // as the load screen does
+                items.allclear(true);
                 scenes.loadLastScene(saveType.FIRSSAVE);
                 Player.Frame(3);
+                Assert.True(items.AllModels.ContainsKey(1));
+                Assert.False(items.AllModels.ContainsKey(3));
                 saved = Object.FindObjectOfType<SaveGameObject>();
                 Assert.Equal(new Vector3(2, 3, 0), saved.saveObjList[0].transform.position);
                 Assert.Equal("box", saved.saveObjList[0].name);
@@ -240,6 +262,49 @@ namespace Game.Tests
                 Assert.Equal(new Vector3(3, 4, 0), view.transform.position);
                 Assert.Equal(20f, Camera.main.fieldOfView);
                 Assert.Equal(CameraState.OUTMASK, view.curCameraState);
+            }
+            finally
+            {
+                Player.Scenes["Chapter0"] = chapter;
+            }
+        }
+    
+        [Fact]
+        public void J12_a_chapter_start_slot_restores_its_items_and_collection_once()
+        {
+            DWSceneManager scenes = newGame(saveType.SCCONDSAVE);
+            ItemTests.bar();
+            ItemController items = EventManager.getController<ItemController>();
+            CollectionManager collection = Singleton<CollectionManager>.Instance;
+            System.Action chapter = Player.Scenes["Chapter0"];
+            Player.Scenes["Chapter0"] = () => { chapter(); savedScene(); };
+            try
+            {
+                items.allclear(true);
+                collection.clearCollection();
+                scenes.loadScene("Chapter0");
+                Player.Frame(2);
+                pick(1);
+                collection.addCollection(51);
+                Player.Frame(110);
+                collection.addCollection(52);
+
+                // as the load screen starts a chapter-start slot
+                items.allclear(true);
+                collection.clearCollection();
+                scenes.isResume = false;
+                scenes.isNewChapter = true;
+                scenes.loadScene("Chapter0");
+                Player.Frame(3);
+                Assert.True(items.AllModels.ContainsKey(1));
+                Assert.Equal(new List<int> { 51 }, collection.getAllCollection());
+                Assert.Equal(Vector3.zero, Object.FindObjectOfType<Fish>().transform.position);
+
+                // the next chapter keeps what was gained since
+                collection.addCollection(52);
+                scenes.LoadNexeScene();
+                Player.Frame(3);
+                Assert.Equal(new List<int> { 51, 52 }, collection.getAllCollection());
             }
             finally
             {

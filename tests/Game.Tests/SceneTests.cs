@@ -12,8 +12,7 @@ namespace Game.Tests
         [Fact]
         public void J09_scene_loads_run_the_scene_setup_and_answer_for_the_loaded_scene()
         {
-            Stage.start();
-            DWSceneManager scenes = Singleton<DWSceneManager>.Instance;
+            DWSceneManager scenes = SaveTests.newGame(saveType.NONE);
             BootStrap boot = ABootStrap.GetInstance<BootStrap>();
 
             boot.inReloading = true;
