@@ -121,6 +121,26 @@ namespace Example
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             makeCanvas();
             makeCamera().AddComponent<CameraView>();
+            makeFCGameView();
+            new GameObject("FCGameSceneLauncher").AddComponent<FCGameSceneLauncher>();
+        }
+
+        /// <summary>
+        /// The liquid world and the FC game host with its overlays; the games are prefabs it loads.
+        /// </summary>
+        public static FCGameView makeFCGameView()
+        {
+            new GameObject("LPManager").AddComponent<LPManager>();
+            GameObject view = new GameObject("FCGameView");
+            view.SetActive(false);
+            child(view, "youwin");
+            child(view, "gameover");
+            GameObject multi = child(view, "mutilGame");
+            child(multi, "player1_win");
+            child(multi, "player2_win");
+            FCGameView host = view.AddComponent<FCGameView>();
+            view.SetActive(true);
+            return host;
         }
 
         /// <summary>

@@ -1,0 +1,347 @@
+using System;
+using System.Linq;
+using FrameWork;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FCGameTests
+    {
+        static GameObject child(GameObject parent, string name, params Type[] components)
+        {
+            GameObject obj = new GameObject(name, components);
+            obj.transform.SetParent(parent.transform, false);
+            return obj;
+        }
+
+        static GameObject button(GameObject parent, string name)
+        {
+            return child(parent, name, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(SceneButton));
+        }
+
+        /// <summary>
+        /// An inactive root registered as the Resources prefab at that path.
+        /// </summary>
+        static GameObject prefab(string path)
+        {
+            GameObject root = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            root.SetActive(false);
+            Player.Assets[path] = root;
+            return root;
+        }
+
+        static FCGameView chapterWithConsole()
+        {
+            FCGameView view = null;
+            Stage.load(() => view = Example.StartScene.makeFCGameView());
+            Player.Frame();
+            return view;
+        }
+
+        static void play(int gameId)
+        {
+            EventManager.dispatchEvent((int)BootStrap.BOOTSTPAPEVENT.PLAY_EXTRA_GAME, gameId);
+            Player.Frame();
+        }
+
+        static bool shown(FCGameView view, string path)
+        {
+            return view.transform.Find(path).gameObject.activeSelf;
+        }
+
+        static void press(KeyCode key)
+        {
+            Player.Key(key, true);
+            Player.Frame();
+            Player.Key(key, false);
+        }
+
+        static TetrisGame tetrisPrefab()
+        {
+            GameObject root = prefab("Prefab/Tetris");
+            TetrisGame game = root.AddComponent<TetrisGame>();
+            GameObject ui = child(root, "TerisUI");
+            foreach (string name in new[] { "continue", "restart", "exit", "singler", "multi" })
+            {
+                button(ui, name);
+            }
+            game.terisUI = ui.AddComponent<TerisUI>();
+            game.terisUI.terisGame = game;
+            game.player01 = board(root, "player01");
+            game.player02 = board(root, "player02");
+            return game;
+        }
+
+        static TetrisPlayer board(GameObject root, string name)
+        {
+            GameObject obj = child(root, name);
+            TetrisPlayer player = obj.AddComponent<TetrisPlayer>();
+            player.block = child(obj, "block", typeof(SpriteRenderer));
+            player.textLines = child(obj, "lines", typeof(TextMesh)).GetComponent<TextMesh>();
+            return player;
+        }
+
+        static Vector3[] piece(Transform board)
+        {
+            return Enumerable.Range(0, 4).Select(i => board.Find("piece" + i).localPosition).ToArray();
+        }
+
+        static SpriteRenderer cell(Transform board, int x, int y)
+        {
+            return board.Find(x + "_" + y).GetComponent<SpriteRenderer>();
+        }
+
+        static int filled(Transform board)
+        {
+            int count = 0;
+            for (int y = 0; y < 20; y++)
+            {
+                for (int x = 0; x < 10; x++)
+                {
+                    count += cell(board, x, y).enabled ? 1 : 0;
+                }
+            }
+            return count;
+        }
+
+        [Fact]
+        public void J28_single_tetris_piece_falls_moves_rotates_and_drops_and_a_full_row_clears_and_wins()
+        {
+            FCGameView view = chapterWithConsole();
+            LiquidManager.instance.LpMan.SetWorldGravity(new Vector2(0f, 9.8f));
+            tetrisPrefab().linesToWin = 1;
+            play(Constant.ITEM_TETRIS_GAME);
+            Transform game = view.transform.Find("Tetris");
+            Assert.Equal(new Vector3(0f, -9.8f, 0f), LiquidManager.instance.LpMan.getWorldGravity());
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(game.Find("TerisUI/continue").gameObject.activeSelf);
+
+            Player.Click(game.Find("TerisUI/singler").gameObject);
+            Transform board = game.Find("player01");
+            Assert.False(game.Find("TerisUI").gameObject.activeSelf);
+            Assert.False(game.Find("player02").gameObject.activeSelf);
+            Assert.Equal(18f, piece(board).Min(p => p.y));
+            Player.Frame(26);
+            Assert.Equal(17f, piece(board).Min(p => p.y));
+            float left = piece(board).Min(p => p.x);
+            press(KeyCode.LeftArrow);
+            Assert.Equal(left - 1, piece(board).Min(p => p.x));
+
+            Player.Frame(78);
+            Vector3[] before = piece(board);
+            press(KeyCode.UpArrow);
+            Vector3[] after = piece(board);
+            Assert.Equal(before.Max(p => p.x) - before.Min(p => p.x), after.Max(p => p.y) - after.Min(p => p.y));
+            Assert.Equal(before.Max(p => p.y) - before.Min(p => p.y), after.Max(p => p.x) - after.Min(p => p.x));
+
+            float bottom = after.Min(p => p.y);
+            int[] gap = after.Where(p => p.y == bottom).Select(p => (int)p.x).ToArray();
+            for (int x = 0; x < 10; x++)
+            {
+                cell(board, x, 0).enabled = !gap.Contains(x);
+            }
+            press(KeyCode.DownArrow);
+            Assert.Equal(4 - gap.Length, filled(board));
+            Assert.Equal("1", board.Find("lines").GetComponent<TextMesh>().text);
+            Assert.True(shown(view, "youwin"));
+            Assert.Contains(Constant.ITEM_TETRIS_GAME, Singleton<GConfig>.Instance.betaExtraGame);
+
+            Player.Frame(260);
+            Assert.True(game == null);
+            Assert.False(shown(view, "youwin"));
+            Assert.Equal(new Vector3(0f, 9.8f, 0f), LiquidManager.instance.LpMan.getWorldGravity());
+        }
+
+        [Fact]
+        public void J28_two_player_tetris_the_board_that_tops_out_loses_and_the_other_side_wins()
+        {
+            FCGameView view = chapterWithConsole();
+            tetrisPrefab();
+            play(Constant.ITEM_TETRIS_GAME);
+            Transform game = view.transform.Find("Tetris");
+            Player.Click(game.Find("TerisUI/multi").gameObject);
+            Transform one = game.Find("player01");
+            Transform two = game.Find("player02");
+            Assert.True(two.gameObject.activeSelf);
+
+            float left = piece(two).Min(p => p.x);
+            press(KeyCode.LeftArrow);
+            press(KeyCode.A);
+            Assert.Equal(left - 1, piece(two).Min(p => p.x));
+            for (int y = 0; y < 18; y++)
+            {
+                for (int x = 0; x < 9; x++)
+                {
+                    cell(one, x, y).enabled = true;
+                }
+            }
+            press(KeyCode.S);
+            Assert.True(shown(view, "mutilGame/player2_win"));
+            Assert.False(shown(view, "mutilGame/player1_win") || shown(view, "gameover"));
+            Assert.Contains(Constant.ITEM_TETRIS_GAME, Singleton<GConfig>.Instance.betaExtraGame);
+            Vector3[] still = piece(two);
+            Player.Frame(60);
+            Assert.Equal(still, piece(two));
+        }
+
+        [Fact]
+        public void J28_tetris_menu_pauses_continues_restarts_in_the_same_mode_and_exits()
+        {
+            FCGameView view = chapterWithConsole();
+            tetrisPrefab();
+            play(Constant.ITEM_TETRIS_GAME);
+            Transform game = view.transform.Find("Tetris");
+            Player.Click(game.Find("TerisUI/multi").gameObject);
+
+            press(KeyCode.Escape);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(game.Find("TerisUI/continue").gameObject.activeSelf && game.Find("TerisUI/restart").gameObject.activeSelf);
+            Assert.False(game.Find("TerisUI/singler").gameObject.activeSelf);
+            Player.Click(game.Find("TerisUI/continue").gameObject);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(game.Find("TerisUI").gameObject.activeSelf);
+
+            press(KeyCode.Escape);
+            Player.Click(game.Find("TerisUI/restart").gameObject);
+            Player.Frame(60);
+            Assert.True(game == null);
+            game = view.transform.Find("Tetris");
+            Assert.False(game.Find("TerisUI").gameObject.activeSelf);
+            Assert.True(game.Find("player02").gameObject.activeSelf);
+            Assert.Equal(18f, piece(game.Find("player02")).Min(p => p.y));
+
+            press(KeyCode.Escape);
+            Player.Click(game.Find("TerisUI/exit").gameObject);
+            Player.Frame();
+            Assert.True(game == null);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        static T at<T>(GameObject parent, string name, float x) where T : Component
+        {
+            GameObject obj = child(parent, name, typeof(T));
+            obj.transform.position = new Vector3(x, 0f, 0f);
+            return obj.GetComponent<T>();
+        }
+
+        /// <summary>
+        /// Slimes A spawn at spawnA, B at spawnB, on their timers; the destroyers stand at -3 and 3; one jelly point
+        /// makes a purple jelly at 0.5 + 2 s; a pipe links the boxes at 5 and -5.
+        /// </summary>
+        static Mariobros marioPrefab(float spawnA, float spawnB, params float[] timesA)
+        {
+            GameObject root = prefab("Prefab/Mariobros/mariobros");
+            GameObject slime = child(root, "slime");
+            at<LPParticleGroupCircle>(slime, "slimeA", 0f).gameObject.AddComponent<Slime>();
+            at<LPParticleGroupCircle>(slime, "slimeB", 0f).gameObject.AddComponent<Slime>().type = Slime.Slime_Type.SLIMEB;
+            at<Transform>(slime, "slimeSpwanA", spawnA);
+            at<Transform>(slime, "slimeSpwanB", spawnB);
+            at<LPFixtureCircle>(slime, "jellyA", 0f).gameObject.AddComponent<LPBody>();
+            at<LPFixtureCircle>(slime, "jellyB", 0f).gameObject.AddComponent<LPBody>();
+            button(child(root, "trigger"), "bgPower");
+            at<Transform>(root, "Destroyer", -3f);
+            at<Transform>(root, "Destroyer1", 3f);
+            GameObject ui = child(root, "MariobrosUI");
+            Mariobros game = root.AddComponent<Mariobros>();
+            game.SlimeTimeA.AddRange(timesA);
+            game.SlimeTimeB.Add(1f);
+            game.jellyPoints = child(root, "jellyPoints");
+            at<JellyConfig>(game.jellyPoints, "point", -1f).timeList.Add(0.5f);
+            game.m_purpleParticleSys = child(root, "purple", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            game.m_yellowParticleSys = child(root, "yellow", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            game.m_textPurpleSlimeNum = child(root, "purpleNum", typeof(TextMesh)).GetComponent<TextMesh>();
+            game.m_textYellowSlimeNum = child(root, "yellowNum", typeof(TextMesh)).GetComponent<TextMesh>();
+            game._spriteFullPower = Resources.Load<Sprite>("full");
+            game._spriteHalfPower = Resources.Load<Sprite>("half");
+            game.wrongTag = child(root, "wrongTag");
+            MariobrosUI menu = ui.AddComponent<MariobrosUI>();
+            menu.btnContinue = button(ui, "continue");
+            menu.btnRestart = button(ui, "restart");
+            menu.btnExit = button(ui, "exit");
+            menu.btnNewGame = button(ui, "newgame");
+            game.objMariobrosUI = ui;
+            GameObject pipe = child(root, "pipe");
+            child(at<LPFixtureBox>(pipe, "Left", -5f).gameObject, "point").transform.position = new Vector3(6f, 0f, 0f);
+            child(at<LPFixtureBox>(pipe, "Right", 5f).gameObject, "point").transform.position = new Vector3(-6f, 0f, 0f);
+            pipe.AddComponent<MariobrosPotal>();
+            return game;
+        }
+
+        [Fact]
+        public void J29_mario_slimes_spawn_jelly_appears_power_clears_it_pipes_carry_water_and_all_slimes_destroyed_win()
+        {
+            FCGameView view = chapterWithConsole();
+            marioPrefab(-3f, 3f, 1f, 3f);
+            play(Constant.ITEM_MARIOBROS_GAME);
+            Transform game = view.transform.Find("mariobros");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(game.Find("MariobrosUI/continue").gameObject.activeSelf);
+            press(KeyCode.Escape);
+            Assert.Equal(0f, Time.timeScale);
+            Player.Click(game.Find("MariobrosUI/newgame").gameObject);
+            Assert.Equal(1f, Time.timeScale);
+
+            LPParticleSystem water = LiquidManager.instance.LpMan.getParticle((int)PolyID.SHOW);
+            water.CreateParticle(new LPParticle { Position = new Vector3(5f, 0f, 0f) });
+            Player.Frame();
+            Assert.Equal(-6f, water.Particles[0].Position.x, 3);
+            Assert.Equal(4f, water.Particles[0].Velocity.x);
+
+            Player.Frame(55);
+            Assert.Equal("1", game.Find("purpleNum").GetComponent<TextMesh>().text);
+            Assert.Equal("0", game.Find("yellowNum").GetComponent<TextMesh>().text);
+            Assert.False(shown(view, "youwin"));
+            Player.Frame(80);
+            Assert.NotNull(game.Find("jellyPoints/point/Jelly01"));
+            press(KeyCode.Escape);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(game.Find("MariobrosUI/continue").gameObject.activeSelf);
+            press(KeyCode.Escape);
+            Assert.Equal(1f, Time.timeScale);
+            Player.Click(game.Find("trigger/bgPower").gameObject);
+            Player.Frame();
+            Assert.Null(game.Find("jellyPoints/point/Jelly01"));
+            Assert.Equal("half", game.Find("trigger/bgPower").GetComponent<SpriteRenderer>().sprite.name);
+
+            Player.Frame(30);
+            Assert.True(shown(view, "youwin"));
+            Assert.Contains(Constant.ITEM_MARIOBROS_GAME, Singleton<GConfig>.Instance.betaExtraGame);
+            Player.Frame(260);
+            Assert.True(game == null);
+        }
+
+        [Fact]
+        public void J29_mario_slimes_meeting_lose_then_the_game_replays_and_the_menu_restarts_and_exits()
+        {
+            FCGameView view = chapterWithConsole();
+            marioPrefab(0f, 0.5f, 1f);
+            play(Constant.ITEM_MARIOBROS_GAME);
+            Transform game = view.transform.Find("mariobros");
+            Player.Click(game.Find("MariobrosUI/newgame").gameObject);
+            Player.Frame(55);
+            Assert.True(game.Find("wrongTag").gameObject.activeSelf);
+            Assert.Equal(0.25f, game.Find("wrongTag").position.x, 3);
+            Assert.Equal(0f, Time.timeScale);
+            Player.Frame(55);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(shown(view, "gameover"));
+            Player.Frame(210);
+            Assert.True(game == null);
+            game = view.transform.Find("mariobros");
+            Assert.False(shown(view, "gameover"));
+            Assert.True(game.Find("MariobrosUI/newgame").gameObject.activeSelf);
+
+            Player.Click(game.Find("MariobrosUI/newgame").gameObject);
+            press(KeyCode.Escape);
+            Player.Click(game.Find("MariobrosUI/restart").gameObject);
+            Player.Frame(60);
+            Assert.True(game == null);
+            game = view.transform.Find("mariobros");
+            Player.Click(game.Find("MariobrosUI/exit").gameObject);
+            Player.Frame();
+            Assert.True(game == null);
+        }
+    }
+}
