@@ -270,7 +270,7 @@ namespace Game
 				marioSlimeSound.play();
 			}
 			this._countB++;
-			if (this._countB < this.SlimeTimeB.Count)
+			if (this._countB < this.SlimeTimeB.Count && !this.isGameOver)
 			{
 				this.Invoke("SpawnB", this.SlimeTimeB[this._countB] - this.SlimeTimeB[this._countB - 1]);
 			}

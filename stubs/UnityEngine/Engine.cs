@@ -233,7 +233,7 @@ namespace UnityEngine
             if (parent != null) clone.transform.SetParent(parent, false);
             if (position.HasValue) clone.transform.position = position.Value;
             if (rotation.HasValue) clone.transform.rotation = rotation.Value;
-            if (source.activeSelfFlag && clone.activeInHierarchy)
+            if (source.activeSelfFlag && (clone.transform.parent == null || clone.transform.parent.gameObject.activeInHierarchy))
             {
                 clone.activeSelfFlag = false;
                 setActive(clone, true);

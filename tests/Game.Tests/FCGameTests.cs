@@ -16,18 +16,26 @@ namespace Game.Tests
             return obj;
         }
 
+        static GameObject hidden(GameObject parent, string name)
+        {
+            GameObject obj = child(parent, name);
+            obj.SetActive(false);
+            return obj;
+        }
+
         static GameObject button(GameObject parent, string name)
         {
             return child(parent, name, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(SceneButton));
         }
 
         /// <summary>
-        /// An inactive root registered as the Resources prefab at that path.
+        /// A root registered as the Resources prefab at that path, kept asleep under an inactive holder.
         /// </summary>
         static GameObject prefab(string path)
         {
-            GameObject root = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-            root.SetActive(false);
+            GameObject holder = new GameObject("assets");
+            holder.SetActive(false);
+            GameObject root = child(holder, path.Substring(path.LastIndexOf('/') + 1));
             Player.Assets[path] = root;
             return root;
         }
@@ -230,7 +238,7 @@ namespace Game.Tests
         /// Slimes A spawn at spawnA, B at spawnB, on their timers; the destroyers stand at -3 and 3; one jelly point
         /// makes a purple jelly at 0.5 + 2 s; a pipe links the boxes at 5 and -5.
         /// </summary>
-        static Mariobros marioPrefab(float spawnA, float spawnB, params float[] timesA)
+        static Mariobros marioPrefab(float spawnA, float spawnB, float[] timesA, params float[] timesB)
         {
             GameObject root = prefab("Prefab/Mariobros/mariobros");
             GameObject slime = child(root, "slime");
@@ -246,7 +254,7 @@ namespace Game.Tests
             GameObject ui = child(root, "MariobrosUI");
             Mariobros game = root.AddComponent<Mariobros>();
             game.SlimeTimeA.AddRange(timesA);
-            game.SlimeTimeB.Add(1f);
+            game.SlimeTimeB.AddRange(timesB);
             game.jellyPoints = child(root, "jellyPoints");
             at<JellyConfig>(game.jellyPoints, "point", -1f).timeList.Add(0.5f);
             game.m_purpleParticleSys = child(root, "purple", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
@@ -255,7 +263,7 @@ namespace Game.Tests
             game.m_textYellowSlimeNum = child(root, "yellowNum", typeof(TextMesh)).GetComponent<TextMesh>();
             game._spriteFullPower = Resources.Load<Sprite>("full");
             game._spriteHalfPower = Resources.Load<Sprite>("half");
-            game.wrongTag = child(root, "wrongTag");
+            game.wrongTag = hidden(root, "wrongTag");
             MariobrosUI menu = ui.AddComponent<MariobrosUI>();
             menu.btnContinue = button(ui, "continue");
             menu.btnRestart = button(ui, "restart");
@@ -273,7 +281,7 @@ namespace Game.Tests
         public void J29_mario_slimes_spawn_jelly_appears_power_clears_it_pipes_carry_water_and_all_slimes_destroyed_win()
         {
             FCGameView view = chapterWithConsole();
-            marioPrefab(-3f, 3f, 1f, 3f);
+            marioPrefab(-3f, 3f, new[] { 1f, 3f }, 1f);
             play(Constant.ITEM_MARIOBROS_GAME);
             Transform game = view.transform.Find("mariobros");
             Assert.Equal(0f, Time.timeScale);
@@ -316,7 +324,7 @@ namespace Game.Tests
         public void J29_mario_slimes_meeting_lose_then_the_game_replays_and_the_menu_restarts_and_exits()
         {
             FCGameView view = chapterWithConsole();
-            marioPrefab(0f, 0.5f, 1f);
+            marioPrefab(0f, 0.5f, new[] { 1f }, 1f, 2f, 3f);
             play(Constant.ITEM_MARIOBROS_GAME);
             Transform game = view.transform.Find("mariobros");
             Player.Click(game.Find("MariobrosUI/newgame").gameObject);
@@ -327,7 +335,9 @@ namespace Game.Tests
             Player.Frame(55);
             Assert.Equal(1f, Time.timeScale);
             Assert.True(shown(view, "gameover"));
-            Player.Frame(210);
+            Player.Frame(100);
+            Assert.Null(game.Find("slime/SpawnB2"));
+            Player.Frame(110);
             Assert.True(game == null);
             game = view.transform.Find("mariobros");
             Assert.False(shown(view, "gameover"));
@@ -340,6 +350,153 @@ namespace Game.Tests
             Assert.True(game == null);
             game = view.transform.Find("mariobros");
             Player.Click(game.Find("MariobrosUI/exit").gameObject);
+            Player.Frame();
+            Assert.True(game == null);
+        }
+
+        static BalloonFightBowl bowl(GameObject root, string name, float x)
+        {
+            GameObject obj = child(root, name, typeof(LPJointMouse));
+            obj.transform.position = new Vector3(x, 0f, 0f);
+            BalloonFightBowl bowl = obj.AddComponent<BalloonFightBowl>();
+            bowl.mj = obj.GetComponent<LPJointMouse>();
+            LPFixtureBox box = child(obj, "box", typeof(LPFixtureBox)).GetComponent<LPFixtureBox>();
+            box.Size = new Vector2(3f, 3f);
+            bowl.checkBoxs = new[] { box };
+            bowl.warningSignal = hidden(obj, "warning");
+            bowl.completeSignal = hidden(obj, "complete");
+            bowl.breakAnim = hidden(obj, "break");
+            bowl.bowlBg = child(obj, "bg");
+            bowl.bowlSprite = obj.AddComponent<SpriteRenderer>();
+            bowl.bowlAnimFrame = new[] { Resources.Load<Sprite>("crack1"), Resources.Load<Sprite>("crack2"), Resources.Load<Sprite>("crack3") };
+            return bowl;
+        }
+
+        /// <summary>
+        /// Bowls red at -4, purple at 0, blue at 4; the spill box below them; balloons every second.
+        /// </summary>
+        static BalloonFightGame balloonPrefab()
+        {
+            GameObject root = prefab("Prefab/BalloonFight/BalloonFight");
+            GameObject ui = child(root, "BalloonFightUI");
+            foreach (string name in new[] { "continue", "restart", "exit", "newgame" })
+            {
+                button(ui, name);
+            }
+            ui.AddComponent<BalloonFightUI>();
+            BalloonFightBowl red = bowl(root, "red", -4f);
+            BalloonFightBowl purple = bowl(root, "purple", 0f);
+            BalloonFightBowl blue = bowl(root, "blue", 4f);
+            LPFixtureBox spill = at<LPFixtureBox>(root, "spill", 0f);
+            spill.transform.position = new Vector3(0f, -10f, 0f);
+            spill.Size = new Vector2(20f, 3f);
+            root.AddComponent<BalloonFightGame>();
+            BalloonFightGame game = root.GetComponent<BalloonFightGame>();
+            game.redBowl = red;
+            game.purpleBowl = purple;
+            game.blueBowl = blue;
+            game.wholeContainer = spill;
+            game.m_statusText = child(root, "status", typeof(TextMesh)).GetComponent<TextMesh>();
+            game.m_waterObj = child(root, "water");
+            game.deadLine = child(root, "deadLine");
+            game.wrongTag = hidden(root, "wrongTag");
+            game.objBalloonFightUI = ui;
+            game.balloonCreateCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+            for (int type = 1; type <= 2; type++)
+            {
+                GameObject balloon = prefab("Prefab/BalloonFight/BalloonFightPlayer" + type);
+                balloon.AddComponent<BoxCollider>();
+                balloon.AddComponent<BalloonObject>();
+                LPParticleGroupCircle water = prefab(type == 1 ? "Prefab/BalloonFight/BalloonWaterBlue" : "Prefab/BalloonFight/BalloonWaterRed")
+                    .AddComponent<LPParticleGroupCircle>();
+                water.Radius = 0.5f;
+                water._Color = type == 1 ? Color.blue : Color.red;
+            }
+            return game;
+        }
+
+        /// <summary>
+        /// Waits for a balloon of that type (1 blue, 2 red) and bursts it on a dart at the point.
+        /// </summary>
+        static void burst(Transform game, int type, float x, float y)
+        {
+            Transform balloon = null;
+            for (int i = 0; i < 1000 && balloon == null; i++)
+            {
+                Player.Frame();
+                balloon = game.Find("player" + type);
+            }
+            balloon.position = new Vector3(x, y, 0f);
+            GameObject dart = new GameObject("dart", typeof(BoxCollider));
+            Player.Contact(balloon.gameObject, dart);
+            Player.Frame();
+        }
+
+        [Fact]
+        public void J30_balloon_fight_bursts_fill_three_bowls_of_the_right_colour_and_win()
+        {
+            FCGameView view = chapterWithConsole();
+            balloonPrefab();
+            play(Constant.ITEM_BALLOONFIGHT_GAME);
+            Transform game = view.transform.Find("BalloonFight");
+            Assert.Equal(0f, Time.timeScale);
+            Player.Click(game.Find("BalloonFightUI/newgame").gameObject);
+            Assert.Equal(1f, Time.timeScale);
+
+            LPParticleSystem liquid = LiquidManager.instance.LpMan.getParticle(3);
+            burst(game, 2, -4f, 0f);
+            int one = liquid.Particles.Count;
+            Assert.True(one >= 60);
+            Assert.Equal(Color.red, liquid.Particles[0]._Color);
+            burst(game, 1, 4f, 0f);
+            burst(game, 2, 0f, 0f);
+            Assert.False(shown(view, "youwin"));
+            burst(game, 1, 0f, 0f);
+            Assert.Equal(4 * one, liquid.Particles.Count);
+            Player.Frame(20);
+            Assert.True(game.Find("purple/complete").gameObject.activeSelf);
+            Assert.False(game.Find("red/warning").gameObject.activeSelf);
+            Assert.True(shown(view, "youwin"));
+            Assert.Contains(Constant.ITEM_BALLOONFIGHT_GAME, Singleton<GConfig>.Instance.betaExtraGame);
+        }
+
+        [Fact]
+        public void J30_balloon_fight_wrong_colour_warns_three_times_and_breaks_the_bowl_and_spilled_water_loses()
+        {
+            FCGameView view = chapterWithConsole();
+            balloonPrefab();
+            play(Constant.ITEM_BALLOONFIGHT_GAME);
+            Transform game = view.transform.Find("BalloonFight");
+            Player.Click(game.Find("BalloonFightUI/newgame").gameObject);
+            burst(game, 2, 4f, 0f);
+            Player.Frame(5);
+            Assert.True(game.Find("blue/warning").gameObject.activeSelf);
+            Assert.Equal("crack1", game.Find("blue").GetComponent<SpriteRenderer>().sprite.name);
+            burst(game, 2, 4f, 0f);
+            Player.Frame(5);
+            Assert.Equal("crack2", game.Find("blue").GetComponent<SpriteRenderer>().sprite.name);
+            burst(game, 2, 4f, 0f);
+            Player.Frame(5);
+            Assert.True(game.Find("blue/break").gameObject.activeSelf);
+            Assert.True(shown(view, "gameover"));
+            Player.Frame(250);
+            Assert.True(game == null);
+
+            game = view.transform.Find("BalloonFight");
+            Player.Click(game.Find("BalloonFightUI/newgame").gameObject);
+            burst(game, 1, 0f, -10f);
+            Player.Frame(20);
+            Assert.True(game.Find("wrongTag").gameObject.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+            Player.Frame(55);
+            Assert.True(shown(view, "gameover"));
+            Player.Frame(200);
+            game = view.transform.Find("BalloonFight");
+            Player.Click(game.Find("BalloonFightUI/newgame").gameObject);
+            press(KeyCode.Escape);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(game.Find("BalloonFightUI/restart").gameObject.activeSelf);
+            Player.Click(game.Find("BalloonFightUI/exit").gameObject);
             Player.Frame();
             Assert.True(game == null);
         }
