@@ -31,6 +31,7 @@ namespace Game
         
 
         private bool InNewGame = true;
+        public FCGameMenuUI() { }
         public FCGameMenuUI(bool inNewGame)
         {
         }

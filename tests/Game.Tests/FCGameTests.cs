@@ -29,12 +29,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A root registered as the Resources prefab at that path, kept asleep under an inactive holder.
+        /// A root registered as the Resources prefab at that path, kept asleep under an inactive holder that scene
+        /// loads leave.
         /// </summary>
         static GameObject prefab(string path)
         {
             GameObject holder = new GameObject("assets");
             holder.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(holder);
             GameObject root = child(holder, path.Substring(path.LastIndexOf('/') + 1));
             Player.Assets[path] = root;
             return root;
@@ -499,6 +501,59 @@ namespace Game.Tests
             Player.Click(game.Find("BalloonFightUI/exit").gameObject);
             Player.Frame();
             Assert.True(game == null);
+        }
+
+        static void menuPrefab()
+        {
+            GameObject root = prefab("Prefab/GameMenus/FCGameMenu");
+            foreach (string name in new[] { "tetris", "balloonfight", "mario", "twinbee", "exit" })
+            {
+                button(root, name);
+            }
+            FCGameMenuUI menu = root.AddComponent<FCGameMenuUI>();
+            menu.tetrisTag = child(root, "tetrisTag");
+            menu.balloonTag = child(root, "balloonTag");
+            menu.marioTag = child(root, "marioTag");
+            menu.twinbeeTag = child(root, "twinbeeTag");
+            menu.textBetaCode = child(root, "code", typeof(TextMesh)).GetComponent<TextMesh>();
+        }
+
+        [Fact]
+        public void J27_fc_scene_shows_the_menu_a_button_starts_its_game_and_a_win_returns_to_the_menu_with_the_game_tagged()
+        {
+            Stage.start();
+            System.Collections.Generic.List<int> won = Singleton<GConfig>.Instance.betaExtraGame;
+            won.RemoveAll(id => id == Constant.ITEM_MARIOBROS_GAME);
+            won.AddRange(new[] { Constant.ITEM_TETRIS_GAME, Constant.ITEM_BALLOONFIGHT_GAME, Constant.ITEM_TWINBEE_GAME });
+            menuPrefab();
+            marioPrefab(-3f, 3f, new[] { 1f }, 1f);
+            Singleton<DWSceneManager>.Instance.loadScene(UIFrameWork.UIResourceDefine.SceneInBuild[UIFrameWork.SceneID.SceneID_FCGame]);
+            Player.Frame(2);
+            FCGameView view = UnityEngine.Object.FindObjectOfType<FCGameView>();
+            Transform menu = view.transform.Find("FCGameMenu");
+            Assert.False(menu.Find("marioTag").gameObject.activeSelf);
+            Assert.True(menu.Find("tetrisTag").gameObject.activeSelf);
+            Assert.Equal("", menu.Find("code").GetComponent<TextMesh>().text);
+
+            Player.Click(menu.Find("mario").gameObject);
+            Player.Frame();
+            Assert.True(menu == null);
+            Transform game = view.transform.Find("mariobros");
+            Assert.True(game.Find("MariobrosUI/newgame").gameObject.activeSelf);
+            Player.Click(game.Find("MariobrosUI/newgame").gameObject);
+            Player.Frame(60);
+            Assert.True(shown(view, "youwin"));
+
+            Player.Frame(260);
+            Assert.True(game == null);
+            Assert.False(shown(view, "youwin"));
+            menu = view.transform.Find("FCGameMenu");
+            Assert.True(menu.Find("marioTag").gameObject.activeSelf);
+            Assert.NotEqual("", menu.Find("code").GetComponent<TextMesh>().text);
+
+            Player.Click(menu.Find("exit").gameObject);
+            Player.Frame(2);
+            Assert.Equal("Logo2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
     }
 }
