@@ -194,6 +194,8 @@ namespace Game.Tests
             Vector3[] still = piece(two);
             Player.Frame(60);
             Assert.Equal(still, piece(two));
+            Player.Frame(200);
+            Assert.True(game == null);
         }
 
         [Fact]
@@ -460,6 +462,8 @@ namespace Game.Tests
             Assert.False(game.Find("red/warning").gameObject.activeSelf);
             Assert.True(shown(view, "youwin"));
             Assert.Contains(Constant.ITEM_BALLOONFIGHT_GAME, Singleton<GConfig>.Instance.betaExtraGame);
+            Player.Frame(260);
+            Assert.True(game == null);
         }
 
         [Fact]
