@@ -559,5 +559,153 @@ namespace Game.Tests
             Player.Frame(2);
             Assert.Equal("Logo2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
+
+        static GameObject[] tips(GameObject root, string name)
+        {
+            return Enumerable.Range(0, 3).Select(i => hidden(root, name + i)).ToArray();
+        }
+
+        /// <summary>
+        /// The gun at the bottom aims up through its target; clouds every 3 s from 1.5 s; one bell wins.
+        /// </summary>
+        static void twinbeePrefab()
+        {
+            GameObject root = prefab("Prefab/Twinbee/Twinbee");
+            GameObject ui = child(root, "TwinbeeUI");
+            foreach (string name in new[] { "continue", "restart", "exit", "newgame" })
+            {
+                button(ui, name);
+            }
+            ui.AddComponent<TwinbeeUI>();
+            GameObject gun = child(root, "gun", typeof(BoxCollider), typeof(LPParticleGroupCircle));
+            gun.transform.localPosition = new Vector3(-4f, -2f, 0.2f);
+            Target target = child(gun, "target", typeof(Target)).GetComponent<Target>();
+            target.transform.localPosition = new Vector3(0f, 1f, 0f);
+            target.source = gun.transform;
+            TwinbeeEmitter emitter = gun.AddComponent<TwinbeeEmitter>();
+            emitter._pg = gun.GetComponent<LPParticleGroupCircle>();
+            emitter._target = target;
+            emitter.redParticle = child(gun, "red", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            emitter.blueParticle = child(gun, "blue", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            emitter.windParticle = child(gun, "wind");
+            TwinbeeGame game = root.AddComponent<TwinbeeGame>();
+            game.gunEmitter = emitter;
+            game.bgRender = child(root, "bg", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+            game.m_text = child(root, "bells", typeof(TextMesh)).GetComponent<TextMesh>();
+            game.m_text2 = child(root, "toWin", typeof(TextMesh)).GetComponent<TextMesh>();
+            game.wrongTag = hidden(root, "wrongTag");
+            game.objTwinbeeUI = ui;
+            game.cloudCreateCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+            game.shotInterval = 0.1f;
+            game.bellToWin = 1;
+            game.shotSpdLvTips = tips(root, "shotLv");
+            game.moveSpdLvTips = tips(root, "moveLv");
+
+            GameObject cloud = prefab("Prefab/Twinbee/Cloud");
+            TwinbeeCloud c = cloud.AddComponent<TwinbeeCloud>();
+            c.cloudBody = cloud.AddComponent<LPBody>();
+            c.fixture = cloud.AddComponent<LPFixtureBox>();
+            c.disappearAnim = hidden(cloud, "disappear");
+            c.cloudBg = child(cloud, "bg");
+            GameObject bell = prefab("Prefab/Twinbee/bell");
+            bell.AddComponent<BoxCollider>();
+            TwinbeeBell b = bell.AddComponent<TwinbeeBell>();
+            b.bellBody = bell.AddComponent<LPBody>();
+            bell.AddComponent<LPFixtureBox>();
+            b.bell = bell.AddComponent<SpriteRenderer>();
+            GameObject thunder = prefab("Prefab/Twinbee/thunder");
+            thunder.AddComponent<BoxCollider>();
+            thunder.AddComponent<TwinbeeThunder>();
+        }
+
+        [Fact]
+        public void J31_twinbee_gun_moves_and_fires_a_hit_cloud_drops_a_bell_that_hits_recolour_and_catching_it_wins()
+        {
+            FCGameView view = chapterWithConsole();
+            twinbeePrefab();
+            play(Constant.ITEM_TWINBEE_GAME);
+            Transform game = view.transform.Find("Twinbee");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(game.Find("bg").gameObject.activeSelf);
+            Player.Click(game.Find("TwinbeeUI/newgame").gameObject);
+            Assert.True(game.Find("bg").gameObject.activeSelf);
+
+            Transform gun = game.Find("gun");
+            float x = gun.localPosition.x;
+            Player.Key(KeyCode.D, true);
+            Player.Frame(10);
+            Player.Key(KeyCode.D, false);
+            Assert.Equal(x + 10 * 0.02f * 0.1f, gun.localPosition.x, 4);
+
+            Player.Frame(70);
+            Transform cloud = game.Find("Cloud");
+            Assert.Equal(2.3f, cloud.localPosition.y, 3);
+            LPParticleSystem shots = LiquidManager.instance.LpMan.getParticle(3);
+            cloud.position = gun.position;
+            Player.MouseButton(0, true);
+            Player.Frame();
+            Player.MouseButton(0, false);
+            Player.Frame(2);
+            Assert.True(cloud.Find("disappear").gameObject.activeSelf);
+            Assert.NotNull(game.Find("thunder"));
+            Transform bell = game.Find("bell");
+            Assert.Empty(shots.Particles);
+
+            bell.position = gun.position;
+            Color white = bell.GetComponent<SpriteRenderer>().color;
+            Player.MouseButton(0, true);
+            Player.Frame(40);
+            Player.MouseButton(0, false);
+            Color changed = bell.GetComponent<SpriteRenderer>().color;
+            Assert.NotEqual(white, changed);
+            Player.Contact(bell.gameObject, gun.gameObject);
+            Player.Frame();
+            string level = changed.r == 1f ? "shotLv0" : "moveLv0";
+            Assert.True(game.Find(level).gameObject.activeSelf);
+            Assert.Equal("1", game.Find("bells").GetComponent<TextMesh>().text);
+            Player.Frame();
+            Assert.True(shown(view, "youwin"));
+            Assert.Contains(Constant.ITEM_TWINBEE_GAME, Singleton<GConfig>.Instance.betaExtraGame);
+            Player.Frame(260);
+            Assert.True(game == null);
+        }
+
+        [Fact]
+        public void J31_twinbee_cloud_thunder_on_the_gun_loses_and_replays_and_the_menu_pauses_restarts_and_exits()
+        {
+            FCGameView view = chapterWithConsole();
+            twinbeePrefab();
+            play(Constant.ITEM_TWINBEE_GAME);
+            Transform game = view.transform.Find("Twinbee");
+            Player.Click(game.Find("TwinbeeUI/newgame").gameObject);
+            Player.Frame(130);
+            Transform thunder = game.Find("thunder");
+            Player.Contact(thunder.gameObject, game.Find("gun").gameObject);
+            Player.Frame();
+            Assert.True(game.Find("wrongTag").gameObject.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+            Player.Frame(55);
+            Assert.True(shown(view, "gameover"));
+            Player.Frame(210);
+            Assert.True(game == null);
+
+            game = view.transform.Find("Twinbee");
+            Player.Click(game.Find("TwinbeeUI/newgame").gameObject);
+            press(KeyCode.Escape);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(game.Find("TwinbeeUI/restart").gameObject.activeSelf);
+            Player.Click(game.Find("TwinbeeUI/continue").gameObject);
+            Assert.Equal(1f, Time.timeScale);
+            press(KeyCode.Escape);
+            Player.Click(game.Find("TwinbeeUI/restart").gameObject);
+            Player.Frame(60);
+            Assert.True(game == null);
+            game = view.transform.Find("Twinbee");
+            Player.Click(game.Find("TwinbeeUI/newgame").gameObject);
+            press(KeyCode.Escape);
+            Player.Click(game.Find("TwinbeeUI/exit").gameObject);
+            Player.Frame();
+            Assert.True(game == null);
+        }
     }
 }
