@@ -72,9 +72,11 @@ namespace Game.Tests
                 build();
             });
             // A test scene is loaded past DWSceneManager, which still names the title scene, so the bar is
-            // shown as the camera shows it when a chapter's opening ends.
+            // shown as the camera shows it when a chapter's opening ends, and the chapter is a new one, not a
+            // resumed save.
             EventManager.dispatchEvent((int)ItemController.EItemSatuts.ItemSetShow, true);
             Singleton<DWSceneManager>.Instance.changeColorItem = colorItem;
+            Singleton<DWSceneManager>.Instance.isResume = false;
             Player.Frame(2);
         }
 
