@@ -154,6 +154,7 @@ namespace Game
 					events = GameObject.FindObjectsOfType<TriggerEvent> ();
 					pickEvs = GameObject.FindObjectsOfType<PickItemEvent> ();
 					placeEvs = GameObject.FindObjectsOfType<PlaceItemEvent> ();
+					allItemCtrol = new Dictionary<int,ItemModel>(EventManager.getController<ItemController>().AllModels);
 					wallZone = CameraView.Tostring ((int)CameraViewType.ViewType_temp2);
 					// The red flag liquid is left out of the expire list only during the
 					// synchronous save, then added back.

@@ -311,5 +311,33 @@ namespace Game.Tests
                 Player.Scenes["Chapter0"] = chapter;
             }
         }
+    
+        [Fact]
+        public void J12_a_portal_slot_keeps_the_items_picked_since_the_game_began()
+        {
+            DWSceneManager scenes = newGame(saveType.THIRDSAVE);
+            ItemTests.bar();
+            ItemController items = EventManager.getController<ItemController>();
+            System.Action chapter = Player.Scenes["Chapter0"];
+            Player.Scenes["Chapter0"] = () => { chapter(); savedScene(); };
+            try
+            {
+                items.allclear(true);
+                scenes.loadScene("Chapter0");
+                Player.Frame(2);
+                pick(3);
+                Player.Click(saveTrigger(GameEventID.GameEvent_SavePortal, "50,1,1,0", 8));
+
+                items.allclear(true);
+                scenes.loadLastScene(saveType.THIRDSAVE);
+                Player.Frame(3);
+                Assert.Equal(new[] { 3 }, items.AllModels.Keys);
+                Assert.Equal(new Vector3(1, 1, 0), Object.FindObjectOfType<CameraView>().transform.position);
+            }
+            finally
+            {
+                Player.Scenes["Chapter0"] = chapter;
+            }
+        }
     }
 }
