@@ -327,6 +327,7 @@ namespace Game.Tests
                 Stage.make("fps", typeof(FPSLabel));
             });
             Player.Frame();
+            float started = Time.time;
 
             Player.Click(switchButton);
             Player.Click(switchButton);
@@ -339,10 +340,10 @@ namespace Game.Tests
             Player.Click(switchButton);
             Assert.False(switchButton.GetComponent<Animator>().GetBool("open"));
 
-            // One turn in 2 s: 7.2 degrees back every 0.04 s.
+            // One turn in 2 s: 7.2 degrees back every 0.04 s of game time, each wait ending on a frame.
             float turned = (360f - spinner.transform.localEulerAngles.z) / 7.2f;
             Assert.Equal(Mathf.Round(turned), turned, 2);
-            Assert.InRange(turned, 27f, 41f);
+            Assert.InRange(turned, (Time.time - started) / 0.06f - 1f, (Time.time - started) / 0.04f + 1f);
             Assert.Equal(0.5f * scaled.transform.localScale.magnitude, particle.startSize, 4);
             Assert.Equal(7f, overlay.orthographicSize);
             Assert.Equal(new Vector3(14f * main.aspect, 14f, 1f), quad.transform.localScale);
