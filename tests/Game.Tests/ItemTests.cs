@@ -140,8 +140,11 @@ namespace Game.Tests
 
             Player.Click(flower.gameObject);
             Player.Frame();
-            Assert.NotNull(ABootStrap.GetInstance<BootStrap>().F("TestItem"));
-            Player.Frame(60);
+            Transform flying = ABootStrap.GetInstance<BootStrap>().F("TestItem").transform;
+            Vector3 from = flying.position;
+            Player.Frame(40);
+            Assert.True(flying.position.x < from.x && flying.position.y < from.y);
+            Player.Frame(20);
 
             GameObject row = bar().F("2");
             Assert.NotNull(row);
