@@ -101,8 +101,8 @@ public class RingGame : MonoBehaviour
         {
             LPFixtureChainShape[] fixtures = pillar.GetComponents<LPFixtureChainShape>();
             // Pillar points are read once here, so later pillar movement is not seen.
-            pillarA = LPShapeTools.TransformPoints(gameObject.transform, Vector3.zero, fixtures[0].GetPoints());
-            pillarB = LPShapeTools.TransformPoints(gameObject.transform, Vector3.zero, fixtures[1].GetPoints());
+            pillarA = LPShapeTools.TransformPoints(pillar.transform, Vector3.zero, fixtures[0].GetPoints());
+            pillarB = LPShapeTools.TransformPoints(pillar.transform, Vector3.zero, fixtures[1].GetPoints());
         }
         EventManager.addAction(Event_ID.openSlug, activeRing);
     }

@@ -167,6 +167,44 @@ namespace Game
         }
 
         /// <summary>
+        /// How near the mix of the colours (their mean) is to the target, as getColorPercent; 0 for no colour.
+        /// </summary>
+        public float getColorPercent(Color target, List<Color> colors)
+        {
+            if (colors.Count == 0)
+            {
+                return 0f;
+            }
+            Color sum = Color.clear;
+            foreach (Color color in colors)
+            {
+                sum += color;
+            }
+            return getColorPercent(target, sum * (1f / colors.Count));
+        }
+
+        /// <summary>
+        /// The colours of the particles of that system inside the box of that size centred at pos.
+        /// </summary>
+        public List<Color> getAllColors(Vector3 pos, Vector2 size, int systemIndex)
+        {
+            List<Color> colors = new List<Color>();
+            LPParticleSystem system = LpMan == null ? null : LpMan.getParticle(systemIndex);
+            if (system == null)
+            {
+                return colors;
+            }
+            foreach (LPParticle particle in system.Particles)
+            {
+                if (Mathf.Abs(particle.Position.x - pos.x) <= size.x / 2f && Mathf.Abs(particle.Position.y - pos.y) <= size.y / 2f)
+                {
+                    colors.Add(particle._Color);
+                }
+            }
+            return colors;
+        }
+
+        /// <summary>
         /// Pauses every liquid trigger and event in the scene, so that an FC game's liquid sets none of them off.
         /// </summary>
         public void CloseAllTrigger()
