@@ -193,7 +193,7 @@ public class ResumeManager : Singleton<ResumeManager>
     public void saveGameObjs(JsonWriter jsonwriter)
     {
         Dictionary<string, string> objPos = DWSceneManager.Instance.savaObjs;
-        if (objPos == null || objPos.Count == 0) return;
+        if (objPos == null) return;
 
         jsonwriter.WritePropertyName("GameObject");
         jsonwriter.WriteArrayStart();

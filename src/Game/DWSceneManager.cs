@@ -428,6 +428,7 @@ namespace Game
 			Singleton<TransMitManger>.Instance.clear ();
 			LiquidManager.instance.clear ();
 			EventManager.dispatchEvent (GameEventID.GameEvent_ClearHintInfo);
+			savaObjs.Clear ();
 			saveShowObj.Clear ();
 			saveShowColObj.Clear ();
 			saveGateObj.Clear ();

@@ -339,5 +339,39 @@ namespace Game.Tests
                 Player.Scenes["Chapter0"] = chapter;
             }
         }
+    
+        [Fact]
+        public void J12_a_checkpoint_with_no_object_to_place_still_keeps_the_gates_and_sprites()
+        {
+            DWSceneManager scenes = newGame(saveType.FIRSSAVE);
+            System.Action chapter = Player.Scenes["Chapter0"];
+            Player.Scenes["Chapter0"] = () =>
+            {
+                chapter();
+                savedScene();
+                Object.FindObjectOfType<SaveGameObject>().saveObjList.Clear();
+            };
+            try
+            {
+                scenes.loadScene("Chapter0");
+                Player.Frame(2);
+                SaveGameObject saved = Object.FindObjectOfType<SaveGameObject>();
+                saved.saveGateList[0].activeClick(true);
+                saved.savaShowList[0].material.color = Color.red;
+                Player.Click(saveTrigger(GameEventID.GameEvent_SceneSave, "20,0,0,0", 4));
+                waitSave();
+
+                scenes.loadLastScene(saveType.FIRSSAVE);
+                Player.Frame(3);
+                saved = Object.FindObjectOfType<SaveGameObject>();
+                Assert.True(saved.saveGateList[0].IsResumeActive);
+                Assert.True(saved.savaShowList[0].gameObject.activeSelf);
+                Assert.Equal(Color.red, saved.savaShowList[0].color);
+            }
+            finally
+            {
+                Player.Scenes["Chapter0"] = chapter;
+            }
+        }
     }
 }
