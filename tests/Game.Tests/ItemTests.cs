@@ -36,10 +36,9 @@ namespace Game.Tests
             row.AddComponent<ItemCmpt>();
             child(row, "icon").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
             child(row, "description");
-            // The row's label takes its text from ItemCmpt, not from its own key.
             GameObject label = child(row, "name");
             label.AddComponent<Text>();
-            label.AddComponent<Localization>().enabled = false;
+            label.AddComponent<Localization>();
             GameObject desc = child(boot.gameObject, "ItemDesc");
             child(desc, "text").AddComponent<Text>().gameObject.AddComponent<Localization>();
             ItemView itemView = view.AddComponent<ItemView>();
