@@ -36,10 +36,9 @@ namespace Game.Tests
             row.AddComponent<ItemCmpt>();
             child(row, "icon").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
             child(row, "description");
-            // The row's label takes its text from ItemCmpt, not from its own key.
             GameObject label = child(row, "name");
             label.AddComponent<Text>();
-            label.AddComponent<Localization>().enabled = false;
+            label.AddComponent<Localization>();
             GameObject desc = child(boot.gameObject, "ItemDesc");
             child(desc, "text").AddComponent<Text>().gameObject.AddComponent<Localization>();
             ItemView itemView = view.AddComponent<ItemView>();
@@ -72,9 +71,11 @@ namespace Game.Tests
                 build();
             });
             // A test scene is loaded past DWSceneManager, which still names the title scene, so the bar is
-            // shown as the camera shows it when a chapter's opening ends.
+            // shown as the camera shows it when a chapter's opening ends, and the chapter is a new one, not a
+            // resumed save.
             EventManager.dispatchEvent((int)ItemController.EItemSatuts.ItemSetShow, true);
             Singleton<DWSceneManager>.Instance.changeColorItem = colorItem;
+            Singleton<DWSceneManager>.Instance.isResume = false;
             Player.Frame(2);
         }
 
@@ -138,8 +139,11 @@ namespace Game.Tests
 
             Player.Click(flower.gameObject);
             Player.Frame();
-            Assert.NotNull(ABootStrap.GetInstance<BootStrap>().F("TestItem"));
-            Player.Frame(60);
+            Transform flying = ABootStrap.GetInstance<BootStrap>().F("TestItem").transform;
+            Vector3 from = flying.position;
+            Player.Frame(40);
+            Assert.True(flying.position.x < from.x && flying.position.y < from.y);
+            Player.Frame(20);
 
             GameObject row = bar().F("2");
             Assert.NotNull(row);
