@@ -120,11 +120,13 @@ namespace Game.Tests
         public void J28_single_tetris_piece_falls_moves_rotates_and_drops_and_a_full_row_clears_and_wins()
         {
             FCGameView view = chapterWithConsole();
+            BaseEvent trigger = Stage.make("trigger", typeof(BaseEvent)).GetComponent<BaseEvent>();
             LiquidManager.instance.LpMan.SetWorldGravity(new Vector2(0f, 9.8f));
             tetrisPrefab().linesToWin = 1;
             play(Constant.ITEM_TETRIS_GAME);
             Transform game = view.transform.Find("Tetris");
             Assert.Equal(new Vector3(0f, -9.8f, 0f), LiquidManager.instance.LpMan.getWorldGravity());
+            Assert.True(trigger.isPause);
             Assert.Equal(0f, Time.timeScale);
             Assert.False(game.Find("TerisUI/continue").gameObject.activeSelf);
 
@@ -162,6 +164,7 @@ namespace Game.Tests
             Assert.True(game == null);
             Assert.False(shown(view, "youwin"));
             Assert.Equal(new Vector3(0f, 9.8f, 0f), LiquidManager.instance.LpMan.getWorldGravity());
+            Assert.False(trigger.isPause);
         }
 
         [Fact]
