@@ -710,5 +710,50 @@ namespace Game.Tests
             Player.Frame();
             Assert.True(game == null);
         }
+
+        [Fact]
+        public void J27_a_console_item_used_on_its_spot_in_a_chapter_starts_its_game()
+        {
+            ItemTests.bar();
+            EventManager.dispatchEvent((int)ItemController.EItemSatuts.ItemAllClear);
+            twinbeePrefab();
+            FCGameView view = null;
+            PlaceItemEvent spot = null;
+            Stage.load(() =>
+            {
+                view = Example.StartScene.makeFCGameView();
+                Stage.make("MouseEffect", typeof(MouseEffect)).GetComponent<MouseEffect>().clickWrong = new GameObject("wrong");
+                GameObject console = new GameObject("console", typeof(BoxCollider2D));
+                PickItemEvent pick = console.AddComponent<PickItemEvent>();
+                pick.itemID = Constant.ITEM_TWINBEE_GAME;
+                pick.autoClick = true;
+                GameObject place = new GameObject("tv");
+                place.SetActive(false);
+                place.AddComponent<BoxCollider2D>();
+                spot = place.AddComponent<PlaceItemEvent>();
+                spot.itemID = Constant.ITEM_TWINBEE_GAME;
+                spot.canPlace = true;
+                spot.eventIDs = new[] { (int)GameEvent.GAME_OVER };
+                spot.eventParams = new[] { "" };
+                place.SetActive(true);
+            });
+            EventManager.dispatchEvent((int)ItemController.EItemSatuts.ItemSetShow, true);
+            Singleton<DWSceneManager>.Instance.isResume = false;
+            Player.Frame(2);
+
+            Player.Click(ItemTests.bar().F(Constant.ITEM_TWINBEE_GAME.ToString()));
+            Player.Click(spot.gameObject);
+            Player.Frame();
+            Transform game = view.transform.Find("Twinbee");
+            Assert.True(game.Find("TwinbeeUI/newgame").gameObject.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(ABootStrap.GetInstance<BootStrap>().CameraView.IsPause);
+            Player.Click(game.Find("TwinbeeUI/newgame").gameObject);
+            press(KeyCode.Escape);
+            Player.Click(game.Find("TwinbeeUI/exit").gameObject);
+            Player.Frame();
+            Assert.True(game == null);
+            Assert.False(ABootStrap.GetInstance<BootStrap>().CameraView.IsPause);
+        }
     }
 }
