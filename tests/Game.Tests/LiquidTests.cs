@@ -111,6 +111,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J19_text_and_sprite_triggers_show_their_parents_and_a_check_empty_trigger_closes_its_gate_when_the_liquid_goes()
+        {
+            GameObject sign = null, picture = null, door = null;
+            scene(() =>
+            {
+                sign = new GameObject("sign", typeof(MeshRenderer));
+                child(sign, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>().triggerType = E_TriggerType.TEXT_TRIGGER;
+                picture = new GameObject("picture", typeof(SpriteRenderer));
+                picture.transform.position = new Vector3(5, 0, 0);
+                child(picture, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>().triggerType = E_TriggerType.SPRITE_TRIGGER;
+                door = new GameObject("door");
+                door.transform.position = new Vector3(10, 0, 0);
+                child(door, "gate", typeof(BoxCollider2D), typeof(LPFixtureBox)).AddComponent<GateEvent>();
+                TriggerEvent drain = child(door, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>();
+                drain.controlSensor = true;
+                drain.checkEmpty = true;
+                drain.triggerOnce = false;
+                drain.loopTime = 0.1f;
+            });
+            Player.Frame();
+            picture.GetComponent<SpriteRenderer>().enabled = false;
+            GateEvent gate = door.GetComponentInChildren<GateEvent>();
+            Assert.False(sign.GetComponent<MeshRenderer>().enabled);
+            pour(0, Vector2.zero);
+            pour(0, new Vector2(5, 0));
+            pour(0, new Vector2(10, 0));
+            Player.Frame(framesPast(ABootStrap.GetInstance<BootStrap>().triggerTime + 0.1f));
+            Assert.True(sign.GetComponent<MeshRenderer>().enabled);
+            Assert.True(picture.GetComponent<SpriteRenderer>().enabled);
+            Assert.True(gate.IsOpen);
+            Player.Frame(12);
+            Assert.True(gate.IsOpen);
+
+            world.getParticle(0).Particles.RemoveRange(6, 3);
+            Player.Frame(12);
+            Assert.False(gate.IsOpen);
+        }
+
+        [Fact]
         public void J20_a_click_on_a_gate_opens_it_toggles_its_target_sends_its_event_and_shows_its_sign_until_back_time()
         {
             GameObject door = null;
@@ -145,7 +184,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J20_click_filters_pass_as_many_clicks_as_coded_and_a_box_reaching_a_cube_makes_its_gate_clickable()
+        public void J20_click_filters_pass_as_many_clicks_as_coded_a_box_reaching_a_cube_makes_its_gate_clickable_and_an_open_once_gate_locks()
         {
             GameObject root = null;
             scene(() =>
@@ -161,6 +200,9 @@ namespace Game.Tests
                 GateEvent gate = child(root, "gate", typeof(BoxCollider2D), typeof(LPFixtureBox)).AddComponent<GateEvent>();
                 child(root, "cube", typeof(BoxCollider2D)).AddComponent<QubeDie>().openGate = gate;
                 child(root, "box", typeof(BoxCollider2D)).tag = "Box";
+                GateEvent once = child(root, "once", typeof(BoxCollider2D), typeof(LPFixtureBox)).AddComponent<GateEvent>();
+                once.canClick = true;
+                once.openOnce = true;
             });
             List<object> sent = new List<object>();
             EventManager.addAction(9202, o => sent.Add(o));
@@ -177,6 +219,11 @@ namespace Game.Tests
 
             Player.Contact(root.transform.Find("cube").gameObject, root.transform.Find("box").gameObject);
             Assert.True(gate.CanResponce && gate.canClick);
+
+            GateEvent once = root.transform.Find("once").GetComponent<GateEvent>();
+            Player.Click(once.gameObject);
+            Assert.True(once.IsOpen);
+            Assert.False(once.CanResponce);
         }
 
         [Fact]
@@ -378,6 +425,19 @@ namespace Game.Tests
             Player.Frame();
             Assert.True(wall.isOpen);
             Assert.Empty(world.getParticle(0).Particles);
+
+            wall.destroyItem = true;
+            wall.gameObject.AddComponent<BoxCollider2D>();
+            GameObject rubble = new GameObject("rubble", typeof(BoxCollider2D), typeof(LPFixtureBox));
+            rubble.tag = "Destoryer";
+            Player.Contact(wall.gameObject, rubble);
+            Player.Frame();
+            Assert.True(rubble == null);
+            wall.setOpen(false);
+            Player.Frame(450);
+            Assert.True(wall.isOpen);
+            Player.Frame(60);
+            Assert.False(wall.isOpen);
         }
     }
 }
