@@ -159,7 +159,8 @@ namespace Game.Tests
                 Assert.Equal("7 hello", listener.next());
             }
             Assert.Equal("disconnected", listener.next());
-            Assert.False(client.Connected);
+            // The listener hears of it before the client closes.
+            Assert.True(SpinWait.SpinUntil(() => !client.Connected, 5000));
 
             TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
             closed.Start();
