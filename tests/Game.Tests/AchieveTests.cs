@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using FrameWork;
 using Steamworks;
 using UnityEngine;
@@ -49,7 +48,7 @@ namespace Game.Tests
             Assert.Single(AchieveManager.Instance.achieveList.FindAll(id => id == 20007));
             Assert.Equal(new Color(1, 200 / 255f, 0), name.color);
             Assert.True(toyCarTip.achieveIcon.F("bg").activeSelf);
-            Assert.Contains("ACHIEVE_Pink_TOYCAR", steam<HashSet<string>>("achievements"));
+            Assert.True(SteamUserStats.GetAchievement("ACHIEVE_Pink_TOYCAR", out bool achieved) && achieved);
             Assert.True(popUp.gameObject.activeInHierarchy);
             Assert.Equal(Singleton<LanguageManager>.Instance.getLocalization(217), popUp.text);
             Player.Frame(270);
@@ -126,7 +125,8 @@ namespace Game.Tests
             Assert.False(achieve.checkAchieve(20033));
             EventManager.dispatchEvent((int)GameEvent.FINISH_GAME_RABBIT);
             Assert.True(achieve.checkAchieve(20033));
-            Assert.Equal(1, steam<Dictionary<string, int>>("intStats")["ACHIEVE_TWINBEE_FC_GAME"]);
+            Assert.True(SteamUserStats.GetStat("ACHIEVE_TWINBEE_FC_GAME", out int won));
+            Assert.Equal(1, won);
 
             // The gold liquid in the console counts only while the world has no gravity.
             pour(water, new Vector2(20, 0), new Color(1f, 215 / 255f, 0), 6);
@@ -253,11 +253,6 @@ namespace Game.Tests
             GameObject go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent.transform, false);
             return go;
-        }
-
-        static T steam<T>(string field)
-        {
-            return (T)typeof(SteamUserStats).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
     }
 }

@@ -61,5 +61,16 @@ namespace Steamworks
             achievements.Add(pchName);
             return true;
         }
+
+        public static bool GetStat(string pchName, out int pData)
+        {
+            return intStats.TryGetValue(pchName, out pData);
+        }
+
+        public static bool GetAchievement(string pchName, out bool pbAchieved)
+        {
+            pbAchieved = achievements.Contains(pchName);
+            return true;
+        }
     }
 }
