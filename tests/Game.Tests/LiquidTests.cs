@@ -10,26 +10,8 @@ namespace Game.Tests
     /// Liquid triggers, gates, pumps, emitters and portals (J19-J22). The stand-in does not make liquid flow, so a
     /// test puts particles where the liquid would be.
     /// </summary>
-    public class LiquidTests
+    public class LiquidTests : LiquidWorldTests
     {
-        static LPManager world;
-
-        static void scene(System.Action build)
-        {
-            Stage.load(() =>
-            {
-                world = new GameObject("LPManager").AddComponent<LPManager>();
-                build();
-            });
-        }
-
-        static GameObject child(GameObject parent, string name, params System.Type[] components)
-        {
-            GameObject go = new GameObject(name, components);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
         static void pour(int system, Vector2 at, int count = 3)
         {
             LPParticleSystem sys = world.getParticle(system);

@@ -9,26 +9,8 @@ namespace Game.Tests
     /// <summary>
     /// Props that wake up when liquid reaches them (J23). Particles are put where the liquid would be.
     /// </summary>
-    public class PropTests
+    public class PropTests : LiquidWorldTests
     {
-        static LPManager world;
-
-        static void scene(System.Action build)
-        {
-            Stage.load(() =>
-            {
-                world = new GameObject("LPManager").AddComponent<LPManager>();
-                build();
-            });
-        }
-
-        static GameObject child(GameObject parent, string name, params System.Type[] components)
-        {
-            GameObject go = new GameObject(name, components);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
         static void pour(Vector2 at)
         {
             LPAPIParticles.CreateParticleInSystem(world.getParticle(0).GetPtr(), 0, at.x, at.y, 0, 0, 0, 0, 255, 255, 0);

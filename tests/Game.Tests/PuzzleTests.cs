@@ -10,26 +10,8 @@ namespace Game.Tests
     /// <summary>
     /// The puzzles (J25): colour mixing, ring toss, the arcade dragon ball and the GameBoy prop.
     /// </summary>
-    public class PuzzleTests
+    public class PuzzleTests : LiquidWorldTests
     {
-        static LPManager world;
-
-        static void scene(System.Action build)
-        {
-            Stage.load(() =>
-            {
-                world = new GameObject("LPManager").AddComponent<LPManager>();
-                build();
-            });
-        }
-
-        static GameObject child(GameObject parent, string name, params System.Type[] components)
-        {
-            GameObject go = new GameObject(name, components);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
         static void pour(int system, Vector2 at, Color color, int count)
         {
             for (int i = 0; i < count; i++)

@@ -9,17 +9,11 @@ namespace Game.Tests
     /// <summary>
     /// The liquid plug-in's sample scripts and the debug tools (J42), driven by the mouse.
     /// </summary>
-    public class SampleTests
+    public class SampleTests : LiquidWorldTests
     {
-        static LPManager world;
-
-        static void scene(System.Action build)
+        new static void scene(System.Action build)
         {
-            Stage.load(() =>
-            {
-                world = new GameObject("LPManager").AddComponent<LPManager>();
-                build();
-            });
+            LiquidWorldTests.scene(build);
             Player.MouseButton(0, false);
             Player.Frame();
         }

@@ -68,5 +68,28 @@ namespace Game.Tests
             return new GameObject(name, components);
         }
     }
-}
 
+    /// <summary>
+    /// Base of the tests whose scenes hold the liquid world.
+    /// </summary>
+    public abstract class LiquidWorldTests
+    {
+        protected static LPManager world;
+
+        protected static void scene(Action build)
+        {
+            Stage.load(() =>
+            {
+                world = new GameObject("LPManager").AddComponent<LPManager>();
+                build();
+            });
+        }
+
+        protected static GameObject child(GameObject parent, string name, params Type[] components)
+        {
+            GameObject go = new GameObject(name, components);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+    }
+}
