@@ -120,12 +120,14 @@ namespace Game
         }
 
         /// <summary>
-        /// Escape in a chapter, with no window shown, opens the pause menu.
+        /// Escape in a chapter, with no window shown and no FC game (which takes Escape itself) running, opens the
+        /// pause menu.
         /// </summary>
         private void onEscape()
         {
             DWSceneManager scenes = DWSceneManager.Instance;
-            if (Input.GetKeyDown(KeyCode.Escape) && !isHaveUI() && !scenes.isLogoScene && !scenes.isExtraGameScene)
+            if (Input.GetKeyDown(KeyCode.Escape) && !isHaveUI() && !scenes.isLogoScene && !scenes.isExtraGameScene
+                && Object.FindObjectOfType<FcGameBase>() == null)
             {
                 ShowWindow(WindowID.WindowID_Setting);
             }
