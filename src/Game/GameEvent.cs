@@ -26,19 +26,19 @@ namespace Game
 
         // Achievements: each name takes one EventID achievement id, the one AchieveView saves under it.
         // Set by the code: the toy car, the rescue zone, the dino egg heart, the sound detector (20014),
-        // the fish in the heart (20022), the diaries and the FC games. A revoking event takes an id
-        // outside defaultachieveList. The other pairings are guesses.
+        // the fish in the heart (20022), the long shape (20011, from SimpleTetris), the diaries and the FC
+        // games. A revoking event takes an id outside defaultachieveList. The other pairings are guesses.
         DOUBT_ACHEIVE = EventID.ACHIEVE_NONSMOKER,
         GESTURE_ACHEIVE = EventID.USE_SMOKER,
         SHOCKBALL_ACHEIVE = EventID.ACHIEVE_FLOWER,
         BUTTETFLY_ACHEIVE = EventID.ACHIEVE_LOVE_EXERCISE,
         DINOSAUR_ACHEIVE = EventID.ACHIEVE_Pink_TOYCAR,
-        ACORN_ACHEIVE = EventID.ACHIEVE_GIVE_UP_PORTAL,
+        ACORN_ACHEIVE = EventID.ACHIEVE_LONG_SHAPE,
         TEARRING_ACHEIVE = EventID.ACHIEVE_PLAY_RING_GAME,
         LISTEN_ACHEIVE = EventID.ACHIEVE_USE_NAIL,
         EYES_ACHEIVE = EventID.ACHIEVE_DINO_EAT_FISH,
         DOUBTEND_ACHEIVE = EventID.ACHIEVE_RESCUE_FISH,
-        PREVIEWEND_ACHEIVE = EventID.ACHIEVE_LONG_SHAPE,
+        PREVIEWEND_ACHEIVE = EventID.ACHIEVE_GIVE_UP_PORTAL,
         DINO_EGG_ENTER_PORTAL = EventID.ACHIEVE_STEAL_GAME_CURRENCY,
         CHECK_PART_EXIST = EventID.ACHIEVE_RESCUE_BOX,
         COLLECT_BALLOON = EventID.ACHIEVE_PLAY_FC_GAME,

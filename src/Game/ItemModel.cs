@@ -112,6 +112,7 @@ namespace Game
                     {
                         tar.openTarget(placeEv.emitTime, true);
                     }
+                    placeEv.isUse = true;
                     return -1;
                 }
                 GameObject.Destroy(this.Item);

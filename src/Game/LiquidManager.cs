@@ -125,7 +125,7 @@ namespace Game
                 }
             }
         }
-            /// <summary>
+        /// <summary>
         /// The mean colour (0-1) of that system's particles in the fixture's shape; black when there are none.
         /// </summary>
         public Color getAvarageColor(LPFixture fixture, int systemIndex)

@@ -44,7 +44,7 @@ namespace Game
 
         void Awake()
         {
-            game = FindObjectOfType<TetrisGame>();
+            game = GetComponentInParent<TetrisGame>();
             block.SetActive(false);
             cells = new SpriteRenderer[width, height];
             for (int y = 0; y < height; y++)

@@ -52,6 +52,8 @@ namespace Game.Tests
 
         static void play(int gameId)
         {
+            // Not yet won, whatever an earlier test won.
+            Singleton<GConfig>.Instance.betaExtraGame.RemoveAll(id => id == gameId);
             EventManager.dispatchEvent((int)BootStrap.BOOTSTPAPEVENT.PLAY_EXTRA_GAME, gameId);
             Player.Frame();
         }

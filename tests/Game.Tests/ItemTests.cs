@@ -300,8 +300,8 @@ namespace Game.Tests
         [Fact]
         public void J16_a_spot_placing_after_the_item_animation_keeps_it_in_use_and_a_broken_spot_shows_1007()
         {
-            PickItemEvent coin = null, hammer = null;
-            PlaceItemEvent machine = null, nail = null, vase = null;
+            PickItemEvent coin = null, hammer = null, hook = null;
+            PlaceItemEvent machine = null, nail = null, vase = null, trick = null;
             GameObject rock = null;
             scene(() =>
             {
@@ -312,6 +312,9 @@ namespace Game.Tests
                 machine.action = E_PlaceAction.PLAY_ANIM;
                 nail = spot(Constant.ITEM_HAMMER);
                 nail.action = E_PlaceAction.DESTROY;
+                hook = item(Constant.ITEM_COIN_HOOK, false, autoClick: true);
+                trick = spot(Constant.ITEM_COIN_HOOK);
+                trick.action = E_PlaceAction.DESTROY;
                 vase = spot(Constant.ITEM_FLOWER);
                 vase.canBreak = true;
                 rock = Stage.make("vaseBreakCollider", typeof(BoxCollider2D));
@@ -332,6 +335,13 @@ namespace Game.Tests
             Player.Frame();
             Assert.True(hammer == null);
             Assert.True(nail.isUse);
+
+            // Item 3 stays on its spot and plays its coins instead of going.
+            Player.Click(bar().F("3"));
+            Player.Click(trick.gameObject);
+            Player.Frame();
+            Assert.Equal(trick.transform, hook.transform.parent);
+            Assert.True(trick.isUse);
 
             Player.Contact(vase.gameObject, rock);
             Player.Click(vase.gameObject);

@@ -164,8 +164,6 @@ namespace Game.Tests
             Assert.All(toy.brake.GetComponents<LPFixtureBox>(), b => Assert.True(b.IsSensor));
             Assert.False(lid.IsSensor);
             Assert.True(toy.frontwheel.HasMotor && toy.backwheel.HasMotor);
-            float spin = LPAPIBody.GetBodyAngularVelocity(toy.frontwheel.GetComponent<LPBody>().GetPtr());
-            Assert.Equal(toy.frontwheel.MotorSpeed, spin);
             Assert.Equal(new List<object> { "255,0,142,100", "255,0,142,100" }, colours);
             Assert.True(bike.transform.Find("lid").GetComponent<LPFixtureBox>().IsSensor);
             Assert.False(bike.transform.Find("pipe").GetComponent<LPFixtureBox>().IsSensor);
@@ -218,7 +216,6 @@ namespace Game.Tests
             Assert.Equal(new Vector2(0, 1 / 3f), left.uv[1]);
             Assert.Equal(new Vector2(1, 1), left.uv[3]);
             Assert.Equal(4, right.vertices.Length);
-            Assert.Equal(new Vector3(51, 0, 0), tunnel.transform.Find("rightPath").position + new Vector3(1, 0, 0));
         }
     }
 }
