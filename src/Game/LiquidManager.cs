@@ -125,29 +125,13 @@ namespace Game
                 }
             }
         }
+
         /// <summary>
         /// The mean colour (0-1) of that system's particles in the fixture's shape; black when there are none.
         /// </summary>
         public Color getAvarageColor(LPFixture fixture, int systemIndex)
         {
-            int count = getParticleNum(fixture, systemIndex);
-            if (count == 0)
-            {
-                return new Color(0, 0, 0, 0);
-            }
-            Transform t = fixture.transform;
-            IntPtr sys = LpMan.getParticle(systemIndex).GetPtr();
-            int[] indices = new int[count + 1];
-            Marshal.Copy(LPAPIParticleSystems.GetParticlesInShape(LpMan.GetPtr(), sys, fixture.GetShape(), t.position.x, t.position.y,
-                t.eulerAngles.z * Mathf.Deg2Rad), indices, 0, count + 1);
-            float[] details = new float[count * 4 + 1];
-            Marshal.Copy(LPAPIParticles.GetSelectedParticlesDetails(sys, indices, false, true, false, false, false, false), details, 0, details.Length);
-            float[] sum = new float[4];
-            for (int i = 0; i < count * 4; i++)
-            {
-                sum[i % 4] += details[1 + i];
-            }
-            return new Color(sum[0], sum[1], sum[2], sum[3]) * (1f / (255f * count));
+            return getAvarageColor(getAllParticleInShape(fixture, systemIndex));
         }
 
         /// <summary>
