@@ -59,7 +59,6 @@ namespace UnityEngine
 
         string localPath { get { return Uri.UnescapeDataString(_url.Substring("file://".Length)); } }
 
-        public string error { get { return _error; } }
         public AssetBundle assetBundle
         {
             get

@@ -15,7 +15,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float depth { get; set; }
         float? _aspect;
         /// <summary>The screen's ratio until a value is set.</summary>
         public float aspect { get { return _aspect ?? (float)Screen.width / Screen.height; } set { _aspect = value; } }
@@ -50,7 +49,5 @@ namespace UnityEngine
             return new Ray(origin, orthographic ? Vector3.forward : origin - transform.position);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
     }
 }

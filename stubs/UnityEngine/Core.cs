@@ -86,27 +86,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
-        public static bool GetKey(string name) { return GetKey(keyOf(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(keyOf(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(keyOf(name)); }
         public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
-
-        static KeyCode keyOf(string name)
-        {
-            switch (name)
-            {
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "space": return KeyCode.Space;
-                case "escape": return KeyCode.Escape;
-                case "return": case "enter": return KeyCode.Return;
-            }
-            return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None;
-        }
 
         /// <summary>Horizontal and Vertical from the arrow keys and WASD, "Mouse ScrollWheel" from the wheel.</summary>
         public static float GetAxis(string axisName)
@@ -144,7 +126,6 @@ namespace UnityEngine
             }
         }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, bool full, int refreshRate) { SetResolution(w, h, full); }
     }
 
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
@@ -155,8 +136,6 @@ namespace UnityEngine
     {
         static string _dataPath;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static bool isPlaying { get { return true; } }
-        public static string version { get { return "1.0"; } }
         public static bool quitRequested { get; private set; }
 
         /// <summary>The folder in GAME_DATA_PATH, else ./data, created on first use.</summary>
@@ -176,25 +155,15 @@ namespace UnityEngine
         public static int levelCount { get { return SceneManagement.SceneManager.sceneCountInBuildSettings; } }
         public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
-        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); Engine.quit(); }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 
     /// <summary>A prefab or asset the host registered under its path; art nothing registered is a new blank one.</summary>
@@ -212,15 +181,6 @@ namespace UnityEngine
                 return blank;
             }
             return null;
-        }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            List<T> all = new List<T>();
-            foreach (var pair in StandIn.Player.Assets)
-            {
-                if (pair.Key.StartsWith(path) && pair.Value is T t) all.Add(t);
-            }
-            return all.ToArray();
         }
     }
 
@@ -257,8 +217,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
     }
 
     // ---- attributes ----
@@ -271,7 +229,6 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 
@@ -284,24 +241,11 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
     public class Material : Object
     {
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            color = source.color; shader = source.shader; mainTexture = source.mainTexture;
-            foreach (var p in source._props) _props[p.Key] = p.Value;
-        }
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
         readonly Dictionary<string, object> _props = new Dictionary<string, object>();
         public Vector2 mainTextureOffset { get { return vector("offset:_MainTex", Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }
         public void SetTextureOffset(string name, Vector2 value) { _props["offset:" + name] = value; }
@@ -315,10 +259,8 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string _text;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { _text = text; }
         public string text { get { return _text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
     }
     public class AudioClip : Object
     {
@@ -332,7 +274,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material material { get { return _material; } set { _material = value; } }
         public Material[] materials { get { return new[] { _material }; } set { _material = value.Length > 0 ? value[0] : null; } }
-        public int sortingOrder { get; set; }
     }
     public class MeshRenderer : Renderer { }
     [RequireComponent(typeof(MeshRenderer))]
@@ -341,7 +282,6 @@ namespace UnityEngine
         public string text { get; set; } = "";
         public Font font { get; set; }
         public Color color { get; set; } = Color.white;
-        public int fontSize { get; set; }
     }
 }
 
@@ -353,12 +293,8 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 }

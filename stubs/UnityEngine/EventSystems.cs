@@ -15,9 +15,9 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { }
     public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -47,8 +47,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public class PointerEventData : BaseEventData
@@ -59,8 +57,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public int clickCount { get; set; }
-        public float clickTime { get; set; }
-        public bool dragging { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
     }

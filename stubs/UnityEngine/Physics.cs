@@ -5,7 +5,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
     public class BoxCollider : Collider
     {
@@ -34,10 +33,6 @@ namespace UnityEngine
 
     public sealed class Rigidbody2D : Component
     {
-        public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
-        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
     }
 }

@@ -26,10 +26,8 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() { return _active; }
 
         public static void LoadScene(string sceneName) { request(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { request(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { request(nameOf(sceneBuildIndex)); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { request(sceneName); return _pendingOp; }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { request(nameOf(sceneBuildIndex)); return _pendingOp; }
 
         static string nameOf(int index)
         {

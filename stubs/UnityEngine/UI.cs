@@ -24,10 +24,7 @@ namespace UnityEngine
     }
 
 
-    public sealed class Canvas : Behaviour
-    {
-        public int sortingOrder { get; set; }
-    }
+    public sealed class Canvas : Behaviour { }
 
     public class Sprite : Object
     {
@@ -42,7 +39,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public virtual Material material { get; set; }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
@@ -53,7 +49,6 @@ namespace UnityEngine.UI
         public virtual string text { get; set; } = "";
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
         public float preferredHeight { get { return fontSize; } }
     }
 
@@ -61,7 +56,6 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
     }
 
     [Serializable]
@@ -84,7 +78,6 @@ namespace UnityEngine.UI
 
         public bool interactable { get { return _interactable; } set { _interactable = value; DoStateTransition(currentSelectionState, false); } }
         public Graphic targetGraphic { get; set; }
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public Transition transition { get; set; } = Transition.ColorTint;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
         protected SelectionState currentSelectionState { get; private set; }
@@ -163,7 +156,6 @@ namespace UnityEngine.UI
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1f;
         public bool wholeNumbers { get; set; }
-        public Direction direction { get; set; }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float normalizedValue
         {
