@@ -15,9 +15,7 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { }
     public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -65,7 +63,7 @@ namespace UnityEngine.EventSystems
 
     /// <summary>Runs the entries of its triggers list whose event type matches.</summary>
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ISelectHandler, IDeselectHandler, IUpdateSelectedHandler
+        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, ISelectHandler, IUpdateSelectedHandler
     {
         [Serializable]
         public class Entry
@@ -93,9 +91,7 @@ namespace UnityEngine.EventSystems
         public virtual void OnBeginDrag(PointerEventData eventData) { execute(EventTriggerType.BeginDrag, eventData); }
         public virtual void OnDrag(PointerEventData eventData) { execute(EventTriggerType.Drag, eventData); }
         public virtual void OnEndDrag(PointerEventData eventData) { execute(EventTriggerType.EndDrag, eventData); }
-        public virtual void OnScroll(PointerEventData eventData) { execute(EventTriggerType.Scroll, eventData); }
         public virtual void OnSelect(BaseEventData eventData) { execute(EventTriggerType.Select, eventData); }
-        public virtual void OnDeselect(BaseEventData eventData) { execute(EventTriggerType.Deselect, eventData); }
         public virtual void OnUpdateSelected(BaseEventData eventData) { execute(EventTriggerType.UpdateSelected, eventData); }
     }
 

@@ -68,7 +68,7 @@ namespace UnityEngine.UI
         public static ColorBlock defaultColorBlock { get { return new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.gray, disabledColor = Color.gray }; } }
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler
     {
         protected enum SelectionState { Normal, Highlighted, Pressed, Disabled }
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
@@ -121,7 +121,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerEnter(PointerEventData eventData) { _pointerInside = true; refresh(); }
         public virtual void OnPointerExit(PointerEventData eventData) { _pointerInside = false; refresh(); }
         public virtual void OnSelect(BaseEventData eventData) { _selected = true; refresh(); }
-        public virtual void OnDeselect(BaseEventData eventData) { _selected = false; refresh(); }
         public virtual void Select()
         {
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
