@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using Game;
 using UIFrameWork;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,7 +47,7 @@ namespace Example
                     default:
                         continue;
                 }
-                Player.Frame(5);
+                Player.Frame(10);
                 Console.WriteLine(screen());
                 if (Application.quitRequested)
                 {
@@ -56,7 +57,8 @@ namespace Example
         }
 
         /// <summary>
-        /// The windows shown, each with its texts and buttons.
+        /// The windows shown, each with its texts and buttons; in the FC scene the menu or game shown, with its
+        /// buttons and texts, and its win or game over overlay.
         /// </summary>
         public static string screen()
         {
@@ -72,7 +74,42 @@ namespace Example
                     sb.AppendLine("  " + text.name + ": " + text.text + state);
                 }
             }
+            foreach (FCGameView host in UnityEngine.Object.FindObjectsOfType<FCGameView>())
+            {
+                foreach (Transform game in host.transform)
+                {
+                    if (game.gameObject.activeSelf && (game.GetComponent<FcGameBase>() != null || game.GetComponent<FCGameMenuUI>() != null))
+                    {
+                        sb.AppendLine("game " + host.name + "/" + game.name);
+                        foreach (SceneButton button in game.GetComponentsInChildren<SceneButton>())
+                        {
+                            sb.AppendLine("  " + path(button, game) + " [button]");
+                        }
+                        foreach (TextMesh text in game.GetComponentsInChildren<TextMesh>())
+                        {
+                            sb.AppendLine("  " + path(text, game) + ": " + text.text);
+                        }
+                    }
+                }
+                foreach (string overlay in new[] { "youwin", "gameover", "mutilGame/player1_win", "mutilGame/player2_win" })
+                {
+                    if (host.transform.Find(overlay).gameObject.activeInHierarchy)
+                    {
+                        sb.AppendLine("shown " + overlay);
+                    }
+                }
+            }
             return sb.ToString().TrimEnd();
+        }
+
+        static string path(Component component, Transform root)
+        {
+            string path = component.name;
+            for (Transform parent = component.transform.parent; parent != root; parent = parent.parent)
+            {
+                path = parent.name + "/" + path;
+            }
+            return path;
         }
     }
 }

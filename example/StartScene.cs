@@ -18,7 +18,7 @@ namespace Example
         public const string Chapter1 = "Chapter1";
         public const string FCGame = "FCGame";
 
-        public static readonly string[] LogoButtons = { "continue", "load", "options", "exit", "Credits", "bonus", "collectables" };
+        public static readonly string[] LogoButtons = { "continue", "newgame", "load", "options", "exit", "Credits", "bonus", "collectables" };
 
         public static void register()
         {
@@ -28,6 +28,7 @@ namespace Example
             Player.Scenes[Chapter1] = buildChapter;
             Player.Scenes[FCGame] = buildFCGame;
             StartWindows.register();
+            FCGames.register();
         }
 
         static void buildLogo()
@@ -73,7 +74,10 @@ namespace Example
                 button.AddComponent<UIButton>();
                 child(button, "Text").AddComponent<Text>().text = name;
             }
-            title.AddComponent<LogoView>();
+            // the new game button's onClick, as the scene's inspector holds it
+            LogoView logo = title.AddComponent<LogoView>();
+            UIButton newGame = title.F<UIButton>("newgame");
+            newGame.onClick.AddListener(() => logo.onNewGame(newGame));
         }
 
         /// <summary>
@@ -87,17 +91,25 @@ namespace Example
             makeCanvas();
             GameObject cameraRoot = makeCamera();
             cameraRoot.SetActive(false);
-            CameraView view = cameraRoot.AddComponent<CameraView>();
-            view.zone = new GameObject("Zone");
-            GameObject wall = child(view.zone, "wall1");
-            view.mainZone = wall.AddComponent<PolygonCollider2D>();
-            view.mainZone.points = new[] { new Vector2(-20, -10), new Vector2(20, -10), new Vector2(20, 10), new Vector2(-20, 10) };
+            CameraView view = makeZone(cameraRoot.AddComponent<CameraView>());
             view.cameraPath = new GameObject("CameraPath");
             makePath(child(view.cameraPath, "path1"), new Vector3(5, 0, 0), new Vector3(10, 5, 0));
             view.logo = makePath(child(view.cameraPath, "logo"), new Vector3(-10, 0, 0), Vector3.zero);
             view.maskCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
             view.inMaskCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
             cameraRoot.SetActive(true);
+        }
+
+        /// <summary>
+        /// The camera's zones, "wall1" the main one, that the camera keeps within.
+        /// </summary>
+        static CameraView makeZone(CameraView view)
+        {
+            view.zone = new GameObject("Zone");
+            GameObject wall = child(view.zone, "wall1");
+            view.mainZone = wall.AddComponent<PolygonCollider2D>();
+            view.mainZone.points = new[] { new Vector2(-20, -10), new Vector2(20, -10), new Vector2(20, 10), new Vector2(-20, 10) };
+            return view;
         }
 
         static GameObject makePath(GameObject path, Vector3 first, Vector3 second)
@@ -115,13 +127,16 @@ namespace Example
         }
 
         /// <summary>
-        /// The scene of the FC game console.
+        /// The scene of the FC game console, with the camera zone the chapters have.
         /// </summary>
         static void buildFCGame()
         {
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             makeCanvas();
-            makeCamera().AddComponent<CameraView>();
+            GameObject cameraRoot = makeCamera();
+            cameraRoot.SetActive(false);
+            makeZone(cameraRoot.AddComponent<CameraView>());
+            cameraRoot.SetActive(true);
             makeFCGameView();
             new GameObject("FCGameSceneLauncher").AddComponent<FCGameSceneLauncher>();
         }

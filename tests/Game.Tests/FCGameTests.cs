@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using FrameWork;
 using UnityEngine;
@@ -9,39 +8,6 @@ namespace Game.Tests
 {
     public class FCGameTests
     {
-        static GameObject child(GameObject parent, string name, params Type[] components)
-        {
-            GameObject obj = new GameObject(name, components);
-            obj.transform.SetParent(parent.transform, false);
-            return obj;
-        }
-
-        static GameObject hidden(GameObject parent, string name)
-        {
-            GameObject obj = child(parent, name);
-            obj.SetActive(false);
-            return obj;
-        }
-
-        static GameObject button(GameObject parent, string name)
-        {
-            return child(parent, name, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(SceneButton));
-        }
-
-        /// <summary>
-        /// A root registered as the Resources prefab at that path, kept asleep under an inactive holder that scene
-        /// loads leave.
-        /// </summary>
-        static GameObject prefab(string path)
-        {
-            GameObject holder = new GameObject("assets");
-            holder.SetActive(false);
-            UnityEngine.Object.DontDestroyOnLoad(holder);
-            GameObject root = child(holder, path.Substring(path.LastIndexOf('/') + 1));
-            Player.Assets[path] = root;
-            return root;
-        }
-
         static FCGameView chapterWithConsole()
         {
             FCGameView view = null;
@@ -68,31 +34,6 @@ namespace Game.Tests
             Player.Key(key, true);
             Player.Frame();
             Player.Key(key, false);
-        }
-
-        static TetrisGame tetrisPrefab()
-        {
-            GameObject root = prefab("Prefab/Tetris");
-            TetrisGame game = root.AddComponent<TetrisGame>();
-            GameObject ui = child(root, "TerisUI");
-            foreach (string name in new[] { "continue", "restart", "exit", "singler", "multi" })
-            {
-                button(ui, name);
-            }
-            game.terisUI = ui.AddComponent<TerisUI>();
-            game.terisUI.terisGame = game;
-            game.player01 = board(root, "player01");
-            game.player02 = board(root, "player02");
-            return game;
-        }
-
-        static TetrisPlayer board(GameObject root, string name)
-        {
-            GameObject obj = child(root, name);
-            TetrisPlayer player = obj.AddComponent<TetrisPlayer>();
-            player.block = child(obj, "block", typeof(SpriteRenderer));
-            player.textLines = child(obj, "lines", typeof(TextMesh)).GetComponent<TextMesh>();
-            return player;
         }
 
         static Vector3[] piece(Transform board)
@@ -124,7 +65,7 @@ namespace Game.Tests
             FCGameView view = chapterWithConsole();
             BaseEvent trigger = Stage.make("trigger", typeof(BaseEvent)).GetComponent<BaseEvent>();
             LiquidManager.instance.LpMan.SetWorldGravity(new Vector2(0f, 9.8f));
-            tetrisPrefab().linesToWin = 1;
+            Example.FCGames.tetris().linesToWin = 1;
             play(Constant.ITEM_TETRIS_GAME);
             Transform game = view.transform.Find("Tetris");
             Assert.Equal(new Vector3(0f, -9.8f, 0f), LiquidManager.instance.LpMan.getWorldGravity());
@@ -173,7 +114,7 @@ namespace Game.Tests
         public void J28_two_player_tetris_the_board_that_tops_out_loses_and_the_other_side_wins()
         {
             FCGameView view = chapterWithConsole();
-            tetrisPrefab();
+            Example.FCGames.tetris();
             play(Constant.ITEM_TETRIS_GAME);
             Transform game = view.transform.Find("Tetris");
             Player.Click(game.Find("TerisUI/multi").gameObject);
@@ -207,7 +148,7 @@ namespace Game.Tests
         public void J28_tetris_menu_pauses_continues_restarts_in_the_same_mode_and_exits()
         {
             FCGameView view = chapterWithConsole();
-            tetrisPrefab();
+            Example.FCGames.tetris();
             play(Constant.ITEM_TETRIS_GAME);
             Transform game = view.transform.Find("Tetris");
             Player.Click(game.Find("TerisUI/multi").gameObject);
@@ -236,53 +177,18 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
         }
 
-        static T at<T>(GameObject parent, string name, float x) where T : Component
-        {
-            GameObject obj = child(parent, name, typeof(T));
-            obj.transform.position = new Vector3(x, 0f, 0f);
-            return obj.GetComponent<T>();
-        }
-
         /// <summary>
-        /// Slimes A spawn at spawnA, B at spawnB, on their timers; the destroyers stand at -3 and 3; one jelly point
-        /// makes a purple jelly at 0.5 + 2 s; a pipe links the boxes at 5 and -5.
+        /// The example's slimes, spawning at spawnA and spawnB on their timers.
         /// </summary>
         static Mariobros marioPrefab(float spawnA, float spawnB, float[] timesA, params float[] timesB)
         {
-            GameObject root = prefab("Prefab/Mariobros/mariobros");
-            GameObject slime = child(root, "slime");
-            at<LPParticleGroupCircle>(slime, "slimeA", 0f).gameObject.AddComponent<Slime>();
-            at<LPParticleGroupCircle>(slime, "slimeB", 0f).gameObject.AddComponent<Slime>().type = Slime.Slime_Type.SLIMEB;
-            at<Transform>(slime, "slimeSpwanA", spawnA);
-            at<Transform>(slime, "slimeSpwanB", spawnB);
-            at<LPFixtureCircle>(slime, "jellyA", 0f).gameObject.AddComponent<LPBody>();
-            at<LPFixtureCircle>(slime, "jellyB", 0f).gameObject.AddComponent<LPBody>();
-            button(child(root, "trigger"), "bgPower");
-            at<Transform>(root, "Destroyer", -3f);
-            at<Transform>(root, "Destroyer1", 3f);
-            GameObject ui = child(root, "MariobrosUI");
-            Mariobros game = root.AddComponent<Mariobros>();
+            Mariobros game = Example.FCGames.mario();
+            game.transform.Find("slime/slimeSpwanA").position = new Vector3(spawnA, 0f, 0f);
+            game.transform.Find("slime/slimeSpwanB").position = new Vector3(spawnB, 0f, 0f);
+            game.SlimeTimeA.Clear();
             game.SlimeTimeA.AddRange(timesA);
+            game.SlimeTimeB.Clear();
             game.SlimeTimeB.AddRange(timesB);
-            game.jellyPoints = child(root, "jellyPoints");
-            at<JellyConfig>(game.jellyPoints, "point", -1f).timeList.Add(0.5f);
-            game.m_purpleParticleSys = child(root, "purple", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-            game.m_yellowParticleSys = child(root, "yellow", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-            game.m_textPurpleSlimeNum = child(root, "purpleNum", typeof(TextMesh)).GetComponent<TextMesh>();
-            game.m_textYellowSlimeNum = child(root, "yellowNum", typeof(TextMesh)).GetComponent<TextMesh>();
-            game._spriteFullPower = Resources.Load<Sprite>("full");
-            game._spriteHalfPower = Resources.Load<Sprite>("half");
-            game.wrongTag = hidden(root, "wrongTag");
-            MariobrosUI menu = ui.AddComponent<MariobrosUI>();
-            menu.btnContinue = button(ui, "continue");
-            menu.btnRestart = button(ui, "restart");
-            menu.btnExit = button(ui, "exit");
-            menu.btnNewGame = button(ui, "newgame");
-            game.objMariobrosUI = ui;
-            GameObject pipe = child(root, "pipe");
-            child(at<LPFixtureBox>(pipe, "Left", -5f).gameObject, "point").transform.position = new Vector3(6f, 0f, 0f);
-            child(at<LPFixtureBox>(pipe, "Right", 5f).gameObject, "point").transform.position = new Vector3(-6f, 0f, 0f);
-            pipe.AddComponent<MariobrosPotal>();
             return game;
         }
 
@@ -290,7 +196,7 @@ namespace Game.Tests
         public void J29_mario_slimes_spawn_jelly_appears_power_clears_it_pipes_carry_water_and_all_slimes_destroyed_win()
         {
             FCGameView view = chapterWithConsole();
-            marioPrefab(-3f, 3f, new[] { 1f, 3f }, 1f);
+            Example.FCGames.mario();
             play(Constant.ITEM_MARIOBROS_GAME);
             Transform game = view.transform.Find("mariobros");
             Assert.Equal(0f, Time.timeScale);
@@ -363,67 +269,6 @@ namespace Game.Tests
             Assert.True(game == null);
         }
 
-        static BalloonFightBowl bowl(GameObject root, string name, float x)
-        {
-            GameObject obj = child(root, name, typeof(LPJointMouse));
-            obj.transform.position = new Vector3(x, 0f, 0f);
-            BalloonFightBowl bowl = obj.AddComponent<BalloonFightBowl>();
-            bowl.mj = obj.GetComponent<LPJointMouse>();
-            LPFixtureBox box = child(obj, "box", typeof(LPFixtureBox)).GetComponent<LPFixtureBox>();
-            box.Size = new Vector2(3f, 3f);
-            bowl.checkBoxs = new[] { box };
-            bowl.warningSignal = hidden(obj, "warning");
-            bowl.completeSignal = hidden(obj, "complete");
-            bowl.breakAnim = hidden(obj, "break");
-            bowl.bowlBg = child(obj, "bg");
-            bowl.bowlSprite = obj.AddComponent<SpriteRenderer>();
-            bowl.bowlAnimFrame = new[] { Resources.Load<Sprite>("crack1"), Resources.Load<Sprite>("crack2"), Resources.Load<Sprite>("crack3") };
-            return bowl;
-        }
-
-        /// <summary>
-        /// Bowls red at -4, purple at 0, blue at 4; the spill box below them; balloons every second.
-        /// </summary>
-        static BalloonFightGame balloonPrefab()
-        {
-            GameObject root = prefab("Prefab/BalloonFight/BalloonFight");
-            GameObject ui = child(root, "BalloonFightUI");
-            foreach (string name in new[] { "continue", "restart", "exit", "newgame" })
-            {
-                button(ui, name);
-            }
-            ui.AddComponent<BalloonFightUI>();
-            BalloonFightBowl red = bowl(root, "red", -4f);
-            BalloonFightBowl purple = bowl(root, "purple", 0f);
-            BalloonFightBowl blue = bowl(root, "blue", 4f);
-            LPFixtureBox spill = at<LPFixtureBox>(root, "spill", 0f);
-            spill.transform.position = new Vector3(0f, -10f, 0f);
-            spill.Size = new Vector2(20f, 3f);
-            root.AddComponent<BalloonFightGame>();
-            BalloonFightGame game = root.GetComponent<BalloonFightGame>();
-            game.redBowl = red;
-            game.purpleBowl = purple;
-            game.blueBowl = blue;
-            game.wholeContainer = spill;
-            game.m_statusText = child(root, "status", typeof(TextMesh)).GetComponent<TextMesh>();
-            game.m_waterObj = child(root, "water");
-            game.deadLine = child(root, "deadLine");
-            game.wrongTag = hidden(root, "wrongTag");
-            game.objBalloonFightUI = ui;
-            game.balloonCreateCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
-            for (int type = 1; type <= 2; type++)
-            {
-                GameObject balloon = prefab("Prefab/BalloonFight/BalloonFightPlayer" + type);
-                balloon.AddComponent<BoxCollider>();
-                balloon.AddComponent<BalloonObject>();
-                LPParticleGroupCircle water = prefab(type == 1 ? "Prefab/BalloonFight/BalloonWaterBlue" : "Prefab/BalloonFight/BalloonWaterRed")
-                    .AddComponent<LPParticleGroupCircle>();
-                water.Radius = 0.5f;
-                water._Color = type == 1 ? Color.blue : Color.red;
-            }
-            return game;
-        }
-
         /// <summary>
         /// Waits for a balloon of that type (1 blue, 2 red) and bursts it on a dart at the point.
         /// </summary>
@@ -445,7 +290,7 @@ namespace Game.Tests
         public void J30_balloon_fight_bursts_fill_three_bowls_of_the_right_colour_and_win()
         {
             FCGameView view = chapterWithConsole();
-            balloonPrefab();
+            Example.FCGames.balloonFight();
             play(Constant.ITEM_BALLOONFIGHT_GAME);
             Transform game = view.transform.Find("BalloonFight");
             Assert.Equal(0f, Time.timeScale);
@@ -475,7 +320,7 @@ namespace Game.Tests
         public void J30_balloon_fight_wrong_colour_warns_three_times_and_breaks_the_bowl_and_spilled_water_loses()
         {
             FCGameView view = chapterWithConsole();
-            balloonPrefab();
+            Example.FCGames.balloonFight();
             play(Constant.ITEM_BALLOONFIGHT_GAME);
             Transform game = view.transform.Find("BalloonFight");
             Player.Click(game.Find("BalloonFightUI/newgame").gameObject);
@@ -512,21 +357,6 @@ namespace Game.Tests
             Assert.True(game == null);
         }
 
-        static void menuPrefab()
-        {
-            GameObject root = prefab("Prefab/GameMenus/FCGameMenu");
-            foreach (string name in new[] { "tetris", "balloonfight", "mario", "twinbee", "exit" })
-            {
-                button(root, name);
-            }
-            FCGameMenuUI menu = root.AddComponent<FCGameMenuUI>();
-            menu.tetrisTag = child(root, "tetrisTag");
-            menu.balloonTag = child(root, "balloonTag");
-            menu.marioTag = child(root, "marioTag");
-            menu.twinbeeTag = child(root, "twinbeeTag");
-            menu.textBetaCode = child(root, "code", typeof(TextMesh)).GetComponent<TextMesh>();
-        }
-
         [Fact]
         public void J27_fc_scene_shows_the_menu_a_button_starts_its_game_and_a_win_returns_to_the_menu_with_the_game_tagged()
         {
@@ -534,7 +364,6 @@ namespace Game.Tests
             System.Collections.Generic.List<int> won = Singleton<GConfig>.Instance.betaExtraGame;
             won.RemoveAll(id => id == Constant.ITEM_MARIOBROS_GAME);
             won.AddRange(new[] { Constant.ITEM_TETRIS_GAME, Constant.ITEM_BALLOONFIGHT_GAME, Constant.ITEM_TWINBEE_GAME });
-            menuPrefab();
             marioPrefab(-3f, 3f, new[] { 1f }, 1f);
             Singleton<DWSceneManager>.Instance.loadScene(UIFrameWork.UIResourceDefine.SceneInBuild[UIFrameWork.SceneID.SceneID_FCGame]);
             Player.Frame(2);
@@ -565,62 +394,14 @@ namespace Game.Tests
             Assert.Equal("Logo2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
-        static GameObject[] tips(GameObject root, string name)
-        {
-            return Enumerable.Range(0, 3).Select(i => hidden(root, name + i)).ToArray();
-        }
-
         /// <summary>
-        /// The gun at the bottom aims up through its target; clouds every 3 s from 1.5 s; one bell wins.
+        /// The example's Twinbee, shooting every 0.1 s; one bell wins.
         /// </summary>
         static void twinbeePrefab()
         {
-            GameObject root = prefab("Prefab/Twinbee/Twinbee");
-            GameObject ui = child(root, "TwinbeeUI");
-            foreach (string name in new[] { "continue", "restart", "exit", "newgame" })
-            {
-                button(ui, name);
-            }
-            ui.AddComponent<TwinbeeUI>();
-            GameObject gun = child(root, "gun", typeof(BoxCollider), typeof(LPParticleGroupCircle));
-            gun.transform.localPosition = new Vector3(-4f, -2f, 0.2f);
-            Target target = child(gun, "target", typeof(Target)).GetComponent<Target>();
-            target.transform.localPosition = new Vector3(0f, 1f, 0f);
-            target.source = gun.transform;
-            TwinbeeEmitter emitter = gun.AddComponent<TwinbeeEmitter>();
-            emitter._pg = gun.GetComponent<LPParticleGroupCircle>();
-            emitter._target = target;
-            emitter.redParticle = child(gun, "red", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-            emitter.blueParticle = child(gun, "blue", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-            emitter.windParticle = child(gun, "wind");
-            TwinbeeGame game = root.AddComponent<TwinbeeGame>();
-            game.gunEmitter = emitter;
-            game.bgRender = child(root, "bg", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-            game.m_text = child(root, "bells", typeof(TextMesh)).GetComponent<TextMesh>();
-            game.m_text2 = child(root, "toWin", typeof(TextMesh)).GetComponent<TextMesh>();
-            game.wrongTag = hidden(root, "wrongTag");
-            game.objTwinbeeUI = ui;
-            game.cloudCreateCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+            TwinbeeGame game = Example.FCGames.twinbee();
             game.shotInterval = 0.1f;
             game.bellToWin = 1;
-            game.shotSpdLvTips = tips(root, "shotLv");
-            game.moveSpdLvTips = tips(root, "moveLv");
-
-            GameObject cloud = prefab("Prefab/Twinbee/Cloud");
-            TwinbeeCloud c = cloud.AddComponent<TwinbeeCloud>();
-            c.cloudBody = cloud.AddComponent<LPBody>();
-            c.fixture = cloud.AddComponent<LPFixtureBox>();
-            c.disappearAnim = hidden(cloud, "disappear");
-            c.cloudBg = child(cloud, "bg");
-            GameObject bell = prefab("Prefab/Twinbee/bell");
-            bell.AddComponent<BoxCollider>();
-            TwinbeeBell b = bell.AddComponent<TwinbeeBell>();
-            b.bellBody = bell.AddComponent<LPBody>();
-            bell.AddComponent<LPFixtureBox>();
-            b.bell = bell.AddComponent<SpriteRenderer>();
-            GameObject thunder = prefab("Prefab/Twinbee/thunder");
-            thunder.AddComponent<BoxCollider>();
-            thunder.AddComponent<TwinbeeThunder>();
         }
 
         [Fact]

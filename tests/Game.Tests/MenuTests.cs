@@ -89,6 +89,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J02_new_game_locks_the_title_and_starts_chapter0_two_seconds_later()
+        {
+            title();
+            GConfig.Instance.dictSaveInfo.Clear();
+            click("Canvas/LogoView/newgame");
+            Assert.False(Object.FindObjectOfType<LogoView>().gameObject.F<UIButton>("options").interactable);
+            Player.Frame(90);
+            Assert.Equal("Logo2", SceneManager.GetActiveScene().name);
+            Player.Frame(20);
+            Assert.Equal("Chapter0", SceneManager.GetActiveScene().name);
+            title();
+        }
+
+        [Fact]
         public void J03_options_sliders_set_volumes_and_save_on_release_resolution_steps_and_applies()
         {
             Screen.SetResolution(1920, 1080, true);
