@@ -499,6 +499,7 @@ namespace UnityEngine
                 Animator.advance(objects.ToArray(), Time.deltaTime);
                 each("LateUpdate");
                 each("OnGUI");
+                GUI.press = null;
                 runDestroys();
                 Input.endFrame();
             }

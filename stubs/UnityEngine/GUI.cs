@@ -1,10 +1,21 @@
 // Engine stand-in: immediate-mode GUI (GUI, GUILayout, GUIStyle) for the OnGUI debug tools, Gizmos and Cursor. Nothing
-// is drawn and no control is ever clicked: a button returns false, a field or toggle returns the value it was given.
+// is drawn; only the host's press clicks a control: a button returns false and a toggle the value it was given, unless
+// it has the pressed label. A field returns the value it was given.
 namespace UnityEngine
 {
     public static class GUI
     {
-        public static bool Button(Rect position, string text) { return false; }
+        internal static string press;  // the label the host pressed, for the next OnGUI pass only
+
+        /// <summary>True for the first control with the pressed label, which takes the press.</summary>
+        internal static bool pressed(string text)
+        {
+            if (press == null || text != press) return false;
+            press = null;
+            return true;
+        }
+
+        public static bool Button(Rect position, string text) { return pressed(text); }
         public static string TextField(Rect position, string text) { return text; }
     }
 
@@ -14,7 +25,7 @@ namespace UnityEngine
     {
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.pressed(text) ? !value : value; }
     }
 
     public sealed class GUIStyleState

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using FrameWork;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,8 +11,7 @@ namespace Game.Tests
     {
         static void wheel(float delta)
         {
-            // the stand-in's host API has no wheel; its input takes one for the next frame
-            typeof(Input).GetMethod("scroll", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { delta });
+            Player.Wheel(delta);
             Player.Frame();
         }
 

@@ -170,6 +170,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J42_the_colour_game_debug_button_wins_the_game_and_opens_its_gate()
+        {
+            GateEvent gate = null;
+            scene(() =>
+            {
+                GameObject puzzle = new GameObject("puzzle");
+                gate = child(child(puzzle, "gate"), "Gate", typeof(BoxCollider2D), typeof(LPFixtureBox)).AddComponent<GateEvent>();
+                GameObject go = child(puzzle, "colorgame");
+                GameObject edge = child(go, "checkEdge");
+                child(edge, "trigger", typeof(LPFixtureBox));
+                child(edge, "container", typeof(BoxCollider2D));
+                ColorGame game = go.AddComponent<ColorGame>();
+                game.configs = new ColorConfig[0];
+                game.showUI = true;
+            });
+            Assert.False(gate.IsOpen);
+            Player.Press("完成颜色挑战");
+            Player.Frame();
+            Assert.True(gate.IsOpen);
+        }
+
+        [Fact]
         public void J42_the_test_bed_stays_across_scenes_and_the_debug_tools_pick_every_item_and_draw_their_panels()
         {
             List<object> picked = new List<object>();

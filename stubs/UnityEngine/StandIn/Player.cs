@@ -24,6 +24,12 @@ namespace UnityEngine.StandIn
 
         public static void MouseButton(int button, bool down) { Input.key(KeyCode.Mouse0 + button, down); }
 
+        /// <summary>The mouse wheel for the next frame only.</summary>
+        public static void Wheel(float delta) { Input.scroll(delta); }
+
+        /// <summary>The OnGUI button or toggle with this label is pressed in the next OnGUI pass (a toggle flips).</summary>
+        public static void Press(string label) { GUI.press = label; }
+
         /// <summary>Pointer down, up and click on target's handlers, EventTrigger and Button. As the EventSystem delivers
         /// them inside a frame, what they destroy or load goes when they are done.</summary>
         public static void Click(GameObject target, int button = 0)
