@@ -378,6 +378,7 @@ namespace Game
 
 		public void changeSoundVolume(float val)
 		{
+			soundVolume = val;
 			if (liquidSound != null)
 			{
 				liquidSound.setVolume(val);

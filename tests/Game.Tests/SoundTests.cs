@@ -24,6 +24,7 @@ namespace Game.Tests
             {
                 world = new GameObject("LPManager").AddComponent<LPManager>();
                 liquid = new GameObject("spout", typeof(LPFixtureBox)).AddComponent<LiquidSoundDetecor>();
+                liquid.liquidSound.eventPath = "liquid";
                 liquid.particleNumLimit = 2;
                 liquid.particleVelocityLimit = 1f;
                 liquid.transform.eulerAngles = new Vector3(0, 0, 90);
@@ -44,8 +45,11 @@ namespace Game.Tests
             {
                 LPAPIParticles.CreateParticleInSystem(water.GetPtr(), 0, 0, 1.5f - i * 0.5f, 0, -1, 0, 0, 255, 255, 0);
             }
+            // as the options do when the sound slider is set to 30%
+            ABootStrap.GetInstance<BootStrap>().changeSoundVolume(0.3f);
             Player.Frame();
             Assert.True(liquid.liquidSound.IsPlaying());
+            Assert.Equal(0.3f, GameObject.Find("SoundEvent liquid").GetComponent<StudioEventEmitter>().Volume);
             water.Particles[0].Velocity = Vector3.zero;
             water.Particles[1].Velocity = Vector3.zero;
             Player.Frame();

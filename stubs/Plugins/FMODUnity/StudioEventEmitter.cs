@@ -26,6 +26,8 @@ namespace FMODUnity
         float _volume = 1f;
         readonly Dictionary<string, float> _parameters = new Dictionary<string, float>();
 
+        public float Volume { get { return _volume; } }
+
         public void Play()
         {
             _playing = true;
