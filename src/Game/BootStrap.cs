@@ -281,7 +281,7 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Runs one frame after the scene load. It overrides the inspector soundVolume set in
+		/// Runs one frame after the scene load. It overrides the soundVolume set in
 		/// OnLevelWasLoaded with config values stored as 0–100 and scaled to 0–1, so 80 becomes
 		/// 0.8.
 		/// </summary>
