@@ -1,11 +1,11 @@
 // The FC games menu and the four games that FCGameView loads from Resources, with the clouds, bells, thunder,
 // balloons and waters that the games load in turn: each built once in code with the child names and components that
 // its scripts look up, kept under an inactive store as prefabs are, and registered in Player.Assets.
-using System;
 using System.Linq;
 using Game;
 using UnityEngine;
 using UnityEngine.StandIn;
+using static Example.StartScene;
 
 namespace Example
 {
@@ -258,13 +258,6 @@ namespace Example
         {
             GameObject obj = child(parent, name);
             obj.SetActive(false);
-            return obj;
-        }
-
-        static GameObject child(GameObject parent, string name, params Type[] components)
-        {
-            GameObject obj = new GameObject(name, components);
-            obj.transform.SetParent(parent.transform, false);
             return obj;
         }
     }

@@ -185,9 +185,9 @@ namespace Example
             return cameraRoot;
         }
 
-        static GameObject child(GameObject parent, string name)
+        internal static GameObject child(GameObject parent, string name, params System.Type[] components)
         {
-            GameObject go = new GameObject(name);
+            GameObject go = new GameObject(name, components);
             go.transform.SetParent(parent.transform, false);
             return go;
         }

@@ -7,6 +7,7 @@ using UIFrameWork;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Example.StartScene;
 
 namespace Example
 {
@@ -132,13 +133,6 @@ namespace Example
             Text text = child(parent, name).AddComponent<Text>();
             text.text = value;
             return text;
-        }
-
-        static GameObject child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
         }
     }
 }
