@@ -57,7 +57,7 @@ namespace Example
         }
 
         /// <summary>
-        /// The windows shown, each with its texts and buttons; in the FC scene the menu or game shown, with its
+        /// The windows and message boxes shown, each with its texts and buttons; in the FC scene the menu or game shown, with its
         /// buttons and texts, and its win or game over overlay.
         /// </summary>
         public static string screen()
@@ -67,11 +67,14 @@ namespace Example
             foreach (UIBaseWindow window in UnityEngine.Object.FindObjectsOfType<UIBaseWindow>())
             {
                 sb.AppendLine("window " + window.windowID + " (" + window.name + ")");
-                foreach (Text text in window.GetComponentsInChildren<Text>())
+                texts(sb, window);
+            }
+            foreach (Transform box in UnityEngine.Object.FindObjectsOfType<Transform>())
+            {
+                if (box.name == "MessageUI(Clone)")
                 {
-                    Selectable button = text.GetComponentInParent<Selectable>();
-                    string state = button == null ? "" : button.interactable ? " [button]" : " [button, disabled]";
-                    sb.AppendLine("  " + text.name + ": " + text.text + state);
+                    sb.AppendLine("message box " + path(box, null));
+                    texts(sb, box);
                 }
             }
             foreach (FCGameView host in UnityEngine.Object.FindObjectsOfType<FCGameView>())
@@ -100,6 +103,16 @@ namespace Example
                 }
             }
             return sb.ToString().TrimEnd();
+        }
+
+        static void texts(StringBuilder sb, Component root)
+        {
+            foreach (Text text in root.GetComponentsInChildren<Text>())
+            {
+                Selectable button = text.GetComponentInParent<Selectable>();
+                string state = button == null ? "" : button.interactable ? " [button]" : " [button, disabled]";
+                sb.AppendLine("  " + text.name + ": " + text.text + state);
+            }
         }
 
         static string path(Component component, Transform root)
