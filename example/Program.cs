@@ -57,8 +57,8 @@ namespace Example
         }
 
         /// <summary>
-        /// The windows and message boxes shown, each with its texts and buttons; in the FC scene the menu or game shown, with its
-        /// buttons and texts, and its win or game over overlay.
+        /// The windows and message boxes shown, each with its texts and buttons; in the FC scene the menu or game
+        /// shown, with its buttons and texts, and its win or game over overlay.
         /// </summary>
         public static string screen()
         {
