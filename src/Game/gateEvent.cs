@@ -122,7 +122,10 @@ namespace Game
                 }
                 // Records the sensor state after the sibling toggles, so the flag matches the
                 // physics rather than the true set above.
-                this.isOpendSatae = this._fixtureBox.IsSensor;
+                if (this._fixtureBox != null)
+                {
+                    this.isOpendSatae = this._fixtureBox.IsSensor;
+                }
                 this._collider.enabled = true;
                 if (this._gateAnim != null)
                 {
@@ -131,7 +134,10 @@ namespace Game
                         this._gateAnim.enabled = true;
                     }
                     this._gateAnim.SetBool("open", true);
-                    this._fixtureBox.setDirtyTime(0.5f);
+                    if (this._fixtureBox != null)
+                    {
+                        this._fixtureBox.setDirtyTime(0.5f);
+                    }
                 }
             }
             if (this.openOnce)
@@ -456,7 +462,10 @@ namespace Game
                     }
                     this._gateAnim.SetBool("open", flag2);
                     Debug.Log("动画 " + flag2);
-                    this._fixtureBox.setDirtyTime(0.5f);
+                    if (this._fixtureBox != null)
+                    {
+                        this._fixtureBox.setDirtyTime(0.5f);
+                    }
                 }
                 if (this.gateType == E_GateType.TRANS)
                 {

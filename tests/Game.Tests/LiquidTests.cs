@@ -166,6 +166,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J20_a_clickable_gate_with_an_animator_and_no_fixture_box_shows_its_sign_and_resumes_open()
+        {
+            GameObject door = null;
+            scene(() =>
+            {
+                door = new GameObject("door");
+                child(door, "gate", typeof(BoxCollider2D), typeof(Animator)).AddComponent<GateEvent>().canClick = true;
+                child(door, "target").AddComponent<Target>().source = door.transform;
+            });
+            GateEvent gate = door.GetComponentInChildren<GateEvent>();
+            Player.Frame();
+            Assert.NotNull(gate.transform.Find("sign_open"));
+
+            gate.StartCoroutine(gate.resumeOpenGate());
+            Player.Frame(2);
+            Assert.True(door.GetComponentInChildren<Target>().isOpen);
+            Assert.True(gate.GetComponent<Animator>().GetBool("open"));
+            Assert.NotNull(gate.transform.Find("sign_close"));
+        }
+
+        [Fact]
         public void J20_click_filters_pass_as_many_clicks_as_coded_a_box_reaching_a_cube_makes_its_gate_clickable_and_an_open_once_gate_locks()
         {
             GameObject root = null;
