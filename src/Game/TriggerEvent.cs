@@ -584,8 +584,8 @@ namespace  Game
 
      
         /// <summary>
-        /// Gives the parent's mesh a fresh copy of ActiveMterial so other users of the shared
-        /// material are not changed.
+        /// Gives the parent's mesh or sprite a fresh copy of ActiveMterial so other users of the
+        /// shared material are not changed.
         /// </summary>
         public void TriggerClose()
         {
@@ -598,7 +598,7 @@ namespace  Game
             SpriteRenderer spT = this.transform.parent.Get<SpriteRenderer>();
             if (spT != null)
             {
-                spT.materials[0] = Instantiate(ActiveMterial);
+                spT.material = Instantiate(ActiveMterial);
             }
         }
     }

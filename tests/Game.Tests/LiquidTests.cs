@@ -99,10 +99,13 @@ namespace Game.Tests
             scene(() =>
             {
                 sign = new GameObject("sign", typeof(MeshRenderer));
-                child(sign, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>().triggerType = E_TriggerType.TEXT_TRIGGER;
+                TriggerEvent text = child(sign, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>();
+                text.triggerType = E_TriggerType.TEXT_TRIGGER;
                 picture = new GameObject("picture", typeof(SpriteRenderer));
                 picture.transform.position = new Vector3(5, 0, 0);
-                child(picture, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>().triggerType = E_TriggerType.SPRITE_TRIGGER;
+                text.hideTrigger = child(picture, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>();
+                text.hideTrigger.triggerType = E_TriggerType.SPRITE_TRIGGER;
+                text.hideTrigger.ActiveMterial = new Material { color = Color.red };
                 door = new GameObject("door");
                 door.transform.position = new Vector3(10, 0, 0);
                 child(door, "gate", typeof(BoxCollider2D), typeof(LPFixtureBox)).AddComponent<GateEvent>();
@@ -122,6 +125,7 @@ namespace Game.Tests
             Player.Frame(framesPast(ABootStrap.GetInstance<BootStrap>().triggerTime + 0.1f));
             Assert.True(sign.GetComponent<MeshRenderer>().enabled);
             Assert.True(picture.GetComponent<SpriteRenderer>().enabled);
+            Assert.Equal(Color.red, picture.GetComponent<SpriteRenderer>().material.color);
             Assert.True(gate.IsOpen);
             Player.Frame(12);
             Assert.True(gate.IsOpen);
