@@ -199,11 +199,11 @@ namespace Game
                     // any vertical velocity is kept.
                     if (tDirect.x < 0)
                     {
-                        pos = leftPipeBox.transform.position - leftPoint;
+                        pos = leftPipeBox.transform.position - rightPipeBox.transform.position;
                     }
                     else
                     {
-                        pos = rightPipeBox.transform.position - rightPoint;
+                        pos = rightPipeBox.transform.position - leftPipeBox.transform.position;
                     }
                     particlesList[i].Position += pos;
                     if (tDirect.x < 0)
@@ -222,12 +222,12 @@ namespace Game
         {
             if (isActive)
             {
-                // The right pipe is emptied before the left, so water spawned at the left mouth is
+                // The left pipe is emptied before the right, so water spawned at the left mouth is
                 // not pulled back in this step.
-                int num = absorbParticle(rightPipeBox);
-                spawn(num, rightPoint, directionRight);
-                num = absorbParticle(leftPipeBox);
+                int num = absorbParticle(leftPipeBox);
                 spawn(num, leftPoint, directionLeft);
+                num = absorbParticle(rightPipeBox);
+                spawn(num, rightPoint, directionRight);
             }
         }
     }
