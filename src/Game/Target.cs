@@ -137,9 +137,8 @@ namespace Game
                 lineRender.SetWidth (0.3f, 0.3f);
                 lineRender.SetPositions(new Vector3[] { postion1, postion2 });
 
-				// The offset keeps moving by a growing amount each frame, so the line texture
-				// scrolls faster and faster.
-				offset.x -= Time.time*20;
+				// The offset moves by 20 a second, so the line texture scrolls at a steady speed.
+				offset.x -= Time.deltaTime*20;
 				// The texture repeats twice per world unit, so a line 3 units long gets a scale of
 				// 6 by 1.
 				Vector2 scale = new Vector2(diffPosition.magnitude*2,1);

@@ -306,6 +306,9 @@ namespace Game.Tests
             Assert.True(expected.x > 0);
             Assert.True(target.IsShowLine && target.GetComponent<LineRenderer>().enabled);
             Player.Frame();
+            float offset = target.GetComponent<LineRenderer>().material.mainTextureOffset.x;
+            Player.Frame();
+            Assert.Equal(offset - 20 * Time.deltaTime, target.GetComponent<LineRenderer>().material.mainTextureOffset.x, 3);
             drag.OnPointerUp(null);
             Assert.False(target.GetComponent<LineRenderer>().enabled);
         }
