@@ -50,7 +50,17 @@ namespace Game
             SetBtnClick(_options, onOptions);
             SetBtnClick(_exit, onExit);
             SetBtnClick(_next, onNext);
-
+            // Fills the list that arrow keys and hovering select from, each button's Index its place.
+            foreach (GameObject obj in new GameObject[] { _obContine, _restart, _options, _exit, _load, _next })
+            {
+                UIButton btn = obj.GetComponent<UIButton>();
+                if (btn != null)
+                {
+                    btn.Index = _btnList.Count;
+                    btn.DeleOnPointerEnter = onpointerEnter;
+                    _btnList.Add(btn);
+                }
+            }
         }
 
         public override void InitWindowOnAwake()

@@ -253,6 +253,10 @@ namespace Game.Tests
             go(Example.StartScene.Chapter0);
             key(KeyCode.Escape);
             Assert.True(shown<SettingView>());
+            key(KeyCode.DownArrow);
+            Assert.Equal("Restart", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+            Player.Hover(GameObject.Find("Setting(Clone)/Exit"), true);
+            Assert.Equal("Exit", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
             click("Setting(Clone)/Options");
             Assert.True(shown<OptionsView>() && !shown<SettingView>());
             click("Options(Clone)/back");
