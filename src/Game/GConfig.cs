@@ -130,8 +130,8 @@ namespace Game
 				}
 
 
-                // A JSON null here leaves lastSceneParm at its default.
-                if (jd["lastSceneParm"] != null)
+                // A missing key or a JSON null here leaves lastSceneParm at its default.
+                if (((IDictionary)jd).Contains("lastSceneParm") && jd["lastSceneParm"] != null)
                 {
                     lastSceneParm = (string)jd["lastSceneParm"];
                 }
