@@ -33,9 +33,8 @@ namespace Game
 			// triggerTime in total.
 			if(!isActive&&trigger!=null&&LiquidManager.instance.exisParticle(trigger,0))
 			{
-				// Time is added in fixed steps while this runs each frame, so the count goes up by
-				// the fixed step once per frame.
-				ttime+=Time.fixedDeltaTime;
+				// The frame's time is added, so the count follows seconds whatever the frame rate.
+				ttime+=Time.deltaTime;
 				if(ttime>ABootStrap.GetInstance<BootStrap>().triggerTime)
 				{
 					isActive = true;

@@ -77,9 +77,8 @@ namespace Game
             // so short visits add up.
             if (!isActive && trigger != null && LiquidManager.instance.exisParticle(trigger, Game.WaterType.WATER_BLUE))
             {
-                // Adds fixedDeltaTime once per rendered frame, so the real wait depends on frame
-                // rate rather than matching triggerTime in seconds.
-                tankTimer += Time.fixedDeltaTime;
+                // Adds the frame's time, so the wait matches triggerTime in seconds.
+                tankTimer += Time.deltaTime;
                 if (tankTimer > ABootStrap.GetInstance<BootStrap>().triggerTime)
                 {
                     sprite.gameObject.SetActive(true);
