@@ -163,7 +163,7 @@ namespace  Game
             // Mirrors triggerOpen so a restored one-shot trigger does not fire again.
             if (triggerOnce)
             {
-                if (!_fixtureBox.IsSensor) _fixtureBox.Remove();
+                if (_fixtureBox) _fixtureBox.Remove();
                 triggerData.checkTrigger = false;
             }
             else
