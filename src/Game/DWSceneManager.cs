@@ -104,6 +104,7 @@ namespace Game
 				// Each trigger saves once per session. A repeat hit still updates curSaveIndex but
 				// writes nothing.
 				if (!saveTriggerIndex.Contains (curSaveIndex)) {
+					savaObjs.Clear ();
 					saveShowObj.Clear ();
 					saveShowColObj.Clear ();
 					saveGateObj.Clear ();
