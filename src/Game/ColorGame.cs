@@ -278,9 +278,14 @@ namespace Game
         {
             if (_soundEvent != null && !Successful)
             {
+                // The emitter is shared by all configs, so it is started only when not already
+                // playing.
                 if (_notPlay)
                 {
-                    _soundEvent.Play();
+                    if (!_soundEvent.IsPlaying())
+                    {
+                        _soundEvent.Play();
+                    }
                     _notPlay = false;
                 }
                 // The FMOD parameter is named after this config's name field, so each colour
