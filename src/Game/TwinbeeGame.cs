@@ -370,6 +370,11 @@ namespace Game
 		{
 			if(eventID == EVENT.Twinbee_result)
 			{
+				// A finished round takes no second result.
+				if(isOver)
+				{
+					return;
+				}
 				// Set before anything else so every later event in this call and after is ignored.
 				isOver = true;
 				bool isWin = (bool)paramList[0];
