@@ -382,8 +382,11 @@ namespace Game
                     this.changeSensor(true);
                     if (this._gateAnim != null)
                     {
-                        this._gateAnim.SetBool("open", this._fixtureBox.IsSensor);
-                        this._fixtureBox.setDirtyTime(1f);
+                        this._gateAnim.SetBool("open", this.IsOpen);
+                        if (this._fixtureBox != null)
+                        {
+                            this._fixtureBox.setDirtyTime(1f);
+                        }
                     }
                 }
                 // With a back time, the state changes only when no countdown is running. Update
