@@ -100,8 +100,8 @@ namespace Example
             menu.btnNewGame = button(ui, "newgame");
             game.objMariobrosUI = ui;
             GameObject pipe = child(root, "pipe");
-            child(at<LPFixtureBox>(pipe, "Left", -5f).gameObject, "point").transform.position = new Vector3(6f, 0f, 0f);
-            child(at<LPFixtureBox>(pipe, "Right", 5f).gameObject, "point").transform.position = new Vector3(-6f, 0f, 0f);
+            child(at<LPFixtureBox>(pipe, "Left", -5f).gameObject, "point").transform.position = new Vector3(-4f, 0f, 0f);
+            child(at<LPFixtureBox>(pipe, "Right", 5f).gameObject, "point").transform.position = new Vector3(4f, 0f, 0f);
             pipe.AddComponent<MariobrosPotal>();
             return game;
         }

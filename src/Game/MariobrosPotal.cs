@@ -185,7 +185,7 @@ namespace Game
         }
         /// <summary>
         /// tPostion is not used; particles keep their position relative to the source pipe's box,
-        /// shifted by the difference between the two boxes.
+        /// moved to the other pipe's mouth.
         /// </summary>
         void spawn(int partsNum, Vector3 tPostion, Vector2 tDirect)
         {
@@ -199,11 +199,11 @@ namespace Game
                     // any vertical velocity is kept.
                     if (tDirect.x < 0)
                     {
-                        pos = leftPipeBox.transform.position - rightPipeBox.transform.position;
+                        pos = leftPoint - rightPipeBox.transform.position;
                     }
                     else
                     {
-                        pos = rightPipeBox.transform.position - leftPipeBox.transform.position;
+                        pos = rightPoint - leftPipeBox.transform.position;
                     }
                     particlesList[i].Position += pos;
                     if (tDirect.x < 0)
@@ -222,12 +222,12 @@ namespace Game
         {
             if (isActive)
             {
-                // The left pipe is emptied before the right, so water spawned at the left mouth is
+                // The right pipe is emptied before the left, so water spawned at the left mouth is
                 // not pulled back in this step.
-                int num = absorbParticle(leftPipeBox);
-                spawn(num, leftPoint, directionLeft);
-                num = absorbParticle(rightPipeBox);
+                int num = absorbParticle(rightPipeBox);
                 spawn(num, rightPoint, directionRight);
+                num = absorbParticle(leftPipeBox);
+                spawn(num, leftPoint, directionLeft);
             }
         }
     }

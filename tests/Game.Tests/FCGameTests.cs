@@ -209,8 +209,12 @@ namespace Game.Tests
             LPParticleSystem water = LiquidManager.instance.LpMan.getParticle((int)PolyID.SHOW);
             water.CreateParticle(new LPParticle { Position = new Vector3(5f, 0f, 0f) });
             Player.Frame();
-            Assert.Equal(-5f, water.Particles[0].Position.x, 3);
+            Assert.Equal(-4f, water.Particles[0].Position.x, 3);
             Assert.Equal(4f, water.Particles[0].Velocity.x);
+            water.Particles[0].Position = new Vector3(-5f, 0f, 0f);
+            Player.Frame();
+            Assert.Equal(4f, water.Particles[0].Position.x, 3);
+            Assert.Equal(-4f, water.Particles[0].Velocity.x);
 
             Player.Frame(55);
             Assert.Equal("1", game.Find("purpleNum").GetComponent<TextMesh>().text);
