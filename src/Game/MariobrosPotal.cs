@@ -185,7 +185,7 @@ namespace Game
         }
         /// <summary>
         /// tPostion is not used; particles keep their position relative to the source pipe's box,
-        /// shifted by the difference between the two boxes.
+        /// moved to the other pipe's mouth.
         /// </summary>
         void spawn(int partsNum, Vector3 tPostion, Vector2 tDirect)
         {
@@ -199,11 +199,11 @@ namespace Game
                     // any vertical velocity is kept.
                     if (tDirect.x < 0)
                     {
-                        pos = leftPipeBox.transform.position - leftPoint;
+                        pos = leftPoint - rightPipeBox.transform.position;
                     }
                     else
                     {
-                        pos = rightPipeBox.transform.position - rightPoint;
+                        pos = rightPoint - leftPipeBox.transform.position;
                     }
                     particlesList[i].Position += pos;
                     if (tDirect.x < 0)

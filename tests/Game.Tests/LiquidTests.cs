@@ -99,10 +99,13 @@ namespace Game.Tests
             scene(() =>
             {
                 sign = new GameObject("sign", typeof(MeshRenderer));
-                child(sign, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>().triggerType = E_TriggerType.TEXT_TRIGGER;
+                TriggerEvent text = child(sign, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>();
+                text.triggerType = E_TriggerType.TEXT_TRIGGER;
                 picture = new GameObject("picture", typeof(SpriteRenderer));
                 picture.transform.position = new Vector3(5, 0, 0);
-                child(picture, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>().triggerType = E_TriggerType.SPRITE_TRIGGER;
+                text.hideTrigger = child(picture, "trigger", typeof(LPFixtureBox)).AddComponent<TriggerEvent>();
+                text.hideTrigger.triggerType = E_TriggerType.SPRITE_TRIGGER;
+                text.hideTrigger.ActiveMterial = new Material { color = Color.red };
                 door = new GameObject("door");
                 door.transform.position = new Vector3(10, 0, 0);
                 child(door, "gate", typeof(BoxCollider2D), typeof(LPFixtureBox)).AddComponent<GateEvent>();
@@ -122,6 +125,7 @@ namespace Game.Tests
             Player.Frame(framesPast(ABootStrap.GetInstance<BootStrap>().triggerTime + 0.1f));
             Assert.True(sign.GetComponent<MeshRenderer>().enabled);
             Assert.True(picture.GetComponent<SpriteRenderer>().enabled);
+            Assert.Equal(Color.red, picture.GetComponent<SpriteRenderer>().material.color);
             Assert.True(gate.IsOpen);
             Player.Frame(12);
             Assert.True(gate.IsOpen);
@@ -163,6 +167,27 @@ namespace Game.Tests
             Player.Frame(55);
             Assert.False(gate.IsOpen);
             Assert.False(target.isOpen);
+        }
+
+        [Fact]
+        public void J20_a_clickable_gate_with_an_animator_and_no_fixture_box_shows_its_sign_and_resumes_open()
+        {
+            GameObject door = null;
+            scene(() =>
+            {
+                door = new GameObject("door");
+                child(door, "gate", typeof(BoxCollider2D), typeof(Animator)).AddComponent<GateEvent>().canClick = true;
+                child(door, "target").AddComponent<Target>().source = door.transform;
+            });
+            GateEvent gate = door.GetComponentInChildren<GateEvent>();
+            Player.Frame();
+            Assert.NotNull(gate.transform.Find("sign_open"));
+
+            gate.StartCoroutine(gate.resumeOpenGate());
+            Player.Frame(2);
+            Assert.True(door.GetComponentInChildren<Target>().isOpen);
+            Assert.True(gate.GetComponent<Animator>().GetBool("open"));
+            Assert.NotNull(gate.transform.Find("sign_close"));
         }
 
         [Fact]
@@ -281,6 +306,9 @@ namespace Game.Tests
             Assert.True(expected.x > 0);
             Assert.True(target.IsShowLine && target.GetComponent<LineRenderer>().enabled);
             Player.Frame();
+            float offset = target.GetComponent<LineRenderer>().material.mainTextureOffset.x;
+            Player.Frame();
+            Assert.Equal(offset - 20 * Time.deltaTime, target.GetComponent<LineRenderer>().material.mainTextureOffset.x, 3);
             drag.OnPointerUp(null);
             Assert.False(target.GetComponent<LineRenderer>().enabled);
         }
