@@ -1110,56 +1110,71 @@ public class ResumeManager : Singleton<ResumeManager>
 
     #region 异步多线程存档保存
 
+    /// <summary>
+    /// Runs on the autosave thread as well as on the main thread, so it holds the lock that
+    /// savaNewChapter and DWSceneManager's snapshots take while it reads them.
+    /// </summary>
     public void saveSyncScene()
     {
-        Debug.Log("正在保存....");
-        sb = new StringBuilder();
-        JsonWriter writer = new JsonWriter(sb);
-        writer.WriteObjectStart();
-        saveSceneID(writer);
-        saveColorItem(writer);
-        saveUseItemList(writer);
-        //存盘点亮的图鉴
-        this.saveCollectionDiary(writer);
-        this.saveCollection(writer);
-        this.saveRingGame(writer);
-        this.saveTriggerIndex(writer);
-        this.saveGateData(writer);
-        this.saveCameraData(writer);
-        this.saveLiquidData(writer);
-        this.saveTriggerDate(writer);
-        this.saveItemData(writer);
-        this.saveLadle(writer);
-        this.saveFish(writer);
-        this.saveGameObjs(writer);
-        setParticleData(writer);
-        writer.WriteObjectEnd();
-        saveFile();
-
-        this.isSaveing = false;
+        lock (this)
+        {
+            try
+            {
+                Debug.Log("正在保存....");
+                sb = new StringBuilder();
+                JsonWriter writer = new JsonWriter(sb);
+                writer.WriteObjectStart();
+                saveSceneID(writer);
+                saveColorItem(writer);
+                saveUseItemList(writer);
+                //存盘点亮的图鉴
+                this.saveCollectionDiary(writer);
+                this.saveCollection(writer);
+                this.saveRingGame(writer);
+                this.saveTriggerIndex(writer);
+                this.saveGateData(writer);
+                this.saveCameraData(writer);
+                this.saveLiquidData(writer);
+                this.saveTriggerDate(writer);
+                this.saveItemData(writer);
+                this.saveLadle(writer);
+                this.saveFish(writer);
+                this.saveGameObjs(writer);
+                setParticleData(writer);
+                writer.WriteObjectEnd();
+                saveFile();
+            }
+            finally
+            {
+                this.isSaveing = false;
+            }
+        }
 
         Debug.Log("保存完成");
     }
     public void savaNewChapter()
     {
-        Debug.Log("正在保存....");
-        sb = new StringBuilder();
-        JsonWriter writer = new JsonWriter(sb);
-        writer.WriteObjectStart();
-        saveSceneID(writer);
-        saveCollectionDiary(writer);
-        saveColorItem(writer);
-        saveCollection(writer);
-        saveUseItemList(writer);
-        saveItemModelData(writer);
-        writer.WriteObjectEnd();
-        saveNewFile();
+        lock (this)
+        {
+            Debug.Log("正在保存....");
+            sb = new StringBuilder();
+            JsonWriter writer = new JsonWriter(sb);
+            writer.WriteObjectStart();
+            saveSceneID(writer);
+            saveCollectionDiary(writer);
+            saveColorItem(writer);
+            saveCollection(writer);
+            saveUseItemList(writer);
+            saveItemModelData(writer);
+            writer.WriteObjectEnd();
+            saveNewFile();
 
-        DWSceneManager.Instance.percent = 0;
+            DWSceneManager.Instance.percent = 0;
 
-        Singleton<GConfig>.Instance.setSaveInfo(true);
+            Singleton<GConfig>.Instance.setSaveInfo(true);
 
-        Debug.Log("保存完成");
+            Debug.Log("保存完成");
+        }
     }
     public void savaAsyncMemory()
     {

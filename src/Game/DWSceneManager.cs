@@ -103,16 +103,18 @@ namespace Game
 				curSaveIndex = baseEvent.triggerID;
 				// Each trigger saves once per session. A repeat hit still updates curSaveIndex but
 				// writes nothing.
-				if (!saveTriggerIndex.Contains (curSaveIndex)) {
-					saveShowObj.Clear ();
-					saveShowColObj.Clear ();
-					saveGateObj.Clear ();
-					saveTriggerIndex.Add(baseEvent.triggerID);
-					// Clears the previous snapshot before saveInfo fills a new one, then writes it
-					// asynchronously.
-					ResumeManager.Instance.sceneData.clear();
-					saveInfo ();
-					ResumeManager.Instance.savaAsyncMemory ();
+				lock (ResumeManager.Instance) {
+					if (!saveTriggerIndex.Contains (curSaveIndex)) {
+						saveShowObj.Clear ();
+						saveShowColObj.Clear ();
+						saveGateObj.Clear ();
+						saveTriggerIndex.Add(baseEvent.triggerID);
+						// Clears the previous snapshot before saveInfo fills a new one, then writes it
+						// asynchronously.
+						ResumeManager.Instance.sceneData.clear();
+						saveInfo ();
+						ResumeManager.Instance.savaAsyncMemory ();
+					}
 				}
 			}
 		}
@@ -145,29 +147,31 @@ namespace Game
 					}
 				}
 				curSaveIndex = baseEvent.triggerID;
-				if (!saveTriggerIndex.Contains (curSaveIndex)) {
-					saveShowObj.Clear ();
-					saveShowColObj.Clear ();
-					saveGateObj.Clear ();
-					saveTriggerIndex.Add (baseEvent.triggerID);
-					mainCameraInfo = CameraView.Tostring ((int)CameraViewType.ViewType_main);
-					events = GameObject.FindObjectsOfType<TriggerEvent> ();
-					pickEvs = GameObject.FindObjectsOfType<PickItemEvent> ();
-					placeEvs = GameObject.FindObjectsOfType<PlaceItemEvent> ();
-					allItemCtrol = new Dictionary<int,ItemModel>(EventManager.getController<ItemController>().AllModels);
-					wallZone = CameraView.Tostring ((int)CameraViewType.ViewType_temp2);
-					// The red flag liquid is left out of the expire list only during the
-					// synchronous save, then added back.
-					LiquidManager.instance.expireLiquidList.Remove(LiquidType.LiquidType_redFlag);
-					// Marks the save as a portal resume. saveInfo marks "resume_main" instead.
-					curSceneParm = "resume_poral";
-					// Portal saves keep no particle data, but the list object is kept for later
-					// reuse.
-					if (particleInfoList != null) {
-						particleInfoList.Clear();
+				lock (ResumeManager.Instance) {
+					if (!saveTriggerIndex.Contains (curSaveIndex)) {
+						saveShowObj.Clear ();
+						saveShowColObj.Clear ();
+						saveGateObj.Clear ();
+						saveTriggerIndex.Add (baseEvent.triggerID);
+						mainCameraInfo = CameraView.Tostring ((int)CameraViewType.ViewType_main);
+						events = GameObject.FindObjectsOfType<TriggerEvent> ();
+						pickEvs = GameObject.FindObjectsOfType<PickItemEvent> ();
+						placeEvs = GameObject.FindObjectsOfType<PlaceItemEvent> ();
+						allItemCtrol = new Dictionary<int,ItemModel>(EventManager.getController<ItemController>().AllModels);
+						wallZone = CameraView.Tostring ((int)CameraViewType.ViewType_temp2);
+						// The red flag liquid is left out of the expire list only during the
+						// synchronous save, then added back.
+						LiquidManager.instance.expireLiquidList.Remove(LiquidType.LiquidType_redFlag);
+						// Marks the save as a portal resume. saveInfo marks "resume_main" instead.
+						curSceneParm = "resume_poral";
+						// Portal saves keep no particle data, but the list object is kept for later
+						// reuse.
+						if (particleInfoList != null) {
+							particleInfoList.Clear();
+						}
+						ResumeManager.Instance.saveSyncScene ();
+						LiquidManager.instance.expireLiquidList.Add(LiquidType.LiquidType_redFlag);
 					}
-					ResumeManager.Instance.saveSyncScene ();
-					LiquidManager.instance.expireLiquidList.Add(LiquidType.LiquidType_redFlag);
 				}
 			}
 		}
@@ -428,12 +432,14 @@ namespace Game
 			Singleton<TransMitManger>.Instance.clear ();
 			LiquidManager.instance.clear ();
 			EventManager.dispatchEvent (GameEventID.GameEvent_ClearHintInfo);
-			savaObjs.Clear ();
-			saveShowObj.Clear ();
-			saveShowColObj.Clear ();
-			saveGateObj.Clear ();
-			// Clearing the trigger index lets every checkpoint save again after a reload.
-			saveTriggerIndex.Clear ();
+			lock (ResumeManager.Instance) {
+				savaObjs.Clear ();
+				saveShowObj.Clear ();
+				saveShowColObj.Clear ();
+				saveGateObj.Clear ();
+				// Clearing the trigger index lets every checkpoint save again after a reload.
+				saveTriggerIndex.Clear ();
+			}
 			ResumeManager.Instance.clear ();
 			AudioManager.instance.stopAllSound ();
 			AudioManager.instance.stopAllMusic ();
