@@ -3,6 +3,7 @@ using Game;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using UIFrameWork;
 using UnityEngine;
@@ -355,7 +356,7 @@ public class CameraView : FrameWork.BaseEntity
         yield return new WaitForSeconds(time);
 
         string[] strArray = data.Split(',');
-        float[] floatArray = System.Array.ConvertAll(strArray, s => float.Parse(s));
+        float[] floatArray = System.Array.ConvertAll(strArray, s => float.Parse(s, CultureInfo.InvariantCulture));
         if (floatArray.Length >= 6)
         {
             Camera.main.transform.localPosition = new Vector3(floatArray[0], floatArray[1], floatArray[2]);
@@ -415,9 +416,9 @@ public class CameraView : FrameWork.BaseEntity
 
     public void backToZone()
     {
-        string data = mainCameraPos.x.ToString() + "," + mainCameraPos.y.ToString() + "," +
-            mainCameraPos.z.ToString() + "," + mainCameraRotation.x.ToString() + "," +
-            mainCameraRotation.y.ToString() + "," + mainCameraRotation.z.ToString() + "," + feidOfView;
+        string data = mainCameraPos.x.ToString(CultureInfo.InvariantCulture) + "," + mainCameraPos.y.ToString(CultureInfo.InvariantCulture) + "," +
+            mainCameraPos.z.ToString(CultureInfo.InvariantCulture) + "," + mainCameraRotation.x.ToString(CultureInfo.InvariantCulture) + "," +
+            mainCameraRotation.y.ToString(CultureInfo.InvariantCulture) + "," + mainCameraRotation.z.ToString(CultureInfo.InvariantCulture) + "," + feidOfView.ToString(CultureInfo.InvariantCulture);
         setCameraParameter(data, 1.5f);
         Transform t = cameraPath.transform.FindChild("temp");
         if (t)
@@ -900,8 +901,8 @@ public class CameraView : FrameWork.BaseEntity
         CameraView sceneMgr = GameObject.FindObjectOfType<CameraView>() ;
         if (type ==0)
         {
-            string str = Camera.main.transform.localPosition.x.ToString() + "," + Camera.main.transform.localPosition.y + "," + Camera.main.transform.localPosition.z + "," +
-            Camera.main.transform.localEulerAngles.x + "," + Camera.main.transform.localEulerAngles.y + "," + Camera.main.transform.localEulerAngles.z + "," + Camera.main.fieldOfView;
+            string str = Camera.main.transform.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," +
+            Camera.main.transform.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.fieldOfView.ToString(CultureInfo.InvariantCulture);
             return str;
         }
         else if (type == 1)
@@ -910,7 +911,7 @@ public class CameraView : FrameWork.BaseEntity
             {
                 sceneMgr._orgPos = sceneMgr.transform.position;
             }
-            string str = sceneMgr._orgPos.x +"," + sceneMgr._orgPos.y +"," + sceneMgr._orgPos.z;
+            string str = sceneMgr._orgPos.x.ToString(CultureInfo.InvariantCulture) +"," + sceneMgr._orgPos.y.ToString(CultureInfo.InvariantCulture) +"," + sceneMgr._orgPos.z.ToString(CultureInfo.InvariantCulture);
             return str;
         }
         else if (type == 2)

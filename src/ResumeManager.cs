@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using FrameWork;
 using UnityEngine;
@@ -73,7 +74,7 @@ public class ResumeManager : Singleton<ResumeManager>
     public string serializeVector2(Vector2 val)
     {
         Vector2 v = new Vector2(val.x, val.y);
-        var str = Math.Round(v.x, 2) + "," + Math.Round(v.y, 2);
+        var str = Math.Round(v.x, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.y, 2).ToString(CultureInfo.InvariantCulture);
         return str;
     }
 
@@ -85,7 +86,7 @@ public class ResumeManager : Singleton<ResumeManager>
     public string serializeVector3(Vector3 val)
     {
         Vector3 v = new Vector3(val.x, val.y, val.z);
-        var str = Math.Round(v.x, 2) + "," + Math.Round(v.y, 2) + "," + Math.Round(v.z, 2);
+        var str = Math.Round(v.x, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.y, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.z, 2).ToString(CultureInfo.InvariantCulture);
         return str;
     }
 
@@ -113,7 +114,7 @@ public class ResumeManager : Singleton<ResumeManager>
                 Vector2 v = item.Velocity;
                 int id = item.UserData;
 
-                var str = serializeVector2(pos) + "," + color.ToString() + "," + lifeTime + "," + id;
+                var str = serializeVector2(pos) + "," + color.ToString() + "," + lifeTime.ToString(CultureInfo.InvariantCulture) + "," + id;
                 if (index < size - 1)
                 {
                     str += ",";
@@ -515,9 +516,9 @@ public class ResumeManager : Singleton<ResumeManager>
                 if (jsonData["CameraPostion"] != null && !string.IsNullOrEmpty((string)jsonData["CameraPostion"]))
                 {
                     var arr = ((string)jsonData["CameraPostion"]).Split(',');
-                    value.x = float.Parse(arr[0]);
-                    value.y = float.Parse(arr[1]);
-                    value.z = float.Parse(arr[2]);
+                    value.x = float.Parse(arr[0], CultureInfo.InvariantCulture);
+                    value.y = float.Parse(arr[1], CultureInfo.InvariantCulture);
+                    value.z = float.Parse(arr[2], CultureInfo.InvariantCulture);
                     return value;
                 }
             }
@@ -880,9 +881,9 @@ public class ResumeManager : Singleton<ResumeManager>
                     LPParticle part = new LPParticle();
                     for (int j = 0; j < arr.Length; j += 8)
                     {
-                        part.Position = new Vector2(float.Parse(arr[j + 0]), float.Parse(arr[j + 1]));
+                        part.Position = new Vector2(float.Parse(arr[j + 0], CultureInfo.InvariantCulture), float.Parse(arr[j + 1], CultureInfo.InvariantCulture));
                         part._Color = new Color(int.Parse(arr[j + 2]) / 255.0f, int.Parse(arr[j + 3]) / 255.0f, int.Parse(arr[j + 4]) / 255.0f, int.Parse(arr[j + 5]) / 255.0f);
-                        part.LifeTime = float.Parse(arr[j + 6]);
+                        part.LifeTime = float.Parse(arr[j + 6], CultureInfo.InvariantCulture);
                         part.Velocity = Vector2.zero;
                         part.UserData = int.Parse(arr[j + 7]);
                         list.Add(part);
@@ -916,9 +917,9 @@ public class ResumeManager : Singleton<ResumeManager>
                     LPParticle part = new LPParticle();
                     for (int j = 0; j < arr.Length; j += 8)
                     {
-                        part.Position = new Vector2(float.Parse(arr[j + 0]), float.Parse(arr[j + 1]));
+                        part.Position = new Vector2(float.Parse(arr[j + 0], CultureInfo.InvariantCulture), float.Parse(arr[j + 1], CultureInfo.InvariantCulture));
                         part._Color = new Color(int.Parse(arr[j + 2]) / 255.0f, int.Parse(arr[j + 3]) / 255.0f, int.Parse(arr[j + 4]) / 255.0f, int.Parse(arr[j + 5]) / 255.0f);
-                        part.LifeTime = float.Parse(arr[j + 6]);
+                        part.LifeTime = float.Parse(arr[j + 6], CultureInfo.InvariantCulture);
                         part.Velocity = Vector2.zero;
                         part.UserData = int.Parse(arr[j + 7]);
                         //发现当金币和其他物件碰撞时有问题，把撞到的物体的颜色变色了，为了控制，偷懒修改为只有金币的反色为 16进制的FFDC00FF

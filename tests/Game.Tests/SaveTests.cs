@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using FrameWork;
@@ -269,6 +270,36 @@ namespace Game.Tests
             }
         }
     
+        [Fact]
+        public void J12_a_checkpoint_saved_where_a_comma_marks_decimals_restores_the_camera_and_the_liquid()
+        {
+            DWSceneManager scenes = newGame(saveType.FIRSSAVE);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            // the save thread takes the default culture
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                scenes.loadScene("Chapter0");
+                Player.Frame(2);
+                LPAPIParticles.CreateParticleInSystem(LiquidManager.instance.LpMan.getParticle(0).GetPtr(), 0, 1.5f, -2.25f, 0, 0, 0, 0, 255, 255, 0);
+                Camera.main.fieldOfView = 20.5f;
+                Player.Click(saveTrigger(GameEventID.GameEvent_SceneSave, "40,3,4,0", 6));
+                waitSave();
+
+                scenes.loadLastScene(saveType.FIRSSAVE);
+                Player.Frame(3);
+                Assert.Equal(20.5f, Camera.main.fieldOfView);
+                LPParticle drop = LiquidManager.instance.LpMan.getParticle(0).Particles[0];
+                Assert.Equal(1.5f, drop.Position.x);
+                Assert.Equal(-2.25f, drop.Position.y);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
+        }
+
         [Fact]
         public void J12_a_chapter_start_slot_restores_its_items_and_collection_once()
         {
