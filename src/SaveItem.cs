@@ -224,6 +224,7 @@ public class SaveItem : UIMonoBehaviour
         }
         else
         {
+            disableButton();
             //加载
             StartCoroutine(IenumSaveGame());
         }
@@ -361,6 +362,7 @@ public class SaveItem : UIMonoBehaviour
             if (DWSceneManager.Instance.isLastScene(info.name) && info.percent >= 1.0f)
             {
                 ViewManager.GetInstance().ShowMessageBox(LanguageManager.Instance.getLocalization(924), MessageBoxEnum.Style.Ok);
+                enableButton();
                 yield return null;
                 yield break;
             }

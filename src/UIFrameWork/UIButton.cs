@@ -48,11 +48,11 @@ namespace UIFrameWork
         }
         /// <summary>
         /// A second press inside the window fires onDoubleClick and resets. A third press starts a
-        /// new pair.
+        /// new pair. A button that is not interactable takes no press.
         /// </summary>
         public override void OnPointerDown(PointerEventData eventData)
         {
-            if (onDoubleClick != null)
+            if (onDoubleClick != null && IsInteractable())
             {
                 if (isClick && clickTime < doubleTime)
                 {

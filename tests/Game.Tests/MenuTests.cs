@@ -233,6 +233,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J05_a_saved_slot_double_clicked_twice_loads_once()
+        {
+            loadScreen();
+            int builds = 0;
+            System.Action chapter = Player.Scenes["Chapter0"];
+            Player.Scenes["Chapter0"] = () => { builds++; chapter(); };
+            try
+            {
+                GameObject heart = GameObject.Find("Load(Clone)/2/heart");
+                Player.Click(heart);
+                Player.Click(heart);
+                Player.Frame(5);
+                // as the new game and new chapter slots, a loading slot takes no more clicks
+                Assert.False(heart.GetComponent<UIButton>().interactable);
+                Player.Click(heart);
+                Player.Click(heart);
+                Player.Frame(150);
+                Assert.Equal("Chapter0", SceneManager.GetActiveScene().name);
+                Assert.Equal(1, builds);
+            }
+            finally
+            {
+                Player.Scenes["Chapter0"] = chapter;
+                scenes.isResume = false;
+            }
+            title();
+        }
+
+        [Fact]
         public void J05_an_empty_slot_starts_a_new_game()
         {
             loadScreen();
