@@ -87,8 +87,11 @@ public class AchieveEffectManager : MonoBehaviour
         if (achieveList.Count <= 0 && !isPlaying)
         {
             Debug.Log("End");
-            if (animCallback != null) 
-                animCallback(evId);
+            // The callback fires once; a later pop-up needs a new CheckAchievementEnd.
+            AchieveAnimEndDelegate callback = animCallback;
+            animCallback = null;
+            if (callback != null)
+                callback(evId);
         }
     }
 }

@@ -67,6 +67,13 @@ namespace Game.Tests
             Player.Frame(3);
             Assert.True(toyCarTip.achieveIcon.F("bg").activeSelf);
             Assert.False(AchieveEffectManager.getInstance().transform.Find("Achivement").gameObject.activeSelf);
+
+            // The end callback fires once, with nothing queued at once, and not again after a later pop-up.
+            List<int> ended = new List<int>();
+            AchieveEffectManager.getInstance().CheckAchievementEnd(id => ended.Add(id), 5);
+            AchieveEffectManager.getInstance().showAchievement(901);
+            Player.Frame(300);
+            Assert.Equal(new List<int> { 5 }, ended);
         }
 
         [Fact]
