@@ -113,6 +113,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J34_a_simplified_chinese_system_gets_the_chinese_texts()
+        {
+            Stage.start();
+            System.Reflection.FieldInfo table = typeof(LanguageManager).GetField("_langHash", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            SystemLanguage language = Application.systemLanguage;
+            try
+            {
+                // the table is read once a run, when the first LanguageManager is made
+                Application.systemLanguage = SystemLanguage.ChineseSimplified;
+                table.SetValue(null, null);
+                LanguageManager chinese = (LanguageManager)Activator.CreateInstance(typeof(LanguageManager), true);
+                string xml = Path.Combine(AppContext.BaseDirectory, "Lang", "lang_cn.xml");
+                Assert.Equal(XDocument.Load(xml).Descendants("Lang").First(e => (string)e.Attribute("key") == "901").Attribute("value").Value, chinese.getLocalization(901));
+            }
+            finally
+            {
+                Application.systemLanguage = language;
+                table.SetValue(null, null);
+                Activator.CreateInstance(typeof(LanguageManager), true);
+            }
+        }
+
+        [Fact]
         public void J35_a_player_record_is_saved_found_updated_and_deleted_in_the_local_database()
         {
             Stage.start();
