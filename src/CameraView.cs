@@ -792,8 +792,9 @@ public class CameraView : FrameWork.BaseEntity
             {
                 oldPos = Input.mousePosition;
             }
-            Vector3 worldPoint = Camera.main.ScreenToWorldPoint(oldPos);
-            Vector3 currentPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            // Both points at the depth of the scene plane, as in the drag below.
+            Vector3 worldPoint = Camera.main.ScreenToWorldPoint(new Vector3(oldPos.x, oldPos.y, -(Camera.main.transform.position.z)));
+            Vector3 currentPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -(Camera.main.transform.position.z)));
             Vector3 speed = currentPoint - worldPoint;
             float _x = speed.x;
             float _y = speed.y;

@@ -72,6 +72,18 @@ namespace Game.Tests
                 }
                 Assert.Equal(12f, Camera.main.fieldOfView);
 
+                // holding left control pans with the mouse; the view zooms, so its camera is a perspective one
+                Camera.main.orthographic = false;
+                Vector3 before = view.transform.position;
+                Player.Key(KeyCode.LeftControl, true);
+                Player.Mouse(new Vector3(960, 540, 0));
+                Player.Frame();
+                Player.Mouse(new Vector3(1160, 690, 0));
+                Player.Frame();
+                Player.Key(KeyCode.LeftControl, false);
+                Player.Frame();
+                Assert.True(view.transform.position.x > before.x && view.transform.position.y > before.y);
+
                 EventManager.dispatchEvent((int)GameEvent.CAMERA_END_IDLE, sender, "end");
                 Player.Frame(150);
                 Assert.Equal("Chapter1", SceneManager.GetActiveScene().name);
