@@ -742,7 +742,7 @@ public class CameraView : FrameWork.BaseEntity
 
     public IEnumerator endMove(float time)
     {
-        yield return time;
+        yield return new WaitForSeconds(time);
         isMoveing = false;
     }
 
@@ -799,7 +799,7 @@ public class CameraView : FrameWork.BaseEntity
             float _x = speed.x;
             float _y = speed.y;
             oldPos = Input.mousePosition;
-            if (Math.Abs(_x) > 0.1f && Math.Abs(_y) > 0.1f)
+            if (Math.Abs(_x) > 0.1f || Math.Abs(_y) > 0.1f)
             {
                 transform.position = transform.position + new Vector3(_x, _y, 0);
             }
@@ -972,7 +972,9 @@ public class CameraView : FrameWork.BaseEntity
             eventName = GUI.TextField(new Rect(100, 220, 120, 20), eventName);
             if (GUI.Button(new Rect(20, 220, 80, 20), "发送事件"))
             {
-                EventManager.dispatchEvent(int.Parse(eventName));
+                int id;
+                if (int.TryParse(eventName, out id))
+                    EventManager.dispatchEvent(id);
             }
 
             if (GUI.Button(new Rect(20, 250, 80, 20), "反序列化类"))
