@@ -45,6 +45,8 @@ public class TwinbeeBell : MonoBehaviour {
 	public void Init()
 	{
 		mode = 0;
+		lastMode = 0;
+		endChange = false;
 		hitTime = 0;
 		bellBody.Initialise(Game.LiquidManager.instance.LpMan);
 		// Upward kick on spawn; the body must be initialised first because the force goes through

@@ -41,6 +41,7 @@ public class TwinbeeCloud : MonoBehaviour {
 	{
 		cloudBody.Initialise(LiquidManager.instance.LpMan);
 		status = 0;
+		nextShotRemain = 1.0f;
 		// Negative cloudApplyForce in the default pushes the cloud downward.
 		LPAPIBody.ApplyForceToCentreOfBody(cloudBody.GetPtr(), 0f, twinbeeGame.cloudApplyForce);
 		markDestroy = false;

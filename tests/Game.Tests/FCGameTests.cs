@@ -444,6 +444,16 @@ namespace Game.Tests
             Player.MouseButton(0, false);
             Color changed = bell.GetComponent<SpriteRenderer>().color;
             Assert.NotEqual(white, changed);
+            // a bell made ready again changes colour again
+            TwinbeeBell ringing = bell.GetComponent<TwinbeeBell>();
+            ringing.bell.color = white;
+            ringing.Init();
+            for (int i = 0; i < ringing.firstChangeNum; i++)
+            {
+                ringing.hit();
+            }
+            changed = bell.GetComponent<SpriteRenderer>().color;
+            Assert.NotEqual(white, changed);
             Player.Contact(bell.gameObject, gun.gameObject);
             Player.Frame();
             string level = changed.r == 1f ? "shotLv0" : "moveLv0";
