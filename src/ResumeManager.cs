@@ -590,6 +590,11 @@ public class ResumeManager : Singleton<ResumeManager>
                         var gateName = (string)gate[i]["name"];
                         if (name == gateName)
                         {
+                            // An entry saved without a colour leaves the sprite untinted.
+                            if (!gate[i].Contains("color"))
+                            {
+                                return Color.white;
+                            }
                             string objCol = (string)gate[i]["color"];
                             string[] colSplit = objCol.Split(',');
                             Color colVal = new Color(int.Parse(colSplit[0])/255.0f, int.Parse(colSplit[1]) / 255.0f, int.Parse(colSplit[2]) / 255.0f, int.Parse(colSplit[3]) / 255.0f);
@@ -990,18 +995,20 @@ public class ResumeManager : Singleton<ResumeManager>
     {
         IFormatter formatter = new BinaryFormatter();
         string tensor_path = FileManager.getAppPath("sceneData.bin");
-        Stream tensor_stream = new FileStream(tensor_path, FileMode.Create, FileAccess.Write, FileShare.None);
-        formatter.Serialize(tensor_stream, sceneData);
-        tensor_stream.Close();
+        using (Stream tensor_stream = new FileStream(tensor_path, FileMode.Create, FileAccess.Write, FileShare.None))
+        {
+            formatter.Serialize(tensor_stream, sceneData);
+        }
     }
 
     public void readSceneData()
     {
         IFormatter formatter = new BinaryFormatter();
         string tensor_path = FileManager.getAppPath("sceneData.bin");
-        Stream tensor_stream = new FileStream(tensor_path, FileMode.Open, FileAccess.Read);
-        sceneData = (SceneData)formatter.Deserialize(tensor_stream);
-        tensor_stream.Close();
+        using (Stream tensor_stream = new FileStream(tensor_path, FileMode.Open, FileAccess.Read))
+        {
+            sceneData = (SceneData)formatter.Deserialize(tensor_stream);
+        }
     }
     public void readCollect()
     {
