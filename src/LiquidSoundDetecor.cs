@@ -219,7 +219,7 @@ public class LiquidSoundDetecor : MonoBehaviour
                 
             }
         }
-        else if (!float.IsNaN(velocity) && !float.IsInfinity(velocity))
+        else if (liquidSound != null && !float.IsNaN(velocity) && !float.IsInfinity(velocity))
         {
             // With needPlayEnd, stopping waits until the event has finished by itself.
             if (needPlayEnd)

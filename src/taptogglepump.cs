@@ -14,7 +14,8 @@ public class taptogglepump : MonoBehaviour
 				pump.Active = !pump.Active;
 			}
 		}
-		if (Input.GetMouseButtonDown(0))
+		// A touch also raises a simulated mouse press, so the mouse counts only without touches.
+		else if (Input.GetMouseButtonDown(0))
 		{
 			pump.Active = !pump.Active;
 		}
