@@ -53,7 +53,7 @@ public class PreLoad : MonoBehaviour {
             foreach (var vObj in preObj.Value)
             {
                 Debug.Log(vObj);
-                if (bundle.Contains(vObj))
+                if (bundle != null && bundle.Contains(vObj))
                 {
                     GameObject tobj = (GameObject)bundle.LoadAsset(vObj);
                     Vector3 localPos = tobj.transform.localPosition;
@@ -73,7 +73,8 @@ public class PreLoad : MonoBehaviour {
 
         }
         // Passing false unloads only the bundle data, so objects already instantiated stay alive.
-        bundle.Unload(false);
+        if (bundle != null)
+            bundle.Unload(false);
         Game.ViewManager.GetInstance().hideLoading();
 
 

@@ -80,6 +80,9 @@ public class RingGame : MonoBehaviour
             // A destroyed ring counts as placed, so removing a ring never blocks the win.
             if (gameObject == null)
                 return true;
+            // Without a pillar no ring is ever placed.
+            if (pillar == null)
+                return false;
             Vector3[] ringPosWorld = LPShapeTools.TransformPoints(gameObject.transform, Vector3.zero, ringPos);
             // Only the first two pillar points are tested.
             if (judge(ringPosWorld[0], ringPosWorld[1], pillar[0], pillar[1]))
