@@ -3,6 +3,7 @@ using Game;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using UIFrameWork;
 using UnityEngine;
@@ -355,7 +356,7 @@ public class CameraView : FrameWork.BaseEntity
         yield return new WaitForSeconds(time);
 
         string[] strArray = data.Split(',');
-        float[] floatArray = System.Array.ConvertAll(strArray, s => float.Parse(s));
+        float[] floatArray = System.Array.ConvertAll(strArray, s => float.Parse(s, CultureInfo.InvariantCulture));
         if (floatArray.Length >= 6)
         {
             Camera.main.transform.localPosition = new Vector3(floatArray[0], floatArray[1], floatArray[2]);
@@ -415,9 +416,9 @@ public class CameraView : FrameWork.BaseEntity
 
     public void backToZone()
     {
-        string data = mainCameraPos.x.ToString() + "," + mainCameraPos.y.ToString() + "," +
-            mainCameraPos.z.ToString() + "," + mainCameraRotation.x.ToString() + "," +
-            mainCameraRotation.y.ToString() + "," + mainCameraRotation.z.ToString() + "," + feidOfView;
+        string data = mainCameraPos.x.ToString(CultureInfo.InvariantCulture) + "," + mainCameraPos.y.ToString(CultureInfo.InvariantCulture) + "," +
+            mainCameraPos.z.ToString(CultureInfo.InvariantCulture) + "," + mainCameraRotation.x.ToString(CultureInfo.InvariantCulture) + "," +
+            mainCameraRotation.y.ToString(CultureInfo.InvariantCulture) + "," + mainCameraRotation.z.ToString(CultureInfo.InvariantCulture) + "," + feidOfView.ToString(CultureInfo.InvariantCulture);
         setCameraParameter(data, 1.5f);
         Transform t = cameraPath.transform.FindChild("temp");
         if (t)
@@ -741,7 +742,7 @@ public class CameraView : FrameWork.BaseEntity
 
     public IEnumerator endMove(float time)
     {
-        yield return time;
+        yield return new WaitForSeconds(time);
         isMoveing = false;
     }
 
@@ -791,13 +792,14 @@ public class CameraView : FrameWork.BaseEntity
             {
                 oldPos = Input.mousePosition;
             }
-            Vector3 worldPoint = Camera.main.ScreenToWorldPoint(oldPos);
-            Vector3 currentPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            // Both points at the depth of the scene plane, as in the drag below.
+            Vector3 worldPoint = Camera.main.ScreenToWorldPoint(new Vector3(oldPos.x, oldPos.y, -(Camera.main.transform.position.z)));
+            Vector3 currentPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -(Camera.main.transform.position.z)));
             Vector3 speed = currentPoint - worldPoint;
             float _x = speed.x;
             float _y = speed.y;
             oldPos = Input.mousePosition;
-            if (Math.Abs(_x) > 0.1f && Math.Abs(_y) > 0.1f)
+            if (Math.Abs(_x) > 0.1f || Math.Abs(_y) > 0.1f)
             {
                 transform.position = transform.position + new Vector3(_x, _y, 0);
             }
@@ -900,8 +902,8 @@ public class CameraView : FrameWork.BaseEntity
         CameraView sceneMgr = GameObject.FindObjectOfType<CameraView>() ;
         if (type ==0)
         {
-            string str = Camera.main.transform.localPosition.x.ToString() + "," + Camera.main.transform.localPosition.y + "," + Camera.main.transform.localPosition.z + "," +
-            Camera.main.transform.localEulerAngles.x + "," + Camera.main.transform.localEulerAngles.y + "," + Camera.main.transform.localEulerAngles.z + "," + Camera.main.fieldOfView;
+            string str = Camera.main.transform.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," +
+            Camera.main.transform.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.fieldOfView.ToString(CultureInfo.InvariantCulture);
             return str;
         }
         else if (type == 1)
@@ -910,7 +912,7 @@ public class CameraView : FrameWork.BaseEntity
             {
                 sceneMgr._orgPos = sceneMgr.transform.position;
             }
-            string str = sceneMgr._orgPos.x +"," + sceneMgr._orgPos.y +"," + sceneMgr._orgPos.z;
+            string str = sceneMgr._orgPos.x.ToString(CultureInfo.InvariantCulture) +"," + sceneMgr._orgPos.y.ToString(CultureInfo.InvariantCulture) +"," + sceneMgr._orgPos.z.ToString(CultureInfo.InvariantCulture);
             return str;
         }
         else if (type == 2)
@@ -970,7 +972,9 @@ public class CameraView : FrameWork.BaseEntity
             eventName = GUI.TextField(new Rect(100, 220, 120, 20), eventName);
             if (GUI.Button(new Rect(20, 220, 80, 20), "发送事件"))
             {
-                EventManager.dispatchEvent(int.Parse(eventName));
+                int id;
+                if (int.TryParse(eventName, out id))
+                    EventManager.dispatchEvent(id);
             }
 
             if (GUI.Button(new Rect(20, 250, 80, 20), "反序列化类"))

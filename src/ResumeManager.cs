@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using FrameWork;
 using UnityEngine;
@@ -73,7 +74,7 @@ public class ResumeManager : Singleton<ResumeManager>
     public string serializeVector2(Vector2 val)
     {
         Vector2 v = new Vector2(val.x, val.y);
-        var str = Math.Round(v.x, 2) + "," + Math.Round(v.y, 2);
+        var str = Math.Round(v.x, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.y, 2).ToString(CultureInfo.InvariantCulture);
         return str;
     }
 
@@ -85,7 +86,7 @@ public class ResumeManager : Singleton<ResumeManager>
     public string serializeVector3(Vector3 val)
     {
         Vector3 v = new Vector3(val.x, val.y, val.z);
-        var str = Math.Round(v.x, 2) + "," + Math.Round(v.y, 2) + "," + Math.Round(v.z, 2);
+        var str = Math.Round(v.x, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.y, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.z, 2).ToString(CultureInfo.InvariantCulture);
         return str;
     }
 
@@ -113,7 +114,7 @@ public class ResumeManager : Singleton<ResumeManager>
                 Vector2 v = item.Velocity;
                 int id = item.UserData;
 
-                var str = serializeVector2(pos) + "," + color.ToString() + "," + lifeTime + "," + id;
+                var str = serializeVector2(pos) + "," + color.ToString() + "," + lifeTime.ToString(CultureInfo.InvariantCulture) + "," + id;
                 if (index < size - 1)
                 {
                     str += ",";
@@ -515,9 +516,9 @@ public class ResumeManager : Singleton<ResumeManager>
                 if (jsonData["CameraPostion"] != null && !string.IsNullOrEmpty((string)jsonData["CameraPostion"]))
                 {
                     var arr = ((string)jsonData["CameraPostion"]).Split(',');
-                    value.x = float.Parse(arr[0]);
-                    value.y = float.Parse(arr[1]);
-                    value.z = float.Parse(arr[2]);
+                    value.x = float.Parse(arr[0], CultureInfo.InvariantCulture);
+                    value.y = float.Parse(arr[1], CultureInfo.InvariantCulture);
+                    value.z = float.Parse(arr[2], CultureInfo.InvariantCulture);
                     return value;
                 }
             }
@@ -589,6 +590,11 @@ public class ResumeManager : Singleton<ResumeManager>
                         var gateName = (string)gate[i]["name"];
                         if (name == gateName)
                         {
+                            // An entry saved without a colour leaves the sprite untinted.
+                            if (!gate[i].Contains("color"))
+                            {
+                                return Color.white;
+                            }
                             string objCol = (string)gate[i]["color"];
                             string[] colSplit = objCol.Split(',');
                             Color colVal = new Color(int.Parse(colSplit[0])/255.0f, int.Parse(colSplit[1]) / 255.0f, int.Parse(colSplit[2]) / 255.0f, int.Parse(colSplit[3]) / 255.0f);
@@ -880,9 +886,9 @@ public class ResumeManager : Singleton<ResumeManager>
                     LPParticle part = new LPParticle();
                     for (int j = 0; j < arr.Length; j += 8)
                     {
-                        part.Position = new Vector2(float.Parse(arr[j + 0]), float.Parse(arr[j + 1]));
+                        part.Position = new Vector2(float.Parse(arr[j + 0], CultureInfo.InvariantCulture), float.Parse(arr[j + 1], CultureInfo.InvariantCulture));
                         part._Color = new Color(int.Parse(arr[j + 2]) / 255.0f, int.Parse(arr[j + 3]) / 255.0f, int.Parse(arr[j + 4]) / 255.0f, int.Parse(arr[j + 5]) / 255.0f);
-                        part.LifeTime = float.Parse(arr[j + 6]);
+                        part.LifeTime = float.Parse(arr[j + 6], CultureInfo.InvariantCulture);
                         part.Velocity = Vector2.zero;
                         part.UserData = int.Parse(arr[j + 7]);
                         list.Add(part);
@@ -916,9 +922,9 @@ public class ResumeManager : Singleton<ResumeManager>
                     LPParticle part = new LPParticle();
                     for (int j = 0; j < arr.Length; j += 8)
                     {
-                        part.Position = new Vector2(float.Parse(arr[j + 0]), float.Parse(arr[j + 1]));
+                        part.Position = new Vector2(float.Parse(arr[j + 0], CultureInfo.InvariantCulture), float.Parse(arr[j + 1], CultureInfo.InvariantCulture));
                         part._Color = new Color(int.Parse(arr[j + 2]) / 255.0f, int.Parse(arr[j + 3]) / 255.0f, int.Parse(arr[j + 4]) / 255.0f, int.Parse(arr[j + 5]) / 255.0f);
-                        part.LifeTime = float.Parse(arr[j + 6]);
+                        part.LifeTime = float.Parse(arr[j + 6], CultureInfo.InvariantCulture);
                         part.Velocity = Vector2.zero;
                         part.UserData = int.Parse(arr[j + 7]);
                         //发现当金币和其他物件碰撞时有问题，把撞到的物体的颜色变色了，为了控制，偷懒修改为只有金币的反色为 16进制的FFDC00FF
@@ -989,18 +995,20 @@ public class ResumeManager : Singleton<ResumeManager>
     {
         IFormatter formatter = new BinaryFormatter();
         string tensor_path = FileManager.getAppPath("sceneData.bin");
-        Stream tensor_stream = new FileStream(tensor_path, FileMode.Create, FileAccess.Write, FileShare.None);
-        formatter.Serialize(tensor_stream, sceneData);
-        tensor_stream.Close();
+        using (Stream tensor_stream = new FileStream(tensor_path, FileMode.Create, FileAccess.Write, FileShare.None))
+        {
+            formatter.Serialize(tensor_stream, sceneData);
+        }
     }
 
     public void readSceneData()
     {
         IFormatter formatter = new BinaryFormatter();
         string tensor_path = FileManager.getAppPath("sceneData.bin");
-        Stream tensor_stream = new FileStream(tensor_path, FileMode.Open, FileAccess.Read);
-        sceneData = (SceneData)formatter.Deserialize(tensor_stream);
-        tensor_stream.Close();
+        using (Stream tensor_stream = new FileStream(tensor_path, FileMode.Open, FileAccess.Read))
+        {
+            sceneData = (SceneData)formatter.Deserialize(tensor_stream);
+        }
     }
     public void readCollect()
     {
@@ -1110,56 +1118,71 @@ public class ResumeManager : Singleton<ResumeManager>
 
     #region 异步多线程存档保存
 
+    /// <summary>
+    /// Runs on the autosave thread as well as on the main thread, so it holds the lock that
+    /// savaNewChapter and DWSceneManager's snapshots take while it reads them.
+    /// </summary>
     public void saveSyncScene()
     {
-        Debug.Log("正在保存....");
-        sb = new StringBuilder();
-        JsonWriter writer = new JsonWriter(sb);
-        writer.WriteObjectStart();
-        saveSceneID(writer);
-        saveColorItem(writer);
-        saveUseItemList(writer);
-        //存盘点亮的图鉴
-        this.saveCollectionDiary(writer);
-        this.saveCollection(writer);
-        this.saveRingGame(writer);
-        this.saveTriggerIndex(writer);
-        this.saveGateData(writer);
-        this.saveCameraData(writer);
-        this.saveLiquidData(writer);
-        this.saveTriggerDate(writer);
-        this.saveItemData(writer);
-        this.saveLadle(writer);
-        this.saveFish(writer);
-        this.saveGameObjs(writer);
-        setParticleData(writer);
-        writer.WriteObjectEnd();
-        saveFile();
-
-        this.isSaveing = false;
+        lock (this)
+        {
+            try
+            {
+                Debug.Log("正在保存....");
+                sb = new StringBuilder();
+                JsonWriter writer = new JsonWriter(sb);
+                writer.WriteObjectStart();
+                saveSceneID(writer);
+                saveColorItem(writer);
+                saveUseItemList(writer);
+                //存盘点亮的图鉴
+                this.saveCollectionDiary(writer);
+                this.saveCollection(writer);
+                this.saveRingGame(writer);
+                this.saveTriggerIndex(writer);
+                this.saveGateData(writer);
+                this.saveCameraData(writer);
+                this.saveLiquidData(writer);
+                this.saveTriggerDate(writer);
+                this.saveItemData(writer);
+                this.saveLadle(writer);
+                this.saveFish(writer);
+                this.saveGameObjs(writer);
+                setParticleData(writer);
+                writer.WriteObjectEnd();
+                saveFile();
+            }
+            finally
+            {
+                this.isSaveing = false;
+            }
+        }
 
         Debug.Log("保存完成");
     }
     public void savaNewChapter()
     {
-        Debug.Log("正在保存....");
-        sb = new StringBuilder();
-        JsonWriter writer = new JsonWriter(sb);
-        writer.WriteObjectStart();
-        saveSceneID(writer);
-        saveCollectionDiary(writer);
-        saveColorItem(writer);
-        saveCollection(writer);
-        saveUseItemList(writer);
-        saveItemModelData(writer);
-        writer.WriteObjectEnd();
-        saveNewFile();
+        lock (this)
+        {
+            Debug.Log("正在保存....");
+            sb = new StringBuilder();
+            JsonWriter writer = new JsonWriter(sb);
+            writer.WriteObjectStart();
+            saveSceneID(writer);
+            saveCollectionDiary(writer);
+            saveColorItem(writer);
+            saveCollection(writer);
+            saveUseItemList(writer);
+            saveItemModelData(writer);
+            writer.WriteObjectEnd();
+            saveNewFile();
 
-        DWSceneManager.Instance.percent = 0;
+            DWSceneManager.Instance.percent = 0;
 
-        Singleton<GConfig>.Instance.setSaveInfo(true);
+            Singleton<GConfig>.Instance.setSaveInfo(true);
 
-        Debug.Log("保存完成");
+            Debug.Log("保存完成");
+        }
     }
     public void savaAsyncMemory()
     {
