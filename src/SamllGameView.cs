@@ -36,8 +36,17 @@ public class SamllGameView : UIBaseWindow
         SetBtnClick(_obContine, onContinue);
         SetBtnClick(_restart, onRestart);
         SetBtnClick(_exit, onExit);
-
-      
+        // Fills the list that arrow keys and hovering select from, each button's Index its place.
+        foreach (GameObject obj in new GameObject[] { _obContine, _restart, _exit })
+        {
+            UIButton btn = obj.GetComponent<UIButton>();
+            if (btn != null)
+            {
+                btn.Index = btnList.Count;
+                btn.DeleOnPointerEnter = onpointerEnter;
+                btnList.Add(btn);
+            }
+        }
     }
     public override void InitWindowData()
     {
