@@ -17,7 +17,7 @@ namespace FrameWork
         public const int EV_STOP_TIMER = 5;
         public const int EV_GAME_OVER = 6;
 
-        public const int MUTE_SOUND = 3;
+        public const int MUTE_SOUND = 7;
         public const int EV_SHOW_BG = 10;
         public const int EV_SHOW_SPITE = 11;
         public const int EV_SHOW_TEXT = 12;

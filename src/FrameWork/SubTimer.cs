@@ -41,11 +41,12 @@ namespace FrameWork
                 return;
             // Advanced even while paused, so the first delta after resuming does not include the
             // paused span.
+            float deltaTime = DeltaTime;
             _lastUpdateTime = WorldTime;
             if(IsPaused)
                 return;
             if (_updateAction != null)
-                _updateAction(DeltaTime);
+                _updateAction(deltaTime);
             
             // Each firing restarts the count from the current time. With delay 1 and loopNum 3 it
             // fires near 1, 2 and 3 seconds.
@@ -80,6 +81,8 @@ namespace FrameWork
         {
             if (!IsPaused|| IsDone)
                 return;
+            // The paused span does not count toward the delay.
+            _startTime = WorldTime - _elapseWhenPause.Value;
             _elapseWhenPause = null;
             return;
         }
@@ -111,9 +114,9 @@ namespace FrameWork
         {
             get
             {
-                // Once the fire time has passed, this reports the full delay even before update()
-                // has run.
-                if (_isCompleted || WorldTime >= FireTime) 
+                // Once the fire time has passed, a running timer reports the full delay even before
+                // update() has run.
+                if (_isCompleted || (!IsPaused && !IsCancelled && WorldTime >= FireTime)) 
                     return _dealy;
                 // The cancel snapshot wins over the pause snapshot, which wins over live time.
                 return _elapseWhenCancle ?? 

@@ -65,6 +65,7 @@ public class Ticker : BaseEntity
         {
             // Stop before starting again: each call adds another counter, and two counters tick
             // twice per second.
+            StopAllCoroutines();
             StartCoroutine(beginCounter());
         }
         else

@@ -27,6 +27,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J33_timer_update_callback_receives_the_frame_time()
+        {
+            Stage.load(() => { });
+            float passed = 0f;
+            Timer.create(() => { }, 1f, false, 1, delta => passed += delta);
+            Player.Frame(5);
+            Assert.Equal(0.1f, passed, 3);
+        }
+
+        [Fact]
         public void J33_real_time_timer_runs_while_the_game_is_paused()
         {
             Stage.load(() => { });
@@ -64,6 +74,29 @@ namespace Game.Tests
             Assert.Single(ended);
 
             EventManager.dispatchEvent(5);
+        }
+
+        [Fact]
+        public void J33_ticker_started_twice_counts_once_a_second_and_ignores_the_mute_event()
+        {
+            Ticker ticker = null;
+            Stage.load(() =>
+            {
+                ticker = Stage.make("ticker", typeof(Text)).AddComponent<Ticker>();
+                ticker.seconds = 3;
+            });
+            Text text = ticker.GetComponent<Text>();
+            Player.Frame();
+
+            EventManager.dispatchEvent(EventID.MUTE_SOUND);
+            Player.Frame(52);
+            Assert.Equal("0 : 03", text.text);
+
+            EventManager.dispatchEvent(EventID.COUNT_DOWN_BEGIN);
+            EventManager.dispatchEvent(EventID.COUNT_DOWN_BEGIN);
+            Player.Frame(52);
+            Assert.Equal("0 : 02", text.text);
+            EventManager.dispatchEvent(EventID.EV_STOP_TIMER);
         }
     }
 }
