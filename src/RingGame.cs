@@ -107,6 +107,11 @@ public class RingGame : MonoBehaviour
         EventManager.addAction(Event_ID.openSlug, activeRing);
     }
 
+    void OnDestroy()
+    {
+        EventManager.removeAction(Event_ID.openSlug, activeRing);
+    }
+
     public void activeRing(System.Object o)
     {
         isActive = true;

@@ -110,6 +110,7 @@ namespace FrameWork
             {
                 controller.CurrentEntity = null;
             }
+            BeforeCtrlEntity.Remove(entity);
             removeEnityCmd(entity);
         }
 
@@ -142,7 +143,7 @@ namespace FrameWork
         /// </summary>
         /// <param name="eventID"></param>
         /// <param name="eventAction"></param>
-        private static   void removeAction(int eventID, Action<object> eventAction)
+        public static   void removeAction(int eventID, Action<object> eventAction)
         {
             if (ActionHash.ContainsKey(eventID))
             {
@@ -390,7 +391,8 @@ namespace FrameWork
             if (TypeUtils.IsAssignable(typeof(ICommand), entity.GetType()))
             {
                 string name = entity.GetType().FullName;
-                if (CommandHash.ContainsKey(name))
+                // Only the entity that holds the slot gives it up.
+                if (CommandHash.ContainsKey(name) && CommandHash[name] == entity as ICommand)
                 {
                     CommandHash.Remove(name);
                 }

@@ -40,6 +40,11 @@ namespace Game
             EventManager.addAction(509, stopLadle);
         }
 
+        void OnDestroy()
+        {
+            EventManager.removeAction(509, stopLadle);
+        }
+
         public void stopLadle(object o)
         {
             buttonactive = false;

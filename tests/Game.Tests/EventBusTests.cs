@@ -66,6 +66,9 @@ namespace Game.Tests
         public void J32_an_entity_enabled_before_its_controller_is_handed_to_it_on_registration()
         {
             Stage.load(() => { });
+            // One that was enabled and disabled again before the controller came is not handed over.
+            LateEntity gone = Stage.make("gone").AddComponent<LateEntity>();
+            gone.gameObject.SetActive(false);
             LateEntity entity = Stage.make("late").AddComponent<LateEntity>();
             LateController controller = new LateController();
 
@@ -104,6 +107,9 @@ namespace Game.Tests
             List<object> got = new List<object>();
             EventManager.addAction(9002, p => got.Add(p));
             EventManager.addAction(9003, p => got.Add(p));
+            System.Action<object> removed = p => got.Add("removed");
+            EventManager.addAction(9002, removed);
+            EventManager.removeAction(9002, removed);
             Player.Frame();
 
             Player.Click(trigger.gameObject);
