@@ -33,7 +33,7 @@ public class LanguageManager : Singleton<LanguageManager>
             }
             else
             {
-                isChinese = Application.systemLanguage == SystemLanguage.Chinese;
+                isChinese = Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified || Application.systemLanguage == SystemLanguage.ChineseTraditional;
             }
 
             if(isChinese){

@@ -85,9 +85,9 @@ namespace FrameWork
             else
             {
 
-                // Any system language other than Chinese falls back to EnFont. This method also
-                // sets isChinese as a side effect.
-                isChinese = Application.systemLanguage == SystemLanguage.Chinese;
+                // Any system language other than Chinese, simplified or traditional, falls back to
+                // EnFont. This method also sets isChinese as a side effect.
+                isChinese = Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified || Application.systemLanguage == SystemLanguage.ChineseTraditional;
 
             }
             if (isChinese)
@@ -102,7 +102,7 @@ namespace FrameWork
 
         protected void changeFont()
         {
-            isChinese = Application.systemLanguage == SystemLanguage.Chinese;
+            isChinese = Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified || Application.systemLanguage == SystemLanguage.ChineseTraditional;
             if (isChinese)
             {
                 Utils.ChangeFont(CnFont);

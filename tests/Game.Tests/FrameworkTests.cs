@@ -113,6 +113,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J34_a_system_in_simplified_chinese_gets_the_chinese_font()
+        {
+            Stage.start();
+            Singleton<LanguageManager>.GetInstance();
+            Localization label = null;
+            Text plain = null;
+            Application.systemLanguage = SystemLanguage.ChineseSimplified;
+            try
+            {
+                Stage.load(() =>
+                {
+                    label = Stage.make("label", typeof(Text), typeof(Localization)).GetComponent<Localization>();
+                    plain = Stage.make("plain", typeof(Text)).GetComponent<Text>();
+                });
+                Player.Frame();
+                Assert.Equal("CnFont", label.GetComponent<Text>().font.name);
+                Assert.Equal("CnFont", plain.font.name);
+            }
+            finally
+            {
+                Application.systemLanguage = SystemLanguage.English;
+            }
+        }
+
+        [Fact]
         public void J35_a_player_record_is_saved_found_updated_and_deleted_in_the_local_database()
         {
             Stage.start();
