@@ -172,9 +172,11 @@ namespace FrameWork
 
         void InputDown()
         {
-            // Clearing axis keeps an earlier swipe from carrying into this press.
+            // Clearing axis and the rollback window keeps an earlier swipe from carrying into this
+            // press.
             fristPressPos = lastPos = Input.mousePosition;
             axis = Vector2.zero;
+            rollback = new PositionRollback(rollback.RollbackTime);
             OnPress(true, fristPressPos);
         }
 

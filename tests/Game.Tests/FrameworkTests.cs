@@ -238,6 +238,15 @@ namespace Game.Tests
             Assert.Equal(new[] { "press True 100", "drag 400 400", "press False 500" }, heard);
             // 400 of 1920 pixels within the rollback window, less the decay of one frame.
             Assert.InRange(swipe, 0.2f, 400f / Screen.width);
+
+            // A press elsewhere that does not move is no swipe.
+            Player.Mouse(new Vector3(1500f, 300f, 0f));
+            Player.MouseButton(0, true);
+            Player.Frame();
+            swipe = 0f;
+            Player.MouseButton(0, false);
+            Player.Frame();
+            Assert.Equal(0f, swipe);
         }
 
         [Fact]
