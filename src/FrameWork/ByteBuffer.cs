@@ -25,7 +25,7 @@ namespace FrameWork
             lock(_writePool)
             { 
                 ByteBuffer buffer = _writePool.get();
-                if (buffer.data == null)
+                if (buffer.data == null || buffer.data.Length < len)
                 {
                     buffer.data = new byte[len];
                 }

@@ -63,6 +63,8 @@ namespace FrameWork
             }
             catch (Exception)
             {
+                if (_socket != null)
+                    _socket.Close();
                 _socket = null;
                 _recvThread = null;
             }
@@ -77,7 +79,7 @@ namespace FrameWork
                     if (_socket.Connected)
                     {
                         _connected = true;
-                        _recvThread = new Thread(recv);
+                        _recvThread = new Thread(() => { while (_connected) recv(); });
                         _recvThread.Start();
                         _listener.onConnected();
                     }
@@ -144,7 +146,6 @@ namespace FrameWork
                     {
                         ByteBuffer.freeBuffer(buffer, true);
                     });
-                    recv();
                 }
             }
             catch (Exception ex)

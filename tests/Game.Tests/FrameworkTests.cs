@@ -182,6 +182,13 @@ namespace Game.Tests
                 message.writeUTF("hello");
                 client.send(message);
                 Assert.Equal("7 hello", listener.next());
+
+                // A pooled buffer too small for the length asked is not reused as it is.
+                ByteBuffer.freeBuffer(ByteBuffer.createFixSize(4), false);
+                ByteBuffer longer = ByteBuffer.create(8, 64);
+                longer.writeUTF("hello again");
+                client.send(longer);
+                Assert.Equal("8 hello again", listener.next());
             }
             Assert.Equal("disconnected", listener.next());
             // The listener hears of it before the client closes.
@@ -194,6 +201,31 @@ namespace Game.Tests
             Listener refused = new Listener();
             new SocketClient(IPAddress.Loopback.ToString(), port, refused).connect();
             Assert.Equal("connect error", refused.next());
+        }
+
+        [Fact]
+        public void J36_socket_client_hears_every_message_of_a_long_session()
+        {
+            Listener listener = new Listener();
+            using (GameServer server = new GameServer(0))
+            {
+                SocketClient client = new SocketClient(IPAddress.Loopback.ToString(), server.Port, listener);
+                client.connect();
+                Assert.Equal("connected", listener.next());
+                for (int i = 0; i < 100000; i++)
+                {
+                    ByteBuffer message = ByteBuffer.createFixSize(16);
+                    message.writeInt(0);
+                    message.writeShort(7);
+                    message.writeUTF("m" + i);
+                    client.send(message);
+                }
+                for (int i = 0; i < 100000; i++)
+                {
+                    Assert.Equal("7 m" + i, listener.next());
+                }
+                Assert.True(client.Connected);
+            }
         }
 
         [Fact]
