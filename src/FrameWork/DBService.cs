@@ -39,6 +39,7 @@ namespace FrameWork
             _savePOs = new List<BasePO>();
             _writeFlag = false;
             _thread = new Thread(dealingDB);
+            _thread.IsBackground = true;
             _thread.Start();
         }
 
@@ -243,11 +244,14 @@ namespace FrameWork
         {
             // Removing the queued entry stops the writer thread from writing the same object again
             // later.
-            if (_updatePOs.Contains(t))
+            lock (_lock)
             {
-                _updatePOs.Remove(t);
+                if (_updatePOs.Contains(t))
+                {
+                    _updatePOs.Remove(t);
+                }
+                _conn.Update(t);
             }
-            _conn.Update(t);
         }
         /// <summary>
         /// 立刻保存
@@ -256,11 +260,14 @@ namespace FrameWork
         /// <param name="t"></param>
         public void saveNow<T>(T t) where T : BasePO, new()
         {
-            if (_savePOs.Contains(t))
+            lock (_lock)
             {
-                _savePOs.Remove(t);
+                if (_savePOs.Contains(t))
+                {
+                    _savePOs.Remove(t);
+                }
+                _conn.Insert(t);
             }
-            _conn.Insert(t);
         }
 
         private void connectDB()
