@@ -104,7 +104,8 @@ namespace FrameWork
 		{
 			LZMA.Decoder decoder = new LZMA.Decoder();
 
-			FileStream fileStream = new FileStream(inFile, FileMode.Open, FileAccess.Read);
+			// Closed on leaving, also when a corrupt archive makes the decoder throw.
+			using FileStream fileStream = new FileStream(inFile, FileMode.Open, FileAccess.Read);
 
 			MemoryStream outStream = new MemoryStream();
 
@@ -144,9 +145,8 @@ namespace FrameWork
 			}
 			catch
 			{
-				// Any read failure returns an empty array instead of throwing, so callers go on
-				// with zero bytes.
-				return array;
+				// A read failure reaches the caller, which would otherwise go on with zero bytes.
+				throw;
 			}
 			finally
 			{
@@ -162,12 +162,13 @@ namespace FrameWork
 			FileStream fileStream = null;
 			try
 			{
-				// Write errors are swallowed by the empty catch, and the caller gets no signal.
+				// Write errors reach the caller.
 				fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
 				fileStream.Write(writeBytes, 0, writeBytes.Length);
 			}
 			catch
 			{
+				throw;
 			}
 			finally
 			{
