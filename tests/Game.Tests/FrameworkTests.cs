@@ -113,11 +113,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J34_a_simplified_chinese_system_gets_the_chinese_texts()
+        public void J34_a_simplified_chinese_system_gets_the_chinese_texts_and_font()
         {
             Stage.start();
             System.Reflection.FieldInfo table = typeof(LanguageManager).GetField("_langHash", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             SystemLanguage language = Application.systemLanguage;
+            Localization label = null;
+            Text plain = null;
             try
             {
                 // the table is read once a run, when the first LanguageManager is made
@@ -126,6 +128,14 @@ namespace Game.Tests
                 LanguageManager chinese = (LanguageManager)Activator.CreateInstance(typeof(LanguageManager), true);
                 string xml = Path.Combine(AppContext.BaseDirectory, "Lang", "lang_cn.xml");
                 Assert.Equal(XDocument.Load(xml).Descendants("Lang").First(e => (string)e.Attribute("key") == "901").Attribute("value").Value, chinese.getLocalization(901));
+                Stage.load(() =>
+                {
+                    label = Stage.make("label", typeof(Text), typeof(Localization)).GetComponent<Localization>();
+                    plain = Stage.make("plain", typeof(Text)).GetComponent<Text>();
+                });
+                Player.Frame();
+                Assert.Equal("CnFont", label.GetComponent<Text>().font.name);
+                Assert.Equal("CnFont", plain.font.name);
             }
             finally
             {
@@ -180,6 +190,13 @@ namespace Game.Tests
                 message.writeUTF("hello");
                 client.send(message);
                 Assert.Equal("7 hello", listener.next());
+
+                // A pooled buffer too small for the length asked is not reused as it is.
+                ByteBuffer.freeBuffer(ByteBuffer.createFixSize(4), false);
+                ByteBuffer longer = ByteBuffer.create(8, 64);
+                longer.writeUTF("hello again");
+                client.send(longer);
+                Assert.Equal("8 hello again", listener.next());
             }
             Assert.Equal("disconnected", listener.next());
             // The listener hears of it before the client closes.
@@ -192,6 +209,31 @@ namespace Game.Tests
             Listener refused = new Listener();
             new SocketClient(IPAddress.Loopback.ToString(), port, refused).connect();
             Assert.Equal("connect error", refused.next());
+        }
+
+        [Fact]
+        public void J36_socket_client_hears_every_message_of_a_long_session()
+        {
+            Listener listener = new Listener();
+            using (GameServer server = new GameServer(0))
+            {
+                SocketClient client = new SocketClient(IPAddress.Loopback.ToString(), server.Port, listener);
+                client.connect();
+                Assert.Equal("connected", listener.next());
+                for (int i = 0; i < 100000; i++)
+                {
+                    ByteBuffer message = ByteBuffer.createFixSize(16);
+                    message.writeInt(0);
+                    message.writeShort(7);
+                    message.writeUTF("m" + i);
+                    client.send(message);
+                }
+                for (int i = 0; i < 100000; i++)
+                {
+                    Assert.Equal("7 m" + i, listener.next());
+                }
+                Assert.True(client.Connected);
+            }
         }
 
         [Fact]
@@ -236,6 +278,15 @@ namespace Game.Tests
             Assert.Equal(new[] { "press True 100", "drag 400 400", "press False 500" }, heard);
             // 400 of 1920 pixels within the rollback window, less the decay of one frame.
             Assert.InRange(swipe, 0.2f, 400f / Screen.width);
+
+            // A press elsewhere that does not move is no swipe.
+            Player.Mouse(new Vector3(1500f, 300f, 0f));
+            Player.MouseButton(0, true);
+            Player.Frame();
+            swipe = 0f;
+            Player.MouseButton(0, false);
+            Player.Frame();
+            Assert.Equal(0f, swipe);
         }
 
         [Fact]
