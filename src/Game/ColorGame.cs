@@ -177,7 +177,7 @@ namespace Game
             if (switchFixture)
             {
                 switchFixture.openGate(false, true);
-                switchFixture.diabelclick();
+                switchFixture.disableClick();
             }
             _gate.OpenGate();
         }

@@ -52,13 +52,13 @@ namespace Game
             }
             this._collider = this.Get<BoxCollider2D>();
             this._targets = new List<Target>();
-            Target[] components = this.GetSiblings<Target>();
-            if (components.Length > 0)
+            Target[] targets = this.GetSiblings<Target>();
+            if (targets.Length > 0)
             {
-                foreach (Target target in components)
+                foreach (Target target in targets)
                 {
                     // With several targets, only the last one's isOpen is kept as the initial open
-                    // state used by back2Inital.
+                    // state used by back2Initial.
                     this._initialOpen = target.isOpen;
                     this._targets.Add(target);
                 }
@@ -114,11 +114,11 @@ namespace Game
             if (this.gateType != E_GateType.TRANS)
             {
                 this.openTarget(new bool[0]);
-                GateEvent[] components = this.GetSiblings<GateEvent>();
+                GateEvent[] siblings = this.GetSiblings<GateEvent>();
                 this.isOpendSatae = true;
-                for (int i = 0; i < components.Length; i++)
+                for (int i = 0; i < siblings.Length; i++)
                 {
-                    components[i].changeSensor(true);
+                    siblings[i].changeSensor(true);
                 }
                 // Records the sensor state after the sibling toggles, so the flag matches the
                 // physics rather than the true set above.
@@ -206,7 +206,7 @@ namespace Game
             return this._fixtureBox.IsSensor;
         }
         
-        public void diabelclick()
+        public void disableClick()
         {
             this._collider.enabled = false;
         }
@@ -232,11 +232,11 @@ namespace Game
                         this.openTarget(new bool[0]);
                         // Every GateEvent returned by GetSiblings flips its sensor, so gates
                         // sharing these targets stay in step.
-                        GateEvent[] components = this.GetSiblings<GateEvent>();
+                        GateEvent[] siblings = this.GetSiblings<GateEvent>();
                         this.isOpendSatae = true;
-                        for (int i = 0; i < components.Length; i++)
+                        for (int i = 0; i < siblings.Length; i++)
                         {
-                            components[i].changeSensor(true);
+                            siblings[i].changeSensor(true);
                         }
                         if (this._fixtureBox != null)
                         {
@@ -247,8 +247,7 @@ namespace Game
                     // least one sibling Target.
                     if (base.containEvent(0x11))
                     {
-                        object[] objArray1 = new object[] { base.gameObject, this._targets[0].isOpen };
-                        base.sendEvent(0x11, objArray1);
+                        base.sendEvent(0x11, new object[] { base.gameObject, this._targets[0].isOpen });
                     }
                     else
                     {
@@ -333,7 +332,7 @@ namespace Game
                     {
                         // Fires once when the countdown crosses zero, then the timer stays
                         // negative until it is set again.
-                        this.back2Inital(true);
+                        this.back2Initial(true);
                     }
                 }
                 if (this._clickTimer >= 0f)
@@ -390,18 +389,18 @@ namespace Game
                     }
                 }
                 // With a back time, the state changes only when no countdown is running. Update
-                // later restores the initial state through back2Inital(true).
+                // later restores the initial state through back2Initial(true).
                 if (this.backTime > 0f)
                 {
                     if (this._backTimer < 0f)
                     {
                         this._backTimer = this.backTime;
-                        this.back2Inital(isEmpty);
+                        this.back2Initial(isEmpty);
                     }
                 }
                 else
                 {
-                    this.back2Inital(isEmpty);
+                    this.back2Initial(isEmpty);
                 }
             }
         }
@@ -416,13 +415,11 @@ namespace Game
             {
                 if (this._fixtureBox != null)
                 {
-                    bool flag1 = !this._fixtureBox.IsSensor;
-                    this._fixtureBox.IsSensor = flag1;
+                    this._fixtureBox.IsSensor = !this._fixtureBox.IsSensor;
                 }
                 if (!base.containEvent(0x10))
                 {
-                    object[] objArray1 = new object[] { base.gameObject };
-                    base.sendEvent(0x10, objArray1);
+                    base.sendEvent(0x10, new object[] { base.gameObject });
                 }
             }
             this.createEffect();
@@ -445,17 +442,17 @@ namespace Game
             // target. With neither, no sign is made.
             if (this.canClick)
             {
-                bool flag = false;
-                bool flag2 = false;
+                bool hasState = false;
+                bool isOpen = false;
                 if (this._fixtureBox != null)
                 {
-                    flag2 = this._fixtureBox.IsSensor;
-                    flag = true;
+                    isOpen = this._fixtureBox.IsSensor;
+                    hasState = true;
                 }
                 else if (this._targets.Count > 0)
                 {
-                    flag = true;
-                    flag2 = this._targets[0].isOpen;
+                    hasState = true;
+                    isOpen = this._targets[0].isOpen;
                 }
                 if (this._gateAnim != null)
                 {
@@ -463,8 +460,8 @@ namespace Game
                     {
                         this._gateAnim.enabled = true;
                     }
-                    this._gateAnim.SetBool("open", flag2);
-                    Debug.Log("动画 " + flag2);
+                    this._gateAnim.SetBool("open", isOpen);
+                    Debug.Log("动画 " + isOpen);
                     if (this._fixtureBox != null)
                     {
                         this._fixtureBox.setDirtyTime(0.5f);
@@ -478,85 +475,85 @@ namespace Game
                         parent.setEffect(TransState.NONE);
                     }
                 }
-                else if (flag)
+                else if (hasState)
                 {
                     if (!this.isEffect)
                     {
                         return;
                     }
-                    // name is the sign to remove and str2 is the sign to show. They are looked up
+                    // removePath is the sign to remove, showPath the sign to show. They are looked up
                     // as child names derived by Utils.getNameByPath.
-                    string name = "Effect/sign_close";
-                    string str2 = "Effect/sign_open";
-                    GameObject obj2 = null;
-                    if (flag2)
+                    string removePath = "Effect/sign_close";
+                    string showPath = "Effect/sign_open";
+                    GameObject effectPrefab = null;
+                    if (isOpen)
                     {
                         if (this.gateOpenEffect)
                         {
-                            obj2 = this.gateOpenEffect;
+                            effectPrefab = this.gateOpenEffect;
                         }
                         // A pump swaps reset signs instead of open/close: open shows sign_reseting
                         // and closed shows sign_reset.
                         if (this.gateType == E_GateType.PUMP)
                         {
-                            name = "Effect/sign_reset";
-                            str2 = "Effect/sign_reseting";
+                            removePath = "Effect/sign_reset";
+                            showPath = "Effect/sign_reseting";
                         }
                         else if (this.gateType == E_GateType.EMITTER)
                         {
-                            name = "Effect/sign_open";
-                            str2 = "Effect/sign_close";
+                            removePath = "Effect/sign_open";
+                            showPath = "Effect/sign_close";
                         }
                         else
                         {
-                            name = "Effect/sign_open";
-                            str2 = "Effect/sign_close";
+                            removePath = "Effect/sign_open";
+                            showPath = "Effect/sign_close";
                         }
                     }
                     else
                     {
                         if (this.gateCloseEffect)
                         {
-                            obj2 = this.gateCloseEffect;
+                            effectPrefab = this.gateCloseEffect;
                         }
                         if (this.gateType == E_GateType.PUMP)
                         {
-                            name = "Effect/sign_reseting";
-                            str2 = "Effect/sign_reset";
+                            removePath = "Effect/sign_reseting";
+                            showPath = "Effect/sign_reset";
                         }
                         else if (this.gateType == E_GateType.EMITTER)
                         {
-                            name = "Effect/sign_close";
-                            str2 = "Effect/sign_open";
+                            removePath = "Effect/sign_close";
+                            showPath = "Effect/sign_open";
                         }
                         else
                         {
-                            name = "Effect/sign_close";
-                            str2 = "Effect/sign_open";
+                            removePath = "Effect/sign_close";
+                            showPath = "Effect/sign_open";
                         }
                     }
-                    string nameByPath = Utils.getNameByPath(name);
+                    string nameByPath = Utils.getNameByPath(removePath);
                     Transform transform = base.transform.Find(nameByPath);
                     if (transform != null)
                     {
                         UnityEngine.Object.Destroy(transform.gameObject);
                     }
-                    nameByPath = Utils.getNameByPath(str2);
+                    nameByPath = Utils.getNameByPath(showPath);
                     transform = base.transform.Find(nameByPath);
                     // If the sign to show already exists as a child, nothing is created and
                     // _btnEffect keeps its earlier object.
                     if (transform == null)
                     {
-                        if (obj2)
+                        if (effectPrefab)
                         {
-                            this._btnEffect = UnityEngine.Object.Instantiate<GameObject>(obj2);
+                            this._btnEffect = UnityEngine.Object.Instantiate<GameObject>(effectPrefab);
                             // The custom prefab instance is renamed to the path-derived name so
                             // the Find calls above remove it on the next state change.
                             this._btnEffect.name = nameByPath;
                         }
                         else
                         {
-                            this._btnEffect = ResManager.createSingle(str2);
+                            this._btnEffect = ResManager.createSingle(showPath);
                         }
                         this._btnEffect.setParent(base.transform, true);
                     }
@@ -583,7 +580,7 @@ namespace Game
         /// Each branch acts only when the state differs, so repeated calls do nothing. Without a
         /// fixture box nothing happens.
         /// </summary>
-        private void back2Inital(bool isBack)
+        private void back2Initial(bool isBack)
         {
             if (this._fixtureBox != null)
             {
@@ -610,9 +607,9 @@ namespace Game
                         this.createEffect();
                         if (this._targets.Count > 0)
                         {
-                            foreach (Target target2 in this._targets)
+                            foreach (Target target in this._targets)
                             {
-                                target2.openTarget(this.actionTime, new bool[] { !this._initialOpen });
+                                target.openTarget(this.actionTime, new bool[] { !this._initialOpen });
                             }
                         }
                     }
@@ -632,12 +629,12 @@ namespace Game
         /// gives half-extents 3 and 1.5. An offset of (2.9, 1.4) is inside; points exactly on the
         /// edge are outside.
         /// </summary>
-        public bool checkPointInBoxColider(Vector2 pos)
+        public bool checkPointInBoxCollider(Vector2 pos)
         {
-            Vector2 vector = new Vector2(pos.x - base.transform.position.x, pos.y - base.transform.position.y);
-            if (Mathf.Abs(vector.x) < ((this._collider.size.x * base.transform.lossyScale.x) / 2f))
+            Vector2 offset = new Vector2(pos.x - base.transform.position.x, pos.y - base.transform.position.y);
+            if (Mathf.Abs(offset.x) < ((this._collider.size.x * base.transform.lossyScale.x) / 2f))
             {
-                if (Mathf.Abs(vector.y) < ((this._collider.size.y * base.transform.lossyScale.y) / 2f))
+                if (Mathf.Abs(offset.y) < ((this._collider.size.y * base.transform.lossyScale.y) / 2f))
                 {
                     return true;
                 }

@@ -215,7 +215,7 @@ namespace Game.Tests
             EventManager.addAction(9202, o => sent.Add(o));
             Player.Frame();
             GateEvent gate = root.GetComponentInChildren<GateEvent>();
-            gate.diabelclick();
+            gate.disableClick();
             for (int i = 0; i < 3; i++)
             {
                 Player.Click(root.transform.Find("mul").gameObject);

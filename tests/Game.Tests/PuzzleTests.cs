@@ -101,7 +101,7 @@ namespace Game.Tests
                 go.SetActive(true);
             });
             Player.Frame();
-            gate.diabelclick();
+            gate.disableClick();
             EventManager.dispatchEvent(Event_ID.openSlug);
             Player.Frame(3);
             Assert.False(gate.CanResponce);
