@@ -319,20 +319,20 @@ namespace Game
 
 				if(contacts.Count > 0)
 				{
-					List<int> particalIndexList = new List<int>();
+					List<int> particleIndexList = new List<int>();
 					foreach (var c in contacts)
 					{
 						// A particle touching several bodies appears in several contacts;
 						// duplicates are dropped before deletion.
-						if(!particalIndexList.Contains(c.ParticleIndex))
+						if(!particleIndexList.Contains(c.ParticleIndex))
 						{
-							particalIndexList.Add(c.ParticleIndex);
+							particleIndexList.Add(c.ParticleIndex);
 						}
 					}
 					
 					// The native call expects the index count as the first element.
-					particalIndexList.Insert(0, particalIndexList.Count);
-					StartCoroutine(destroySelectedParticles(particalIndexList));
+					particleIndexList.Insert(0, particleIndexList.Count);
+					StartCoroutine(destroySelectedParticles(particleIndexList));
 				}
 				
 			}
@@ -501,7 +501,7 @@ namespace Game
 			if(isWin)
 			{
 				//记录到gconfig
-				FrameWork.Singleton<GConfig>.Instance.betaExtraGame.Add(9);
+				FrameWork.Singleton<GConfig>.Instance.betaExtraGame.Add(Constant.ITEM_TWINBEE_GAME);
 				FrameWork.Singleton<GConfig>.Instance.saveDate();
 				StartCoroutine(ienumeratorGameOver());
 			}
@@ -521,7 +521,7 @@ namespace Game
 		private IEnumerator ienumeratorReplayGame()
 		{
 			yield return new WaitForSeconds(3f);
-			FrameWork.EventManager.dispatchEvent(EVENT.FcGame_replay, 9);
+			FrameWork.EventManager.dispatchEvent(EVENT.FcGame_replay, Constant.ITEM_TWINBEE_GAME);
 		}
 
 		//生成云层
