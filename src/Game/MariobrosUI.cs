@@ -102,7 +102,7 @@ namespace Game
         /// </summary>
         public void onpointerEnter(SceneButton btn)
         {
-            this.id = (int)btn.index;
+            this.id = btn.index;
             btnList[id].Select();
         }
 
