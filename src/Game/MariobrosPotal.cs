@@ -87,9 +87,9 @@ namespace Game
             {
                 // Holds the count plus its indices, the layout the native select and destroy calls
                 // read.
-                int[] particleindiciesarr = new int[size + 1];
-                Marshal.Copy(detailsPtr, particleindiciesarr, 0, size + 1);
-                IntPtr particledetails = LPAPIParticles.GetSelectedParticlesDetails(partsysptr, particleindiciesarr, true, GetColors, GetLifeTimes, GetWeights, GetVelocities, GetUserData);
+                int[] particleIndices = new int[size + 1];
+                Marshal.Copy(detailsPtr, particleIndices, 0, size + 1);
+                IntPtr particledetails = LPAPIParticles.GetSelectedParticlesDetails(partsysptr, particleIndices, true, GetColors, GetLifeTimes, GetWeights, GetVelocities, GetUserData);
                 // The list grows and never shrinks; only the first size entries are valid after
                 // this call.
                 if (particlesList.Count < size)
@@ -178,16 +178,16 @@ namespace Game
                         particlesList[i].UserData = (int)detailsarr[offset + i];
                 }
                 // Particles are removed only after their data is copied out.
-                LPAPIParticles.DestroySelectedParticles(partsysptr, particleindiciesarr);
+                LPAPIParticles.DestroySelectedParticles(partsysptr, particleIndices);
             }
 
             return size;
         }
         /// <summary>
-        /// tPostion is not used; particles keep their position relative to the source pipe's box,
+        /// tPosition is not used; particles keep their position relative to the source pipe's box,
         /// moved to the other pipe's mouth.
         /// </summary>
-        void spawn(int partsNum, Vector3 tPostion, Vector2 tDirect)
+        void spawn(int partsNum, Vector3 tPosition, Vector2 tDirect)
         {
 
             if (partsNum > 0)
@@ -224,10 +224,10 @@ namespace Game
             {
                 // The right pipe is emptied before the left, so water spawned at the left mouth is
                 // not pulled back in this step.
-                int num = absorbParticle(rightPipeBox);
-                spawn(num, rightPoint, directionRight);
-                num = absorbParticle(leftPipeBox);
-                spawn(num, leftPoint, directionLeft);
+                int taken = absorbParticle(rightPipeBox);
+                spawn(taken, rightPoint, directionRight);
+                taken = absorbParticle(leftPipeBox);
+                spawn(taken, leftPoint, directionLeft);
             }
         }
     }
