@@ -41,12 +41,12 @@ namespace Game
 		    {
 			    return;
 		    }
-		    LPParticleSystem _paiticle = _lpMan.getParticle(_index);
-            int[] IDs = _paiticle.GetParticlesInShape(_shapePtr, _shapeTrans);
+		    LPParticleSystem _particleSys = _lpMan.getParticle(_index);
+            int[] IDs = _particleSys.GetParticlesInShape(_shapePtr, _shapeTrans);
 			// A shape holding one particle or none gets no force.
 			if (IDs.Length > 1){
 				 Vector2 Force = _target.getDirect()*_strength;
-				 LPAPIParticles.ApplyForceToSelectedParticles(_paiticle.GetPtr(), IDs, Force.x, Force.y);
+				 LPAPIParticles.ApplyForceToSelectedParticles(_particleSys.GetPtr(), IDs, Force.x, Force.y);
 			}
 
 

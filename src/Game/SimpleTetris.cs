@@ -50,16 +50,16 @@ namespace Game
             }
         }
 
-        private void LongShapeEntry(GameObject logshage)
+        private void LongShapeEntry(GameObject longShape)
         {
             type = TetrisType.LONG;
             // The LiquidFun fixture is deleted before the GameObject is destroyed so no physics
             // body is left behind.
-            if (logshage.gameObject.GetComponent<LPFixtureBox>())
+            if (longShape.gameObject.GetComponent<LPFixtureBox>())
             {
-                logshage.gameObject.GetComponent<LPFixtureBox>().Delete();
+                longShape.gameObject.GetComponent<LPFixtureBox>().Delete();
             }
-            Destroy(logshage.gameObject);
+            Destroy(longShape.gameObject);
             Destroy(gamebody7.gameObject);
             gamebody1.enabled = true;
             EventManager.dispatchEvent((int)GameState.GAME_FC_LONG_SHAPE_ENTRY);
