@@ -132,7 +132,7 @@ public class SamllGameView : UIBaseWindow
     {
 
         EventManager.dispatchEvent((int)EventHandleType.EventHandleType_UIChange);
-        ViewManager.GetInstance().enabelCamera();
+        ViewManager.GetInstance().enableCamera();
         ViewManager.GetInstance().HideWindow(WindowID.WindowID_Setting);
     }
     public void onRestart(GameObject obj)

@@ -17,7 +17,7 @@ namespace Game
     /// </summary>
     public class SettingView : UIBaseWindow
     {
-        private GameObject _obContine;
+        private GameObject _continue;
         private GameObject _restart;
         private GameObject _options;
         private GameObject _exit;
@@ -38,20 +38,20 @@ namespace Game
 
         private void Start()
         {
-            _obContine = gameObject.F("Continue");
+            _continue = gameObject.F("Continue");
             _restart = gameObject.F("Restart");
             _options = gameObject.F("Options");
             _exit = gameObject.F("Exit");
             _load = gameObject.F("Load");
             _next = gameObject.F("Next");
-            SetBtnClick(_obContine, onContinue);
+            SetBtnClick(_continue, onContinue);
             SetBtnClick(_restart, onRestart);
             SetBtnClick(_load, onLoad);
             SetBtnClick(_options, onOptions);
             SetBtnClick(_exit, onExit);
             SetBtnClick(_next, onNext);
             // Fills the list that arrow keys and hovering select from, each button's Index its place.
-            foreach (GameObject obj in new GameObject[] { _obContine, _restart, _options, _exit, _load, _next })
+            foreach (GameObject obj in new GameObject[] { _continue, _restart, _options, _exit, _load, _next })
             {
                 UIButton btn = obj.GetComponent<UIButton>();
                 if (btn != null)
@@ -168,7 +168,7 @@ namespace Game
             EventManager.dispatchEvent((int)EventHandleType.EventHandleType_UIChange);
             EventManager.dispatchEvent((int)EventHandleType.EventHandleType_FilterChange, true);
             FilterService.instance.InMask = false;
-            ViewManager.GetInstance().enabelCamera();
+            ViewManager.GetInstance().enableCamera();
             
             ViewManager.GetInstance().HideWindow(WindowID.WindowID_Setting);
         }
@@ -212,7 +212,7 @@ namespace Game
                 EventManager.dispatchEvent((int)EventHandleType.EventHandleType_GameLvelChange);
                 EventManager.dispatchEvent( (int)EventHandleType.EventHandleType_GameStateChange);
                 DWSceneManager.Instance.isResume = false;
-                StartCoroutine(IenumneMainScene());
+                StartCoroutine(IenumMainScene());
             }
         }
 
@@ -282,7 +282,7 @@ namespace Game
         /// Returns to the title scene after a two-second delay, with the filter turned off; the
         /// reload guard is set before the wait.
         /// </summary>
-        IEnumerator IenumneMainScene()
+        IEnumerator IenumMainScene()
         {
             ABootStrap.GetInstance<BootStrap>().inReloading = true;
             yield return new WaitForSeconds(2f);

@@ -147,7 +147,7 @@ namespace Game
         /// Gives the scene back its camera after a menu: the camera runs and clicks reach the
         /// scene again.
         /// </summary>
-        public void enabelCamera()
+        public void enableCamera()
         {
             isPause = false;
             isLock = false;
