@@ -27,7 +27,7 @@ namespace Game {
                 deleOnPointerEnter(this);
             }
         }
-        public void setBtnNomalState() {
+        public void setBtnNormalState() {
             DoStateTransition(SelectionState.Normal, false);
         }
 
