@@ -15,7 +15,7 @@ namespace Game
 
         GameObject btnExit = null;
         GameObject btnSingle = null;
-        GameObject btnMutli = null;
+        GameObject btnMulti = null;
 
         [HideInInspector]
         public TerisUIType type;
@@ -27,13 +27,13 @@ namespace Game
             btnRestart = this.gameObject.F("restart");
             btnExit = this.gameObject.F("exit");
             btnSingle = this.gameObject.F("singler");
-            btnMutli = this.gameObject.F("multi");
+            btnMulti = this.gameObject.F("multi");
 
             setBtnClick(btnContinue, onContinue);
             setBtnClick(btnRestart, onRestart);
             setBtnClick(btnExit, onExit);
             setBtnClick(btnSingle, onSingle);
-            setBtnClick(btnMutli, onMutli);
+            setBtnClick(btnMulti, onMulti);
             // Awake ends in NEWGAME mode, so only single, multi and exit are visible until
             // setUIType is called again.
             setUIType(TerisUIType.NEWGAME);
@@ -57,7 +57,7 @@ namespace Game
             // Only single-player play records START here; multi leaves type unchanged.
             type = TerisUIType.START;
         }
-        public void onMutli(GameObject obj)
+        public void onMulti(GameObject obj)
         {
 
             if (terisGame)
@@ -81,7 +81,7 @@ namespace Game
                 btnSingle.SetActive(true);
 
                 btnExit.SetActive(true);
-                btnMutli.SetActive(true);
+                btnMulti.SetActive(true);
 
                 btnContinue.SetActive(false);
                 btnRestart.SetActive(false);
@@ -91,7 +91,7 @@ namespace Game
             else
             {
                 btnSingle.SetActive(false);
-                btnMutli.SetActive(false);
+                btnMulti.SetActive(false);
 
                 btnExit.SetActive(true);
                 btnContinue.SetActive(true);
