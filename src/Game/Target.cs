@@ -131,11 +131,11 @@ namespace Game
 			}
 			if (IsShowLine && lineRender != null)
 			{
-				Vector2 postion1 = source.position;
-				Vector2 postion2 = this.transform.position;
-				Vector2 diffPosition = postion1 - postion2;
+				Vector2 sourcePos = source.position;
+				Vector2 targetPos = this.transform.position;
+				Vector2 diffPosition = sourcePos - targetPos;
                 lineRender.SetWidth (0.3f, 0.3f);
-                lineRender.SetPositions(new Vector3[] { postion1, postion2 });
+                lineRender.SetPositions(new Vector3[] { sourcePos, targetPos });
 
 				// The offset moves by 20 a second, so the line texture scrolls at a steady speed.
 				offset.x -= Time.deltaTime*20;
@@ -155,23 +155,23 @@ namespace Game
 			float distance = Vector3.Distance (start, end);
 			// These are the sine and cosine of the line angle and are used to offset the parallel
 			// lines by offsetGap.
-			float tan = (end.y - start.y) / distance;
-			float cot = (end.x - start.x) / distance;
+			float sin = (end.y - start.y) / distance;
+			float cos = (end.x - start.x) / distance;
 			for (int i = 0; i < size; i++) {
 				if(i==0)
 					Gizmos.DrawLine (start, end);
 				else
 				{
-					float xLeft = start.x-offsetGap*tan;
-					float yLeft = start.y+offsetGap*cot;
-					float xRightStart = end.x-offsetGap*tan;
-					float yRightStart = end.y+offsetGap*cot;
+					float xLeft = start.x-offsetGap*sin;
+					float yLeft = start.y+offsetGap*cos;
+					float xRightStart = end.x-offsetGap*sin;
+					float yRightStart = end.y+offsetGap*cos;
 					Gizmos.DrawLine (new Vector3(xLeft,yLeft), new Vector3(xRightStart,yRightStart));
 
-					float xRight = start.x+offsetGap*tan;
-					float yRight = start.y-offsetGap*cot;
-					float xRightEnd = end.x+offsetGap*tan;
-					float yRightEnd = end.y-offsetGap*cot;
+					float xRight = start.x+offsetGap*sin;
+					float yRight = start.y-offsetGap*cos;
+					float xRightEnd = end.x+offsetGap*sin;
+					float yRightEnd = end.y-offsetGap*cos;
 					Gizmos.DrawLine (new Vector3(xRight,yRight), new Vector3(xRightEnd,yRightEnd));
 				}
 
@@ -185,14 +185,14 @@ namespace Game
 		/// </summary>
 		private void createPump()
 		{
-			LPFixture fixeBox = MonoExtension.GetParent<LPFixture>(this);
-			if(fixeBox == null)
+			LPFixture fixture = MonoExtension.GetParent<LPFixture>(this);
+			if(fixture == null)
 			{
 				Debug.LogError("抽水事件的父物件必须绑定LPFixtureBox，创建pump失败!");
 				return;
 			}
 
-			_pump = new PumpLiquid(this, fixeBox);
+			_pump = new PumpLiquid(this, fixture);
 			EventManager.addLoop(_pump);
 
 			_pump.IsRunning = isOpen;
