@@ -17,7 +17,7 @@ namespace Game
         [HideInInspector]
         public int id;
 
-        private AbsorbsParticle absorbsParticls;
+        private AbsorbsParticle absorbsParticle;
 
         private GameObject effectClose;
         private GameObject effectTransA;
@@ -30,7 +30,7 @@ namespace Game
         /// </summary>
         protected override void Awake()
         {
-            absorbsParticls = this.transform.GetComponentInChildren<AbsorbsParticle>();
+            absorbsParticle = this.transform.GetComponentInChildren<AbsorbsParticle>();
             effectClose = ResManager.createSingle("Effect/portal_close");
             BoxCollider2D boxCollider2D = box2D.GetComponentInChildren<BoxCollider2D>();
             if (boxCollider2D)
@@ -55,7 +55,7 @@ namespace Game
 
         public void setTransNone()
         {
-            this.absorbsParticls.disable();
+            this.absorbsParticle.disable();
             setEffect(TransState.NONE);
             Debug.Log(this.gameObject.name + " = none");
         }
@@ -67,7 +67,7 @@ namespace Game
         public void setTransGateA(TransItem transB)
         {
             this.transState = TransState.TRANSA;
-            this.absorbsParticls.setTransState(transB);
+            this.absorbsParticle.setTransState(transB);
             Debug.Log(this.gameObject.name + " = A");
         }
 
@@ -99,52 +99,52 @@ namespace Game
             }
             // Emitter playback follows the effect's active flag, so sound starts and stops in step
             // with the visuals.
-            FMODUnity.StudioEventEmitter e = effectTransA.Get<FMODUnity.StudioEventEmitter>();
-            if (e != null)
+            FMODUnity.StudioEventEmitter emitterA = effectTransA.Get<FMODUnity.StudioEventEmitter>();
+            if (emitterA != null)
             {
                 if (effectTransA.activeSelf)
                 {
-                    e.Play();
+                    emitterA.Play();
                 }
                 else
                 {
-                    e.Stop();
+                    emitterA.Stop();
                 }
             }
-            FMODUnity.StudioEventEmitter e1 = effectTransB.Get<FMODUnity.StudioEventEmitter>();
-            if (e1 != null)
+            FMODUnity.StudioEventEmitter emitterB = effectTransB.Get<FMODUnity.StudioEventEmitter>();
+            if (emitterB != null)
             {
                 if (effectTransB.activeSelf)
                 {
-                    e1.Play();
+                    emitterB.Play();
                 }
                 else
                 {
-                    e1.Stop();
+                    emitterB.Stop();
                 }
             }
         }
         public void setTransGateB(TransItem transA)
         {
             this.transState = TransState.TRANSB;
-            this.absorbsParticls.setTransState(transA);
+            this.absorbsParticle.setTransState(transA);
         }
 
         public Vector2 getDirector()
         {
-            return absorbsParticls.getDirector();
+            return absorbsParticle.getDirector();
         }
         public Transform getTransGate()
         {
-            return this.absorbsParticls.transform;
+            return this.absorbsParticle.transform;
         }
         public AbsorbsParticle getAbsorbsParticle()
         {
-            return this.absorbsParticls;
+            return this.absorbsParticle;
         }
         public float getWidth()
         {
-            return this.absorbsParticls.getSize().x;
+            return this.absorbsParticle.getSize().x;
         }
         /// <summary>
         /// Returns Vector3.one whatever the portal's actual rotation is.
@@ -155,16 +155,16 @@ namespace Game
         }
         public AbsorbsParticle getRelativeAbsorbs()
         {
-            return this.absorbsParticls;
+            return this.absorbsParticle;
         }
 
         public void startAbsobs()
         {
-            absorbsParticls.enabled = true;
+            absorbsParticle.enabled = true;
         }
         public void stopAbsobs()
         {
-            absorbsParticls.enabled = false;
+            absorbsParticle.enabled = false;
         }
         /// <summary>
         /// Expects paramList[0] to be a GameObject whose parent carries a TransItem and
