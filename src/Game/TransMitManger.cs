@@ -10,7 +10,7 @@ namespace Game
 	public class TransMitManger : Singleton<TransMitManger>
 	{
 		private const string tag = "Trans";
-		private Dictionary<int, TransItem> listParticlepawer;
+		private Dictionary<int, TransItem> transItems;
 		public List<LPParticle> ParticlesA;
 		public List<LPParticle> ParticlesB;
 		private TransItem	activeTransA;
@@ -23,20 +23,20 @@ namespace Game
 		public void init()
 		{
 			GameObject [] gameObjects = GameObject.FindGameObjectsWithTag (tag);
-			if (listParticlepawer == null) {
-				listParticlepawer = new Dictionary<int, TransItem> ();
+			if (transItems == null) {
+				transItems = new Dictionary<int, TransItem> ();
 			}
 			ParticlesA = new List<LPParticle> ();
 			ParticlesB = new List<LPParticle> ();
 			int index = 0;
 			// Ids are only assigned when the dictionary is empty. Ids follow
 			// FindGameObjectsWithTag order, starting at 0.
-			if (listParticlepawer.Count <= 0 && gameObjects.Length > 0) {
+			if (transItems.Count <= 0 && gameObjects.Length > 0) {
 				foreach (GameObject g in gameObjects) {
 					TransItem transItem = g.GetComponent<TransItem> ();
 					if (transItem != null) {
 						transItem.id = index++;
-						listParticlepawer[transItem.id] = transItem;
+						transItems[transItem.id] = transItem;
 					}
 				}
 			}
@@ -44,8 +44,8 @@ namespace Game
 
 		public override void clear ()
 		{
-			if (listParticlepawer != null) {
-				listParticlepawer.Clear ();
+			if (transItems != null) {
+				transItems.Clear ();
 			}
 			if (ParticlesA != null) {
 				ParticlesA.Clear ();
@@ -77,12 +77,12 @@ namespace Game
 				}
 				activeTransA.setTransNone();
 			}
-			if(listParticlepawer == null)
+			if(transItems == null)
 			{
 				init();
 			}
-			if (listParticlepawer.ContainsKey(id)) {
-				activeTransA = listParticlepawer[id];
+			if (transItems.ContainsKey(id)) {
+				activeTransA = transItems[id];
 				activeTransA.setEffect (TransState.TRANSA);
 				if (activeTransB) {
 					// Links both ways only once both ends exist.
@@ -106,12 +106,12 @@ namespace Game
 				}
 				activeTransB.setTransNone();
 			}
-			if(listParticlepawer == null)
+			if(transItems == null)
 			{
 				init();
 			}
-			if (listParticlepawer.ContainsKey(id)) {
-				activeTransB = listParticlepawer[id];
+			if (transItems.ContainsKey(id)) {
+				activeTransB = transItems[id];
 				activeTransB.setEffect (TransState.TRANSB);
 				if (activeTransA) {
 					activeTransA.setTransGateA (activeTransB);
