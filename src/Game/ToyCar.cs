@@ -27,8 +27,8 @@ namespace Game
             frontwheel.HasMotor = false;    // 两个轮子是否工作
             backwheel.HasMotor = false;
             isMotor = false;
-            LPFixtureBox[] boxs = GetComponentsInChildren<LPFixtureBox>();
-            foreach (LPFixtureBox box in boxs)
+            LPFixtureBox[] boxes = GetComponentsInChildren<LPFixtureBox>();
+            foreach (LPFixtureBox box in boxes)
             {
                 // Boxes are keyed by collision group; with duplicate groups only the first box
                 // found is kept.
