@@ -255,23 +255,23 @@ namespace  Game
             _bgGroups = new List<LPParticleGroup>();
             foreach (Transform item in this.transform.parent)
             {
-                LPParticleGroup tmp = item.Get<LPParticleGroup>();
-                if (tmp != null)
+                LPParticleGroup group = item.Get<LPParticleGroup>();
+                if (group != null)
                 {
                     //排除trigger里面包含的目标。
-                    if (tmp.gameObject.GetChild<Target>() == null)
-                        _bgGroups.Add(tmp);
+                    if (group.gameObject.GetChild<Target>() == null)
+                        _bgGroups.Add(group);
                 }
             }
           
-            LPParticleGroup[] liquids1 = this.GetChildren<LPParticleGroup>();
-            if (liquids1.Length > 0)
+            LPParticleGroup[] childGroups = this.GetChildren<LPParticleGroup>();
+            if (childGroups.Length > 0)
             {
-                for (int i = 0; i < liquids1.Length; i++)
+                for (int i = 0; i < childGroups.Length; i++)
                 {
 
-                    if (!liquids1[i].transform.parent.H<PlaceItemEvent>())
-                        _bgGroups.Add(liquids1[i]);
+                    if (!childGroups[i].transform.parent.H<PlaceItemEvent>())
+                        _bgGroups.Add(childGroups[i]);
                     
                 }
             }
@@ -297,18 +297,18 @@ namespace  Game
                 }
             }
             //遍历兄弟级别的内容
-            SpriteRenderer tmp111 = this.transform.parent.Get<SpriteRenderer>();
-            if (tmp111 != null)
-                _bgRenders.Add(tmp111);
+            SpriteRenderer parentSprite = this.transform.parent.Get<SpriteRenderer>();
+            if (parentSprite != null)
+                _bgRenders.Add(parentSprite);
 
             // Climbs to the child of the scene root, so the DrawTunnel search covers this whole
             // top-level hierarchy.
-            Transform trans3 = this.transform;
-            while (trans3.parent.parent != null)
-                trans3 = trans3.parent;
-            if (trans3 != null)
+            Transform topLevel = this.transform;
+            while (topLevel.parent.parent != null)
+                topLevel = topLevel.parent;
+            if (topLevel != null)
             {
-                DrawTunnel dTunnel = trans3.GetComponentInChildren<DrawTunnel>();
+                DrawTunnel dTunnel = topLevel.GetComponentInChildren<DrawTunnel>();
                 if (dTunnel != null)
                 {
                     MeshRenderer[] mrs = dTunnel.gameObject.GetChildren<MeshRenderer>();
@@ -325,18 +325,18 @@ namespace  Game
 
             //TSD隐藏内容
             _meshRenders = new List<MeshRenderer>();
-            MeshRenderer[] meshs2 = this.GetChildren<MeshRenderer>();
-            if (meshs2.Length > 0)
+            MeshRenderer[] childMeshes = this.GetChildren<MeshRenderer>();
+            if (childMeshes.Length > 0)
             {
-                for (int i = 0; i < meshs2.Length; i++)
+                for (int i = 0; i < childMeshes.Length; i++)
                 {
-                    _meshRenders.Add(meshs2[i]);
+                    _meshRenders.Add(childMeshes[i]);
                 }
             }
             //遍历兄弟级别的内容
-            MeshRenderer tmp222 = this.transform.parent.Get<MeshRenderer>();
-            if (tmp222 != null)
-                _meshRenders.Add(tmp222);
+            MeshRenderer parentMesh = this.transform.parent.Get<MeshRenderer>();
+            if (parentMesh != null)
+                _meshRenders.Add(parentMesh);
         }
         /// <summary>
         /// paramList[0] is the bool handed to openGate for gate triggers. Every effect is skipped
@@ -401,8 +401,8 @@ namespace  Game
                             }
                         }
 
-                        PlaceItemEvent[] tmpPE = this.GetChildren<PlaceItemEvent>();
-                        foreach (PlaceItemEvent item in tmpPE)
+                        PlaceItemEvent[] placeItems = this.GetChildren<PlaceItemEvent>();
+                        foreach (PlaceItemEvent item in placeItems)
                         {
                             item.enableCollider();
                         }
