@@ -89,7 +89,7 @@ namespace Game
 
             // The colour-change item 14 is removed together with its trigger when the scene
             // manager does not allow colour change.
-            if(itemID ==14)
+            if(itemID ==Constant.ITEM_CHANGECOLOR)
             {
                 if (!FrameWork.Singleton<DWSceneManager>.Instance.changeColorItem)
                 {
@@ -124,7 +124,7 @@ namespace Game
             {
                 _triggered = true;
                 // Item 2 does not play its animation when opened this way.
-                if (animator != null && itemID!=2)
+                if (animator != null && itemID!=Constant.ITEM_FLOWER)
                 {
                     animator.enabled = true;
                     animator.Play(0);
