@@ -220,10 +220,10 @@ namespace  Game
                 {
                     _bgRenders[i].enabled = IsShow;
                     //关卡启动时物品可出现控制
-                    PickItemEvent pickTmp = _bgRenders[i].transform.GetComponentInParent<PickItemEvent>();
-                    if (pickTmp != null)
+                    PickItemEvent pickItem = _bgRenders[i].transform.GetComponentInParent<PickItemEvent>();
+                    if (pickItem != null)
                     {
-                        pickTmp.setCanPick(IsShow, true);
+                        pickItem.setCanPick(IsShow, true);
                     }
 
                 }
@@ -384,20 +384,20 @@ namespace  Game
                         }
 
                         //气球物品控制
-                        PickItemEvent pickTmp = this.transform.GetComponentInParent<PickItemEvent>();
-                        if (pickTmp != null)
+                        PickItemEvent pickItem = this.transform.GetComponentInParent<PickItemEvent>();
+                        if (pickItem != null)
                         {
                             // On a restored level only power items are made pickable again.
                             if (IsResumeActive)
                             {
-                                if (pickTmp.itemID == (int)ItemType.POWER)
+                                if (pickItem.itemID == (int)ItemType.POWER)
                                 {
-                                    pickTmp.setCanPick(true, pickTmp.pickConditon == E_PickCond.BG_SHOW);
+                                    pickItem.setCanPick(true, pickItem.pickConditon == E_PickCond.BG_SHOW);
                                 }
                             }
                             else
                             {
-                                pickTmp.setCanPick(true, pickTmp.pickConditon == E_PickCond.BG_SHOW);
+                                pickItem.setCanPick(true, pickItem.pickConditon == E_PickCond.BG_SHOW);
                             }
                         }
 
