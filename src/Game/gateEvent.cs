@@ -533,16 +533,16 @@ namespace Game
                         }
                     }
                     string nameByPath = Utils.getNameByPath(removePath);
-                    Transform transform = base.transform.Find(nameByPath);
-                    if (transform != null)
+                    Transform sign = base.transform.Find(nameByPath);
+                    if (sign != null)
                     {
-                        UnityEngine.Object.Destroy(transform.gameObject);
+                        UnityEngine.Object.Destroy(sign.gameObject);
                     }
                     nameByPath = Utils.getNameByPath(showPath);
-                    transform = base.transform.Find(nameByPath);
+                    sign = base.transform.Find(nameByPath);
                     // If the sign to show already exists as a child, nothing is created and
                     // _btnEffect keeps its earlier object.
-                    if (transform == null)
+                    if (sign == null)
                     {
                         if (effectPrefab)
                         {
