@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public class LogoView : UIBaseWindow
 {
-    UIButton obContine;
+    UIButton obContinue;
     UIButton obLoad;
     UIButton obOption;
     UIButton obExit;
@@ -23,7 +23,7 @@ public class LogoView : UIBaseWindow
     protected override void Awake()
     {
         base.Awake();
-        obContine = this.gameObject.F<UIButton>("continue");
+        obContinue = this.gameObject.F<UIButton>("continue");
         obLoad = this.gameObject.F<UIButton>("load");
         obOption = this.gameObject.F<UIButton>("options");
         obExit = this.gameObject.F<UIButton>("exit");
@@ -37,7 +37,7 @@ public class LogoView : UIBaseWindow
     {
         // Start runs after the first OnEnable, so these lines override any state OnEnable set on
         // first show.
-        obContine.interactable = false;
+        obContinue.interactable = false;
         obLoad.interactable = false;
         obLogoCollection.interactable = false;
         SetBtnClick(obOption, onOptions);
@@ -61,19 +61,19 @@ public class LogoView : UIBaseWindow
         // when that save's percent is 1 or more.
         if (GConfig.GetInstance().dictSaveInfo.Count <= 0)
         {
-            obContine.interactable = false;
+            obContinue.interactable = false;
         }
         else
         {
             if (!GConfig.GetInstance().dictSaveInfo.ContainsKey(GConfig.GetInstance().lastSceneType))
             {
-                obContine.interactable = false;
+                obContinue.interactable = false;
             }
             else
             {
                 if (GConfig.GetInstance().dictSaveInfo[GConfig.GetInstance().lastSceneType].percent >= 1f)
                 {
-                    obContine.interactable = false;
+                    obContinue.interactable = false;
                 }
             }
         }
@@ -119,7 +119,7 @@ public class LogoView : UIBaseWindow
 
             disableButton();
             EventManager.dispatchEvent((int)EventSystem.MAIN_CONTROLER_LOCK);
-            StartCoroutine(IenumnewGame());
+            StartCoroutine(IenumNewGame());
         }
         else
         {
@@ -171,7 +171,7 @@ public class LogoView : UIBaseWindow
             ViewManager.GetInstance().HideWindow(WindowID.WindowID_Logo);
         }
     }
-    IEnumerator IenumnewGame()
+    IEnumerator IenumNewGame()
     {
         yield return new UnityEngine.WaitForSeconds(2f);
         DWSceneManager.GetInstance().loadScene(UIResourceDefine.SceneInBuild[SceneID.SceneID_Chapter0]);
@@ -205,7 +205,7 @@ public class LogoView : UIBaseWindow
     /// </summary>
     public void disableButton()
     {
-        obContine.interactable = false;
+        obContinue.interactable = false;
         obLoad.interactable = false;
         obOption.interactable = false;
         obExit.interactable = false;

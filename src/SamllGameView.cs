@@ -16,7 +16,7 @@ using UnityEngine.Events;
 public class SamllGameView : UIBaseWindow
 {
 
-    private GameObject _obContine;
+    private GameObject _obContinue;
     private GameObject _restart;
     private GameObject _exit;
     private GameObject load;
@@ -30,14 +30,14 @@ public class SamllGameView : UIBaseWindow
 
     private void Start()
     {
-        _obContine = gameObject.F("Continue");
+        _obContinue = gameObject.F("Continue");
         _restart = gameObject.F("Restart");
         _exit = gameObject.F("Exit");
-        SetBtnClick(_obContine, onContinue);
+        SetBtnClick(_obContinue, onContinue);
         SetBtnClick(_restart, onRestart);
         SetBtnClick(_exit, onExit);
         // Fills the list that arrow keys and hovering select from, each button's Index its place.
-        foreach (GameObject obj in new GameObject[] { _obContine, _restart, _exit })
+        foreach (GameObject obj in new GameObject[] { _obContinue, _restart, _exit })
         {
             UIButton btn = obj.GetComponent<UIButton>();
             if (btn != null)
