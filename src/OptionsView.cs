@@ -20,8 +20,8 @@ public class OptionsView : UIBaseWindow
     private UIButton _objResolutionLeft;
     private UIButton _objResolutionRight;
 
-    private UIButton _objFullcreenLeft;
-    private UIButton _objFullcreenRight;
+    private UIButton _objFullscreenLeft;
+    private UIButton _objFullscreenRight;
     private UnityEngine.UI.Text _objResolutionText;
     private UnityEngine.UI.Text _objFullScreenText;
 
@@ -49,18 +49,18 @@ public class OptionsView : UIBaseWindow
         _buttonList = new List<GameObject>();
 
         _objResolutionLeft = gameObject.F<UIButton>("resolution/Left");
-        SetBtnClick(_objResolutionLeft, changeResoltion, false);
+        SetBtnClick(_objResolutionLeft, changeResolution, false);
 
 
         _objResolutionRight = gameObject.F<UIButton>("resolution/Right");
-        SetBtnClick(_objResolutionRight, changeResoltion, false);
+        SetBtnClick(_objResolutionRight, changeResolution, false);
 
-        _objFullcreenLeft = gameObject.F<UIButton>("fullscreen/Left");
-        SetBtnClick(_objFullcreenLeft, changeFullscreen, false);
+        _objFullscreenLeft = gameObject.F<UIButton>("fullscreen/Left");
+        SetBtnClick(_objFullscreenLeft, changeFullscreen, false);
         
 
-        _objFullcreenRight = gameObject.F<UIButton>("fullscreen/Right");
-        SetBtnClick(_objFullcreenRight, changeFullscreen, false);
+        _objFullscreenRight = gameObject.F<UIButton>("fullscreen/Right");
+        SetBtnClick(_objFullscreenRight, changeFullscreen, false);
 
         _objResolutionText = gameObject.F<Text>("resolution/progress");
 
@@ -152,11 +152,9 @@ public class OptionsView : UIBaseWindow
        }
     }
 
-    private String getStrReslutions(Resolution val)
+    private String getStrResolution(Resolution val)
     {
-        string str = string.Empty;
-        str =val.width + "x" + val.height;
-        return str;
+        return val.width + "x" + val.height;
     }
 
     private delegate void func(float obj);
@@ -223,7 +221,7 @@ public class OptionsView : UIBaseWindow
     /// Steps through Screen.resolutions by button name, clamping at both ends instead of wrapping;
     /// only the label changes until Apply.
     /// </summary>
-    private void changeResoltion(UIButton obj)
+    private void changeResolution(UIButton obj)
     {
         if (obj)
         {
@@ -249,7 +247,7 @@ public class OptionsView : UIBaseWindow
                 }
 
             }
-            _objResolutionText.text = getStrReslutions(Screen.resolutions[_curResId]);
+            _objResolutionText.text = getStrResolution(Screen.resolutions[_curResId]);
             SoundEvent onClickSounds = ABootStrap.GetInstance<BootStrap>().menuClickSound;
             if (onClickSounds != null)
             {
@@ -444,12 +442,12 @@ public class OptionsView : UIBaseWindow
         if (_curSelectVBtnId == 2)
         {
             _objResolutionLeft.Select();
-            this.changeResoltion(_objResolutionLeft);
+            this.changeResolution(_objResolutionLeft);
         }
         else if (_curSelectVBtnId == 3)
         {
-            _objFullcreenLeft.Select();
-            this.changeFullscreen(_objFullcreenLeft);
+            _objFullscreenLeft.Select();
+            this.changeFullscreen(_objFullscreenLeft);
         }
         else if (_curSelectVBtnId == 4)
         {
@@ -463,12 +461,12 @@ public class OptionsView : UIBaseWindow
         if (_curSelectVBtnId == 2)
         {
             _objResolutionRight.Select();
-            this.changeResoltion(_objResolutionRight);
+            this.changeResolution(_objResolutionRight);
         }
         else if (_curSelectVBtnId == 3)
         {
-            _objFullcreenRight.Select();
-            this.changeFullscreen(_objFullcreenRight);
+            _objFullscreenRight.Select();
+            this.changeFullscreen(_objFullscreenRight);
         }
         else if (_curSelectVBtnId == 4)
         {
