@@ -19,7 +19,7 @@ public class SaveItem : UIMonoBehaviour
     UIButton btnNewGame = null;
     Text textTime = null;
     Text textChapter = null;
-    Text hertparcent;
+    Text heartPercent;
     Text textLoad = null;
     Animator anim = null;
     LoadView loadView;
@@ -37,7 +37,7 @@ public class SaveItem : UIMonoBehaviour
         textTime = gameObject.F<Text>("time");
         btnDel = gameObject.F<UIButton>("delete");
         btnNewGame = gameObject.F<UIButton>("newgame");
-        hertparcent = btnHeart.F<Text>("percent");
+        heartPercent = btnHeart.F<Text>("percent");
         btnLoad = gameObject.F<UIButton>("load");
         anim = btnHeart.GetComponent<Animator>();
         imgWater = btnHeart.F("water").GetComponent<Image>();
@@ -96,11 +96,10 @@ public class SaveItem : UIMonoBehaviour
             // The saved time must contain a space; a time without one leaves arr with a single
             // entry and arr[1] throws.
             string[] arr = saveInfo.time.Split(' '); //保存时 分隔开
-            string szLabel = arr[0] + '\n' + arr[1];
-            textTime.text = szLabel;
+            textTime.text = arr[0] + '\n' + arr[1];
             textChapter.text = LanguageManager.Instance.getChapterName(saveInfo.name);
             // "0%" multiplies by 100 and rounds, so a percent of 0.456 shows as "46%".
-            hertparcent.text = string.Format("{0:0%}", saveInfo.percent);
+            heartPercent.text = string.Format("{0:0%}", saveInfo.percent);
             btnDel.gameObject.SetActive(false);
             btnNewGame.gameObject.SetActive(false);
             imgWater.enabled = true;
@@ -123,7 +122,7 @@ public class SaveItem : UIMonoBehaviour
 
             textTime.text = string.Empty;
             textChapter.text = string.Empty;
-            hertparcent.text = string.Empty;
+            heartPercent.text = string.Empty;
             btnDel.gameObject.SetActive(false);
             imgWater.enabled = false;
             btnNewGame.gameObject.SetActive(false);
@@ -174,7 +173,7 @@ public class SaveItem : UIMonoBehaviour
         if (saveInfo != null)
         {
             textChapter.text = LanguageManager.Instance.getChapterName(saveInfo.name);
-            hertparcent.text = string.Format("{0:0%}", saveInfo.percent);
+            heartPercent.text = string.Format("{0:0%}", saveInfo.percent);
             btnDel.gameObject.SetActive(true);
             imgWater.enabled = true;
             btnNewGame.gameObject.SetActive(false);
@@ -212,14 +211,14 @@ public class SaveItem : UIMonoBehaviour
             disableButton();
             EventManager.dispatchEvent((int)UIFrameWork.SysEventID.SysID_ShowAlpha);
             //开始新游戏
-            StartCoroutine(IenumnewGame());
+            StartCoroutine(IenumNewGame());
 
         }
         else if (GConfig.Instance.dictSaveInfo[type].isNewChapter)
         {
             disableButton();
             //开始新章节
-            StartCoroutine(IenumnewChapter());
+            StartCoroutine(IenumNewChapter());
 
         }
         else
@@ -254,7 +253,7 @@ public class SaveItem : UIMonoBehaviour
     /// <summary>
     /// 点开始游戏按钮
     /// </summary>
-    IEnumerator IenumnewGame()
+    IEnumerator IenumNewGame()
     {
         // Nothing happens while a save is being written; the buttons then stay disabled because
         // nothing re-enables them here.
@@ -263,10 +262,10 @@ public class SaveItem : UIMonoBehaviour
 
             ResumeManager.Instance.forbidSave = true;
             //清除道具
-            ItemController itemCtrol = EventManager.getController<ItemController>();
-            if (itemCtrol != null)
+            ItemController itemController = EventManager.getController<ItemController>();
+            if (itemController != null)
             {
-                itemCtrol.allclear(true);
+                itemController.allclear(true);
             }
             CollectionManager.Instance.clearCollection();
             // The two-second wait lets the fade shown by SysID_ShowAlpha finish before the scene
@@ -287,16 +286,16 @@ public class SaveItem : UIMonoBehaviour
 
         }
     }
-    IEnumerator IenumnewChapter()
+    IEnumerator IenumNewChapter()
     {
         if (ResumeManager.Instance.isSaveing == false)
         {
             ResumeManager.Instance.forbidSave = true;
             //清除道具
-            ItemController itemCtrol = EventManager.getController<ItemController>();
-            if (itemCtrol != null)
+            ItemController itemController = EventManager.getController<ItemController>();
+            if (itemController != null)
             {
-                itemCtrol.allclear(true);
+                itemController.allclear(true);
             }
             CollectionManager.Instance.clearCollection();
             // The fade is hidden and shown again so it restarts even if it was already showing.
@@ -367,10 +366,10 @@ public class SaveItem : UIMonoBehaviour
                 yield break;
             }
             //清除道具
-            ItemController itemCtrol = EventManager.getController<ItemController>();
-            if (itemCtrol != null)
+            ItemController itemController = EventManager.getController<ItemController>();
+            if (itemController != null)
             {
-                itemCtrol.allclear(true);
+                itemController.allclear(true);
             }
             CollectionManager.Instance.clearCollection();
             AchieveManager.Instance.collectionDiaryList.Clear();
