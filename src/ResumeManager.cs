@@ -63,8 +63,7 @@ public class ResumeManager : Singleton<ResumeManager>
     /// <param name="color"></param>
     public string serializeColor(Color color)
     {
-        var str = color.ToString();
-        return str;
+        return color.ToString();
     }
     /// <summary>
     /// 坐标值转换为字符
@@ -73,9 +72,7 @@ public class ResumeManager : Singleton<ResumeManager>
     /// <returns></returns>
     public string serializeVector2(Vector2 val)
     {
-        Vector2 v = new Vector2(val.x, val.y);
-        var str = Math.Round(v.x, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.y, 2).ToString(CultureInfo.InvariantCulture);
-        return str;
+        return Math.Round(val.x, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(val.y, 2).ToString(CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -85,9 +82,7 @@ public class ResumeManager : Singleton<ResumeManager>
     /// <returns></returns>
     public string serializeVector3(Vector3 val)
     {
-        Vector3 v = new Vector3(val.x, val.y, val.z);
-        var str = Math.Round(v.x, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.y, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(v.z, 2).ToString(CultureInfo.InvariantCulture);
-        return str;
+        return Math.Round(val.x, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(val.y, 2).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(val.z, 2).ToString(CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -347,7 +342,7 @@ public class ResumeManager : Singleton<ResumeManager>
     /// <summary>
     /// 机关的数据保存和读取
     /// </summary>
-    public void saveTriggerDate(JsonWriter jsonwriter)
+    public void saveTriggerData(JsonWriter jsonwriter)
     {
         string idStr = string.Empty;
         string showStr = string.Empty;
@@ -474,7 +469,7 @@ public class ResumeManager : Singleton<ResumeManager>
     /// <summary>
     /// 读取数据
     /// </summary>
-    public void readLuqiudData()
+    public void readLiquidData()
     {
         if (jsonData != null)
         {
@@ -705,7 +700,7 @@ public class ResumeManager : Singleton<ResumeManager>
                             item.useNum = useNum;
                             item.autoClick = true;
                             item.pickConditon = E_PickCond.NONE;
-                            EventManager.dispatchEvent(100, new object[] { item });
+                            EventManager.dispatchEvent(EventID.EV_PICK_ITEM, new object[] { item });
                         }
                     }
                 }
@@ -741,7 +736,7 @@ public class ResumeManager : Singleton<ResumeManager>
                             item.useNum = useNum;
                             item.autoClick = true;
                             item.pickConditon = E_PickCond.NONE;
-                            EventManager.dispatchEvent(100, new object[] { item });
+                            EventManager.dispatchEvent(EventID.EV_PICK_ITEM, new object[] { item });
                         }
                         else
                         {
@@ -820,8 +815,7 @@ public class ResumeManager : Singleton<ResumeManager>
 
                         if (((IDictionary)entitys[i]).Contains("triggerNum"))
                         {
-                            int tirggerNum = (int)entitys[i]["triggerNum"];
-                            placeEvent.triggerNum = tirggerNum;
+                            placeEvent.triggerNum = (int)entitys[i]["triggerNum"];
                         }
                     }
 
@@ -869,12 +863,12 @@ public class ResumeManager : Singleton<ResumeManager>
         {
             if (jsonData.Contains("ParticleSystems"))
             {
-                JsonData partices = jsonData["ParticleSystems"];
+                JsonData particles = jsonData["ParticleSystems"];
 
-                for (int i = 0; i < partices.Count; i++)
+                for (int i = 0; i < particles.Count; i++)
                 {
-                    int index = (int)partices[i]["index"];
-                    string val = (string)partices[i]["data"];
+                    int index = (int)particles[i]["index"];
+                    string val = (string)particles[i]["data"];
 
                     if (string.IsNullOrEmpty(val))
                         continue;
@@ -905,12 +899,12 @@ public class ResumeManager : Singleton<ResumeManager>
         {
             if (jsonData.Contains("ParticleSystems"))
             {
-                JsonData partices = jsonData["ParticleSystems"];
+                JsonData particles = jsonData["ParticleSystems"];
 
-                for (int i = 0; i < partices.Count; i++)
+                for (int i = 0; i < particles.Count; i++)
                 {
-                    int index = (int)partices[i]["index"];
-                    string val = (string)partices[i]["data"];
+                    int index = (int)particles[i]["index"];
+                    string val = (string)particles[i]["data"];
 
                     if (string.IsNullOrEmpty(val))
                         continue;
@@ -994,20 +988,20 @@ public class ResumeManager : Singleton<ResumeManager>
     public void saveSceneData()
     {
         IFormatter formatter = new BinaryFormatter();
-        string tensor_path = FileManager.getAppPath("sceneData.bin");
-        using (Stream tensor_stream = new FileStream(tensor_path, FileMode.Create, FileAccess.Write, FileShare.None))
+        string path = FileManager.getAppPath("sceneData.bin");
+        using (Stream stream = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None))
         {
-            formatter.Serialize(tensor_stream, sceneData);
+            formatter.Serialize(stream, sceneData);
         }
     }
 
     public void readSceneData()
     {
         IFormatter formatter = new BinaryFormatter();
-        string tensor_path = FileManager.getAppPath("sceneData.bin");
-        using (Stream tensor_stream = new FileStream(tensor_path, FileMode.Open, FileAccess.Read))
+        string path = FileManager.getAppPath("sceneData.bin");
+        using (Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
         {
-            sceneData = (SceneData)formatter.Deserialize(tensor_stream);
+            sceneData = (SceneData)formatter.Deserialize(stream);
         }
     }
     public void readCollect()
@@ -1143,7 +1137,7 @@ public class ResumeManager : Singleton<ResumeManager>
                 this.saveGateData(writer);
                 this.saveCameraData(writer);
                 this.saveLiquidData(writer);
-                this.saveTriggerDate(writer);
+                this.saveTriggerData(writer);
                 this.saveItemData(writer);
                 this.saveLadle(writer);
                 this.saveFish(writer);

@@ -327,7 +327,7 @@ namespace Game
 			}else if (isResume) {
 				isResumeIng = isResume;
 				ResumeManager.Instance.loadSceneData (savetype);
-				ResumeManager.Instance.readLuqiudData ();
+				ResumeManager.Instance.readLiquidData ();
 				ResumeManager.Instance.readGateData ();
 				ResumeManager.Instance.readTriggerData ();
 				ResumeManager.Instance.readTriggerIndex ();
