@@ -26,14 +26,14 @@ public class RingGame : MonoBehaviour
         public bool isSetIn;
         private GameObject gameObject;
         private List<Vector3> ringPos = new List<Vector3>();
-        public LPFixturePoly[] fintureBox;
+        public LPFixturePoly[] fixtures;
 
         public Ring(GameObject go)
         {
             gameObject = go;
-            fintureBox = go.GetComponents<LPFixturePoly>();
-            ringPos.Add(fintureBox[0].GetCenterPos());
-            ringPos.Add(fintureBox[1].GetCenterPos());
+            fixtures = go.GetComponents<LPFixturePoly>();
+            ringPos.Add(fixtures[0].GetCenterPos());
+            ringPos.Add(fixtures[1].GetCenterPos());
         }
 
         bool onsegment(Vector3 pi, Vector3 pj, Vector3 pk)
