@@ -93,7 +93,7 @@ public class SaveGameObject : MonoBehaviour
                 // origin is never restored.
                 if (lastFishPos != Vector3.zero)
                 {
-                    saveFish = copyeObj(saveFish.gameObject, lastFishPos).GetComponent<Fish>();
+                    saveFish = copyObj(saveFish.gameObject, lastFishPos).GetComponent<Fish>();
                     // The stored flag is the dead state, so it is negated to get setFishState's
                     // live flag.
                     bool isActive = !ResumeManager.Instance.getFishState();
@@ -112,7 +112,7 @@ public class SaveGameObject : MonoBehaviour
                     if (lastpos != Vector3.zero)
                     {
                         // The entry is replaced by the clone because the original is destroyed.
-                        saveObjList[i] = copyeObj(obj, lastpos);
+                        saveObjList[i] = copyObj(obj, lastpos);
                     }
                 }
             }
@@ -123,7 +123,7 @@ public class SaveGameObject : MonoBehaviour
     /// Replaces v with a clone at pos; when v has an LPBody and a manager exists, the clone gets a
     /// fresh physics body and v's fixture and body are deleted; v is always destroyed.
     /// </summary>
-    public GameObject copyeObj(GameObject v, Vector3 pos)
+    public GameObject copyObj(GameObject v, Vector3 pos)
     {
         GameObject copy = Instantiate(v.gameObject);
         copy.transform.SetParent(v.transform.parent);
