@@ -9,10 +9,6 @@ public class MouseQueryWorldForBody : MonoBehaviour
 	private LPManager lpMan;
 	public LPBody ClickedBody;
 
-	public MouseQueryWorldForBody()
-	{
-	}
-
 	private void Start()
 	{
 		// An LPManager must be in the scene before Start runs, or the first press throws.
@@ -22,17 +18,16 @@ public class MouseQueryWorldForBody : MonoBehaviour
 	private void Update()
 	{
 		bool isDown = false;
-		Vector3 vector = new Vector3();
-		InputUtilities.GetMouseInput(out isDown, out vector);
+		Vector3 mousePosition = new Vector3();
+		InputUtilities.GetMouseInput(out isDown, out mousePosition);
 		if (isDown)
 		{
 			// The body is picked only once per press, so dragging over another body keeps the
 			// first. A miss is retried every frame while the press is held.
 			if (this.ClickedBody == null)
 			{
-				Vector3 vector2 = vector;
-				vector2 = Camera.main.ScreenToWorldPoint(vector2);
-				this.ClickedBody = this.lpMan.TestPointForBody(vector2.x, vector2.y);
+				Vector3 worldPoint = Camera.main.ScreenToWorldPoint(mousePosition);
+				this.ClickedBody = this.lpMan.TestPointForBody(worldPoint.x, worldPoint.y);
 			}
 		}
 		else
