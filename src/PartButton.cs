@@ -4,10 +4,6 @@ public class PartButton : Button2
 {
 	public LPSpawner Spawner;
 
-	public PartButton()
-	{
-	}
-
 	/// <summary>
 	/// Returns itself so the caller can release this same button later with BeOffClicked.
 	/// </summary>
