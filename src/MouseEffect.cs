@@ -21,7 +21,7 @@ public class MouseEffect : MonoBehaviour {
 				RaycastHit hit; 
 				if (Physics.Raycast(ray, out hit)) { 
 					if(hit.collider.gameObject.name=="MouseEffect"){
-						GameObject star = Instantiate (clickEffect,hit.point , Quaternion.identity) as GameObject;
+						GameObject star = Instantiate (clickEffect,hit.point , Quaternion.identity);
                         Destroy(star, 1.5f);
 					}
 					var snd = MonoExtension.Boot<Game.BootStrap>(this).clickSound;
@@ -39,7 +39,7 @@ public class MouseEffect : MonoBehaviour {
 	}
 
 	public void playWrong(Vector3 position){
-		GameObject star = Instantiate (clickWrong,position, Quaternion.identity) as GameObject;
+		GameObject star = Instantiate (clickWrong,position, Quaternion.identity);
 		Destroy (star, 1.5f);
 	}
 }
