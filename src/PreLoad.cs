@@ -48,23 +48,23 @@ public class PreLoad : MonoBehaviour {
         }
         // Every listed name is instantiated under this object at its prefab local position, scaled
         // up four times.
-        foreach (var preObj in loadListDict)
+        foreach (var preloadList in loadListDict)
         {
-            foreach (var vObj in preObj.Value)
+            foreach (var assetName in preloadList.Value)
             {
-                Debug.Log(vObj);
-                if (bundle != null && bundle.Contains(vObj))
+                Debug.Log(assetName);
+                if (bundle != null && bundle.Contains(assetName))
                 {
-                    GameObject tobj = (GameObject)bundle.LoadAsset(vObj);
-                    Vector3 localPos = tobj.transform.localPosition;
-                    var obj = Instantiate(tobj) as GameObject;
+                    GameObject prefab = (GameObject)bundle.LoadAsset(assetName);
+                    Vector3 localPos = prefab.transform.localPosition;
+                    var obj = Instantiate(prefab);
                     obj.transform.parent = transform;
                     obj.transform.localPosition = localPos;
                     obj.transform.localScale *= 4;
                 }
                 else
                 {
-                    Debug.LogError("没有找到" + vObj);
+                    Debug.LogError("没有找到" + assetName);
                 }
                 // At most one object is instantiated per frame, which keeps the loading screen
                 // responsive.
