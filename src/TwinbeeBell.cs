@@ -9,7 +9,7 @@ public class TwinbeeBell : MonoBehaviour {
 	public LPBody bellBody;
 	public SpriteRenderer bell;
 
-	private int hitTime;
+	private int hitCount;
 	private int mode;	//0 none 1.fire 2.wind
 	private int lastMode;
 	/// <summary>
@@ -47,7 +47,7 @@ public class TwinbeeBell : MonoBehaviour {
 		mode = 0;
 		lastMode = 0;
 		endChange = false;
-		hitTime = 0;
+		hitCount = 0;
 		bellBody.Initialise(Game.LiquidManager.instance.LpMan);
 		// Upward kick on spawn; the body must be initialised first because the force goes through
 		// its native pointer.
@@ -103,11 +103,11 @@ public class TwinbeeBell : MonoBehaviour {
 		// Each liquid contact adds a small upward force; with many particles touching in one step
 		// this runs once per contact.
 		LPAPIBody.ApplyForceToCentreOfBody(bellBody.GetPtr(), 0f, 30f);
-		hitTime++;
+		hitCount++;
 
 		// Checked before the first-change branch, so from secondChangeNum on only the final flip
 		// can happen.
-		if(hitTime >= secondChangeNum)
+		if(hitCount >= secondChangeNum)
 		{
 			if(!endChange)
 			{
@@ -126,15 +126,15 @@ public class TwinbeeBell : MonoBehaviour {
 			}
 
 		}
-		else if(hitTime >= firstChangeNum)
+		else if(hitCount >= firstChangeNum)
 		{
 			//first change
 			if(lastMode == 0)
 			{
 				// Even split: 0 to 49 gives red, 50 to 99 gives blue.
-				int num = Random.Range(0, 100);
+				int roll = Random.Range(0, 100);
 
-				if(num < 50)
+				if(roll < 50)
 				{
 					bell.color = new Color(1, 0.4f, 0.4f);
 					mode = 1;
