@@ -25,11 +25,11 @@ public class TouchManager : MonoBehaviour
 		if (Input.touchCount > 0) {
 			if (Input.touches [0].phase == TouchPhase.Began) {
 				// A zero direction makes the raycast test only the point under the finger.
-				RaycastHit2D ray = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (new Vector3 (Input.touches [0].position.x, Input.touches [0].position.y)), Vector2.zero);
-				if (ray.collider != null) {
+				RaycastHit2D hit = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (new Vector3 (Input.touches [0].position.x, Input.touches [0].position.y)), Vector2.zero);
+				if (hit.collider != null) {
 					// Every collider that can be pressed must carry a Button2, or GetComponent
 					// returns null and this call throws.
-					activebutton = ray.collider.gameObject.GetComponent<Button2> ().BeOnClicked ();
+					activebutton = hit.collider.gameObject.GetComponent<Button2> ().BeOnClicked ();
 					buttonactive = true;
 				}
 			} else if (Input.touches [0].phase == TouchPhase.Ended || Input.touches [0].phase == TouchPhase.Canceled) {
@@ -46,9 +46,9 @@ public class TouchManager : MonoBehaviour
 		}
 		if (Input.GetMouseButtonDown (0)) {
 			
-			RaycastHit2D ray = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-			if (ray.collider != null) {
-				activebutton = ray.collider.gameObject.GetComponent<Button2> ().BeOnClicked ();
+			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+			if (hit.collider != null) {
+				activebutton = hit.collider.gameObject.GetComponent<Button2> ().BeOnClicked ();
 				buttonactive = true;
 			}
 		} else if (buttonactive && Input.GetMouseButtonUp(0))
