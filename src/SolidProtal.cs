@@ -26,9 +26,9 @@ public class SolidProtal : MonoBehaviour
         // Anything entering must carry an LPBody and an LPFixtureBox, or the calls below throw.
         LPBody body = collidedObject.gameObject.GetComponent<LPBody>();
         var velocityPtr = LPAPIBody.GetBodyLinearVelocity(body.GetPtr());
-        float[] floats = new float[2];
+        float[] velocity = new float[2];
         // The native velocity is two floats, x then y, copied into managed memory.
-        Marshal.Copy(velocityPtr, floats, 0, 2);
+        Marshal.Copy(velocityPtr, velocity, 0, 2);
         var newGameObject = Instantiate(collidedObject.gameObject);
         LPBody newBody = newGameObject.GetComponent<LPBody>();
         newGameObject.name = collidedObject.gameObject.name;
@@ -38,7 +38,7 @@ public class SolidProtal : MonoBehaviour
         position.y += 2;
         newGameObject.transform.position = position;
         newBody.Initialise(lpman);
-        LPAPIBody.SetBodyLinearVelocity(newBody.GetPtr(), floats[0],-floats[1]);
+        LPAPIBody.SetBodyLinearVelocity(newBody.GetPtr(), velocity[0],-velocity[1]);
         collidedObject.gameObject.GetComponent<LPFixtureBox>().Delete();
         Destroy(collidedObject.gameObject);
     }
