@@ -51,8 +51,8 @@ public class AbsorbsParticle : MonoBehaviour {
     private  System.IntPtr partsysptr;
     private  System.IntPtr worldPtr;
 
-    private Vector2 relaticeDiector;
-    private Vector2 relaticeBoxDiector;
+    private Vector2 relativeDirector;
+    private Vector2 relativeBoxDirector;
 
     private TransItem relativeTrans;
     private float width;
@@ -79,8 +79,8 @@ public class AbsorbsParticle : MonoBehaviour {
         diff = Vector2.zero;
         width = 0;
         partsNum = 0;
-        relaticeDiector=Vector2.up;
-        relaticeBoxDiector=Vector2.left;
+        relativeDirector=Vector2.up;
+        relativeBoxDirector=Vector2.left;
         sys = lpman.getParticle(ParticleSystemImIn);
         Shape = this.GetComponent<LPFixture>().GetShape();
         Particles = new List<LPParticle>();
@@ -243,27 +243,27 @@ public class AbsorbsParticle : MonoBehaviour {
             DestroyParticles();
             // This runs after DestroyParticles and needs setTransState to have been called first,
             // otherwise relativeTrans is null.
-            initRelaticeItem();
+            initRelativeItem();
             if (partsNum > 0)
             {
 
-                int tmpFlag = 1;
+                int side = 1;
                 int index = 0;
-                Vector2 offestIndicator;
+                Vector2 offsetIndicator;
                 bool isCreated = false;
                 for (int i = 0; i < partsNum; i++)
                 {
                     float particleSpeed = Particles[i].Velocity.magnitude;
                     // Particles alternate to each side of the gate centre, spaced 0.05 apart along
                     // the gate width.
-                    offestIndicator = tmpFlag * i * relaticeBoxDiector;
+                    offsetIndicator = side * i * relativeBoxDirector;
                     // Once the spread passes the gate width, index holds the row length, and later
                     // particles wrap into rows 0.02 apart along the exit direction.
-                    if (offestIndicator.magnitude > width || isCreated)
+                    if (offsetIndicator.magnitude > width || isCreated)
                     {
                         int rowIndex = i / index;
-                        offestIndicator = (i - index * rowIndex) * tmpFlag * relaticeBoxDiector;
-                        offestIndicator += rowIndex * relaticeDiector * 0.02f;
+                        offsetIndicator = (i - index * rowIndex) * side * relativeBoxDirector;
+                        offsetIndicator += rowIndex * relativeDirector * 0.02f;
                         isCreated = true;
                     }
                     else
@@ -272,9 +272,9 @@ public class AbsorbsParticle : MonoBehaviour {
                     }
                     // Colour channels are cast to int, so the values read from the system are
                     // expected in whole colour units, not in 0 to 1.
-                    LPAPIParticles.CreateParticleInSystem(partsysptr, DebrisMaterial.GetInt(), relativeTrans.getTransGate().position.x + offestIndicator.x, relativeTrans.getTransGate().position.y + offestIndicator.y, relaticeDiector.x * particleSpeed, relaticeDiector.y * particleSpeed, (int)(Particles[i]._Color.r), (int)(Particles[i]._Color.g), (int)(Particles[i]._Color.b), (int)(Particles[i]._Color.a), Particles[i].LifeTime);
+                    LPAPIParticles.CreateParticleInSystem(partsysptr, DebrisMaterial.GetInt(), relativeTrans.getTransGate().position.x + offsetIndicator.x, relativeTrans.getTransGate().position.y + offsetIndicator.y, relativeDirector.x * particleSpeed, relativeDirector.y * particleSpeed, (int)(Particles[i]._Color.r), (int)(Particles[i]._Color.g), (int)(Particles[i]._Color.b), (int)(Particles[i]._Color.a), Particles[i].LifeTime);
 
-                    tmpFlag = -tmpFlag;
+                    side = -side;
 
                 }
             }
@@ -292,15 +292,15 @@ public class AbsorbsParticle : MonoBehaviour {
     }
 
     //更新本身的滴落方向位置以及大小
-    public  void initRelaticeItem(){
+    public  void initRelativeItem(){
         // The linked box is placed again only when the exit direction has changed.
-        if(relaticeDiector!=relativeTrans.getDirector())
+        if(relativeDirector!=relativeTrans.getDirector())
         {
             relativeTrans.getAbsorbsParticle().getLPFixtureBox().Initialise(this.body);
-            relaticeDiector = relativeTrans.getDirector();
+            relativeDirector = relativeTrans.getDirector();
             diff = relativeTrans.getTransGate().position - transform.position;
             //平移移动方向
-            relaticeBoxDiector = new Vector2(-relaticeDiector.y, relaticeDiector.x).normalized * 0.05f;
+            relativeBoxDirector = new Vector2(-relativeDirector.y, relativeDirector.x).normalized * 0.05f;
         }
     }
 
@@ -313,9 +313,9 @@ public class AbsorbsParticle : MonoBehaviour {
         isActive = true;
         //初始化关联物体位置
         relativeTrans.getAbsorbsParticle().getLPFixtureBox().Initialise(this.body);
-        relaticeDiector = relativeTrans.getDirector();
+        relativeDirector = relativeTrans.getDirector();
         diff = relativeTrans.getTransGate().position - transform.position;
-        relaticeBoxDiector = new Vector2(-relaticeDiector.y, relaticeDiector.x).normalized * 0.05f;
+        relativeBoxDirector = new Vector2(-relativeDirector.y, relativeDirector.x).normalized * 0.05f;
         if (pumpTarget)
         {
             pumpTarget.isOpen = isActive;
@@ -337,8 +337,8 @@ public class AbsorbsParticle : MonoBehaviour {
 			var ptr= LPAPIBody.GetBodyLinearVelocity(body.GetPtr());
 			float[] parameter = new float[2];
 			System.Runtime.InteropServices.Marshal.Copy(ptr, parameter, 0, 2);
-			Vector2 tmps =new Vector2(parameter[0],parameter[1]);
-			float speed =tmps.magnitude;
+			Vector2 velocity =new Vector2(parameter[0],parameter[1]);
+			float speed =velocity.magnitude;
 			// The speed has a floor of 1, so a box at rest still leaves the gate.
 			if(speed<1)
 				speed = 1;
@@ -348,15 +348,15 @@ public class AbsorbsParticle : MonoBehaviour {
 			go.transform.localScale=collidedObject.transform.localScale;
 			var bd= go.GetComponent<LPBody>();
 			go.name = collidedObject.gameObject.name;
-            Vector2 vect = (Vector2)relativeTrans.getTransGate().position;
+            Vector2 exitPosition = relativeTrans.getTransGate().position;
             //修正两次的摆放位置长度，防止摆放的距离过近
-            vect += go.GetComponent<BoxCollider2D>().size.x * relaticeDiector;
-			go.transform.position = new Vector3(vect.x,vect.y, collidedObject.transform.position.z);
+            exitPosition += go.GetComponent<BoxCollider2D>().size.x * relativeDirector;
+			go.transform.position = new Vector3(exitPosition.x,exitPosition.y, collidedObject.transform.position.z);
 			// Clearing Initialised makes the copied body build a new physics body instead of
 			// sharing the original one.
 			bd.Initialised = false;
 			bd.Initialise(lpman);
-			LPAPIBody.SetBodyLinearVelocity(bd.GetPtr(),relaticeDiector.x*speed,relaticeDiector.y*speed);
+			LPAPIBody.SetBodyLinearVelocity(bd.GetPtr(),relativeDirector.x*speed,relativeDirector.y*speed);
 
 			collidedObject.gameObject.GetComponent<LPFixtureBox>().Delete();
 			
