@@ -28,7 +28,7 @@ public class AchieveManager : Singleton<AchieveManager>
     }
 
     /// <summary>
-    /// Only ids in this list can be awarded through saveAchieve; removeAchievce takes an id out so
+    /// Only ids in this list can be awarded through saveAchieve; removeAchieve takes an id out so
     /// it can no longer be awarded.
     /// </summary>
     public void initAchieve()
@@ -69,7 +69,7 @@ public class AchieveManager : Singleton<AchieveManager>
         initAchieve();
     }
 
-    public void removeAchievce(int id)
+    public void removeAchieve(int id)
     {
         if (defaultachieveList.Contains(id))
         {
@@ -128,7 +128,7 @@ public class AchieveManager : Singleton<AchieveManager>
     // steam
     private SteamStatsAndAchievements m_StatsAndAchievements;
   
-    public void onSetamState()
+    public void onSteamState()
     {
         m_StatsAndAchievements = GameObject.FindObjectOfType<SteamStatsAndAchievements>();
     }
@@ -141,7 +141,7 @@ public class AchieveManager : Singleton<AchieveManager>
     {
         if (m_StatsAndAchievements == null)
         {
-            onSetamState();
+            onSteamState();
         }
 
         if (m_StatsAndAchievements)

@@ -76,12 +76,12 @@ public class AchieveView : BaseEntity
         // Gesture and science-room events withdraw an earlier achievement instead of awarding one.
         if (eventID == (int)GameEvent.GESTURE_ACHEIVE)
         {
-            AchieveManager.Instance.removeAchievce((int)GameEvent.DOUBT_ACHEIVE);
+            AchieveManager.Instance.removeAchieve((int)GameEvent.DOUBT_ACHEIVE);
             return;
         }
         if (eventID == (int)GameEvent.FIND_SCIENCE_ROOM_ACHEIVE)
         {
-            AchieveManager.Instance.removeAchievce((int)GameEvent.FIND_SECRET_ROOM_ACHEIVE);
+            AchieveManager.Instance.removeAchieve((int)GameEvent.FIND_SECRET_ROOM_ACHEIVE);
             return;
         }
         if (eventID == (int)GameEvent.SHOCKBALL_ACHEIVE)
@@ -92,9 +92,9 @@ public class AchieveView : BaseEntity
             {
                 // paramList[1] holds "r,g,b,range" with channels on a 0-255 scale.
                 string valueStr = (string)paramList[1];
-                string[] val1 = valueStr.Split(',');
-                int[] tColor = new int[4] { int.Parse(val1[0]), int.Parse(val1[1]), int.Parse(val1[2]), int.Parse(val1[3]) };
-                if (checekColor(tColor, _triggerBox))
+                string[] values = valueStr.Split(',');
+                int[] tColor = new int[4] { int.Parse(values[0]), int.Parse(values[1]), int.Parse(values[2]), int.Parse(values[3]) };
+                if (checkColor(tColor, _triggerBox))
                 {
                     AchieveManager.Instance.saveAchieve((int)GameEvent.SHOCKBALL_ACHEIVE);
                 }
@@ -110,13 +110,13 @@ public class AchieveView : BaseEntity
         {
             GameObject _heart = GameObject.Find("Chapter_0/portal2/Box1/Trigger/cube_heart");
             BoxCollider2D _bCollider = GameObject.Find("Zone/rescueZoon").GetComponent<BoxCollider2D>();
-            Vector3 tmp = _bCollider.transform.position;
+            Vector3 zoneCenter = _bCollider.transform.position;
             // Tests that the heart's centre lies inside the rescue zone's box, using half the
             // collider size on each axis from its position.
-            Vector3 tmp1 = _heart.transform.position - tmp;
-            if (Mathf.Abs(tmp1.x) < _bCollider.size.x / 2)
+            Vector3 heartOffset = _heart.transform.position - zoneCenter;
+            if (Mathf.Abs(heartOffset.x) < _bCollider.size.x / 2)
             {
-                if (Mathf.Abs(tmp1.y) < _bCollider.size.y / 2)
+                if (Mathf.Abs(heartOffset.y) < _bCollider.size.y / 2)
                 {
                     DWSceneManager.Instance.changeColorItem = true;
                     AchieveManager.Instance.saveAchieve((int)GameEvent.CHECK_PART_EXIST);
@@ -159,8 +159,8 @@ public class AchieveView : BaseEntity
             _goldFcGame = GameObject.Find("Chapter_1/fc/AchieveColor").GetComponent<LPFixture>();
             // Format is "r,g,b,minimum particle count,max colour difference".
             string valueStr = (string)paramList[1];
-            string[] val1 = valueStr.Split(',');
-            fcGameColor = new int[5] { int.Parse(val1[0]), int.Parse(val1[1]), int.Parse(val1[2]), int.Parse(val1[3]), int.Parse(val1[4]) };
+            string[] values = valueStr.Split(',');
+            fcGameColor = new int[5] { int.Parse(values[0]), int.Parse(values[1]), int.Parse(values[2]), int.Parse(values[3]), int.Parse(values[4]) };
             goldFcGameColor = new Color(fcGameColor[0], fcGameColor[1], fcGameColor[2]);
             particleNum = fcGameColor[3];
             goldFcGameLostRate = fcGameColor[4];
@@ -172,13 +172,13 @@ public class AchieveView : BaseEntity
             LPFixtureBox _triggerBox = GameObject.Find("Chapter_1/toycar/AchieveColor").GetComponent<LPFixtureBox>();
             // Format is "r,g,b,max colour difference" in paramList[0].
             string valueStr = (string)paramList[0];
-            string[] val1 = valueStr.Split(',');
-            int[] tColor = new int[4] { int.Parse(val1[0]), int.Parse(val1[1]), int.Parse(val1[2]), int.Parse(val1[3]) };
-            Color color1 = new Color(tColor[0], tColor[1], tColor[2]);
+            string[] values = valueStr.Split(',');
+            int[] tColor = new int[4] { int.Parse(values[0]), int.Parse(values[1]), int.Parse(values[2]), int.Parse(values[3]) };
+            Color targetColor = new Color(tColor[0], tColor[1], tColor[2]);
             List<LPParticle> list = LiquidManager.instance.getAllParticleInShape(_triggerBox, 0);
             if (list == null || list.Count == 0) return;
-            Color color2 = LiquidManager.instance.getAvarageColor(list) * 255;
-            if (LiquidManager.instance.getCompColor2(color1, color2) < tColor[3])
+            Color averageColor = LiquidManager.instance.getAvarageColor(list) * 255;
+            if (LiquidManager.instance.getCompColor2(targetColor, averageColor) < tColor[3])
             {
                 AchieveManager.Instance.saveAchieve((int)GameEvent.DINOSAUR_ACHEIVE);
             }
@@ -237,10 +237,10 @@ public class AchieveView : BaseEntity
     /// Passes when every averaged channel, scaled to 0-255, is within tColor[3] of the target.
     /// Example: target 200 with range 20 accepts 181 to 219.
     /// </summary>
-    private bool checekColor(int[] tColor, LPFixtureBox coloBox)
+    private bool checkColor(int[] tColor, LPFixtureBox colorBox)
     {
         int tRange = tColor[3];
-        Color lastColor = LiquidManager.instance.getAvarageColor(coloBox, 0) * 255;
+        Color lastColor = LiquidManager.instance.getAvarageColor(colorBox, 0) * 255;
         float disR = Mathf.Abs(tColor[0] - lastColor.r);
         float disG = Mathf.Abs(tColor[1] - lastColor.g);
         float disB = Mathf.Abs(tColor[2] - lastColor.b);
@@ -253,7 +253,7 @@ public class AchieveView : BaseEntity
     protected override void OnEnable()
     {
         base.OnEnable();
-        AchieveManager.Instance.onSetamState();
+        AchieveManager.Instance.onSteamState();
     }
 
     void FixedUpdate()
@@ -280,8 +280,8 @@ public class AchieveView : BaseEntity
                     if (list == null || list.Count == 0) return;
                     if (list.Count > particleNum)
                     {
-                        Color color2 = LiquidManager.instance.getAvarageColor(list) * 255;
-                        if (LiquidManager.instance.getCompColor2(goldFcGameColor, color2) < goldFcGameLostRate)
+                        Color averageColor = LiquidManager.instance.getAvarageColor(list) * 255;
+                        if (LiquidManager.instance.getCompColor2(goldFcGameColor, averageColor) < goldFcGameLostRate)
                         {
                             AchieveManager.Instance.saveAchieve((int)GameEvent.CHECK_FC_GAME_EXIST);
                             _checkList.Remove(cId);
