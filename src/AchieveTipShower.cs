@@ -53,7 +53,7 @@ public class AchieveTipShower : MonoBehaviour, IPointerEnterHandler, IPointerExi
 
     bool isShow = false;
 
-    bool isAcitve = false;
+    bool isActivated = false;
 
     public SoundEvent achieveOpenSound;
     public SoundEvent tipOpenSound;
@@ -66,7 +66,7 @@ public class AchieveTipShower : MonoBehaviour, IPointerEnterHandler, IPointerExi
         enterSecond = 0f;
         inTween = false;
         isShow = false;
-        isAcitve = false;
+        isActivated = false;
         achieveTipText.text = Singleton<LanguageManager>.Instance.getLocalization(textId).Replace("\\n","\n");
         achieveTipText.font = BootStrap.GetInstance<BootStrap>().getFont();
         achieveTipTitleText.text = Singleton<LanguageManager>.Instance.getLocalization(titileId).Replace("\\n", "\n");
@@ -124,18 +124,18 @@ public class AchieveTipShower : MonoBehaviour, IPointerEnterHandler, IPointerExi
     void Update()
     {
         // Until the trigger fires or resumes, hover handling is skipped entirely.
-        if (!isAcitve && triggerEvent)
+        if (!isActivated && triggerEvent)
         {
             if (triggerEvent.isCanShowTips)
             {
                 showDetail();
                 Invoke("delayHideTips", BootStrap.GetInstance<BootStrap>().tipAutoHideTime);
-                isAcitve = true;
+                isActivated = true;
                 return;
             }
             else if(triggerEvent.IsResumeActive)
             {
-               	isAcitve = true;
+               	isActivated = true;
 				hideDetail(false);
 				inAutoStatus = false;
             }
@@ -209,13 +209,13 @@ public class AchieveTipShower : MonoBehaviour, IPointerEnterHandler, IPointerExi
 
         // Collider follows panel height in units of 230: a 460 high panel gives size y 2.2 and
         // offset 0.06.
-        float x = ((bgRect.sizeDelta.y / unit) / 2) + 0.2f;
-        float y = 1.75f;
+        float colliderHeight = ((bgRect.sizeDelta.y / unit) / 2) + 0.2f;
+        float colliderWidth = 1.75f;
         float offsetX = 0f;
         float offsetY = 0.5f - (bgRect.sizeDelta.y / unit / 4) + 0.06f;
 
         m_collider.offset = new Vector2(offsetX, offsetY);
-        m_collider.size = new Vector2(y, x);
+        m_collider.size = new Vector2(colliderWidth, colliderHeight);
     }
 
     void hideDetail(bool isWithSound = true)
@@ -258,7 +258,7 @@ public class AchieveTipShower : MonoBehaviour, IPointerEnterHandler, IPointerExi
 
     public void setActive()
     {
-        isAcitve = true;
+        isActivated = true;
     }
 
     public void showTips(bool autoHide = false)
