@@ -27,7 +27,7 @@ public class ArcadeView : BaseEntity {
 		}
 	}
 
-	public void balllUp()
+	public void ballUp()
 	{
 		if(curTimes<ttimes)
 		{
@@ -55,7 +55,7 @@ public class ArcadeView : BaseEntity {
 	{
 		if (eventID == (int)EventID.UP_CHAPTER_BALL)
 		{
-			balllUp();
+			ballUp();
 		}
 
 	}
