@@ -6,7 +6,7 @@ using FMODUnity;
 public class AudioManager {
 	public AudioSource m_AudioMgr;
 	public List<SoundEvent> soundEventList;
-    public List<StudioEventEmitter> soundEventList2;
+    public List<StudioEventEmitter> emitterList;
 	public List<SoundEvent> musicEventList;
 
     /// <summary>
@@ -20,7 +20,7 @@ public class AudioManager {
     }
 	public void init(){
 		soundEventList = new List<SoundEvent>();
-        soundEventList2 = new List<StudioEventEmitter>();
+        emitterList = new List<StudioEventEmitter>();
 		musicEventList = new List<SoundEvent>();
 	}
 
@@ -39,7 +39,7 @@ public class AudioManager {
 
     public void addSoundEvent(StudioEventEmitter ev)
     {
-        soundEventList2.Add(ev);
+        emitterList.Add(ev);
     }
 
 	public void addMusicEvent(SoundEvent ev){
@@ -52,7 +52,7 @@ public class AudioManager {
 
     public void removeSoundEvent(StudioEventEmitter ev)
     {
-        soundEventList2.Remove(ev);
+        emitterList.Remove(ev);
     }
 
     /// <summary>
@@ -67,7 +67,7 @@ public class AudioManager {
     public void stopSound(StudioEventEmitter sound)
     {
         sound.Stop();
-        soundEventList2.Remove(sound);
+        emitterList.Remove(sound);
     }
 	/// <summary>
 	/// Walks backwards so RemoveAt does not shift entries still to be visited.
@@ -78,10 +78,10 @@ public class AudioManager {
 			soundEventList.RemoveAt(i);
 		}
 
-        for (int i = soundEventList2.Count - 1; i >= 0; i--)
+        for (int i = emitterList.Count - 1; i >= 0; i--)
         {
-            soundEventList2[i].Stop();
-            soundEventList2.RemoveAt(i);
+            emitterList[i].Stop();
+            emitterList.RemoveAt(i);
         }
 	}
 	public void stopAllMusic(){
@@ -99,9 +99,9 @@ public class AudioManager {
 			soundEventList[i].setVolume(volume);
 		}
 
-        for (int i = soundEventList2.Count - 1; i >= 0; i--)
+        for (int i = emitterList.Count - 1; i >= 0; i--)
         {
-			soundEventList2[i].SetVolume(volume);
+			emitterList[i].SetVolume(volume);
 		}
 		
 	}
@@ -214,7 +214,7 @@ public class AudioManager {
 		return source;
 	}
 
-	public void PlayBackage()
+	public void PlayBackground()
 	{
 		AudioClip clip = (AudioClip)Resources.Load("music/BG");
 		Play(clip,true);
