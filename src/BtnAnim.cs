@@ -6,17 +6,17 @@ using Game;
 public class BtnAnim : UIMonoBehaviour {
 
     private Animator _animator;
-    private SceneButton _scenBtn;
+    private SceneButton _sceneBtn;
     private bool _flag;
     private LPFixtureBox _fixbox;
     private LPBody _lpbody;
 	// Use this for initialization
 	void Awake () {
         _animator = GetComponent<Animator>();
-        _scenBtn = GetComponent<SceneButton>();
+        _sceneBtn = GetComponent<SceneButton>();
         _fixbox = GetComponent<LPFixtureBox>();
         _lpbody = GetComponent<LPBody>();
-        SetBtnClick(_scenBtn.gameObject, onClick);
+        SetBtnClick(_sceneBtn.gameObject, onClick);
 	}
 	
     void onClick(GameObject obj)
@@ -27,7 +27,7 @@ public class BtnAnim : UIMonoBehaviour {
         float time = _animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
         // The button stays off until the coroutine ends, so repeated clicks cannot toggle it in
         // the middle of the animation.
-        _scenBtn.interactable = false;
+        _sceneBtn.interactable = false;
         // The fixture stays dirty for 1.5 s to match the animation; the coroutine then clears it
         // and turns the button back on.
         _fixbox.setDirtyTime(1.5f);
@@ -38,6 +38,6 @@ public class BtnAnim : UIMonoBehaviour {
     {
         yield return new WaitForSeconds(time);
         _fixbox.isDirty = false;
-        _scenBtn.interactable = true ;
+        _sceneBtn.interactable = true ;
     }
 }

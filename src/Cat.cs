@@ -35,11 +35,11 @@ public class Cat : MonoBehaviour
             hideSprite();
             // Runs every frame while fading; fixtures are re-fetched each time, so Delete must
             // tolerate repeated calls on the same fixture.
-            deltelpBox();
+            deleteLpBoxes();
         }
     }
 
-    void deltelpBox()
+    void deleteLpBoxes()
     {
         lpBoxs = gameObject.GetComponents<LPFixturePoly>();
         foreach(var box in lpBoxs)
