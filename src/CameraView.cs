@@ -66,7 +66,7 @@ public class CameraView : FrameWork.BaseEntity
     Vector2[] _movingArea = null;
     public Vector3 _orgPos;
     bool isRecover = true;
-    bool isMoveing = false;
+    bool isMoving = false;
 
     public bool showGUI = false;
 
@@ -89,7 +89,7 @@ public class CameraView : FrameWork.BaseEntity
     Vector3 cameraPos;
     Vector3 mainCameraPos;
     Vector3 mainCameraRotation;
-    float feidOfView = 40f;
+    float mainCameraFieldOfView = 40f;
 
     string iActulaWidth;
     string iActulaHeight;
@@ -113,18 +113,18 @@ public class CameraView : FrameWork.BaseEntity
         dictState[Game.CameraState.DEFAULT] = _fsDefault;
         dictState[Game.CameraState.GUIDEING] = _fsGuide;
 
-        FSMAI.AddState(_fsLogo, OnLogoEneter, logoUpdata, OnLogoExit);
-        FSMAI.AddState(_fsMask, onMaskEnter, maskUpdata, onMaskExit);
-        FSMAI.AddState(_fsMove, OnMoveEneter, moveUpdata, OnMoveExit);
-        FSMAI.AddState(_fsEnding, OnEndingEneter, endUpdata, OnEndingExit);
-        FSMAI.AddState(_fsInmask, OnInMaskEneter, inMaskUpdata, OnInMaskExit);
-        FSMAI.AddState(_fsOutmask, OnOutMaskEneter, outMaskUpdata, OnOutMaskExit);
-        FSMAI.AddState(_fsDefault, OnDefaultEneter, onUpdate, OnDefaultExit);
+        FSMAI.AddState(_fsLogo, OnLogoEnter, logoUpdate, OnLogoExit);
+        FSMAI.AddState(_fsMask, onMaskEnter, maskUpdate, onMaskExit);
+        FSMAI.AddState(_fsMove, OnMoveEnter, moveUpdate, OnMoveExit);
+        FSMAI.AddState(_fsEnding, OnEndingEnter, endUpdate, OnEndingExit);
+        FSMAI.AddState(_fsInmask, OnInMaskEnter, inMaskUpdate, OnInMaskExit);
+        FSMAI.AddState(_fsOutmask, OnOutMaskEnter, outMaskUpdate, OnOutMaskExit);
+        FSMAI.AddState(_fsDefault, OnDefaultEnter, onUpdate, OnDefaultExit);
         FSMAI.AddState(_fsGuide, null, null, null);
     }
 
     
-    void OnLogoEneter()
+    void OnLogoEnter()
     {
         if (!DWSceneManager.Instance.isLogoScene)
         {
@@ -141,7 +141,7 @@ public class CameraView : FrameWork.BaseEntity
         disableSceneClick(true);
         dicPahts.Clear();
         changePath(Game.CameraState.LOGOING);
-        EventManager.dispatchEvent(105, false);
+        EventManager.dispatchEvent(EventID.EV_HIDE_ITEM, false);
     }
 
     void OnLogoExit()
@@ -150,11 +150,11 @@ public class CameraView : FrameWork.BaseEntity
         disableSceneClick(false);
         if (DWSceneManager.Instance.isLogoScene)
         {
-            EventManager.dispatchEvent(105, false);
+            EventManager.dispatchEvent(EventID.EV_HIDE_ITEM, false);
         }
         else
         {
-            EventManager.dispatchEvent(105, true);
+            EventManager.dispatchEvent(EventID.EV_HIDE_ITEM, true);
         }
     }
 
@@ -164,7 +164,7 @@ public class CameraView : FrameWork.BaseEntity
         cameraPos = this.transform.position;
         mainCameraPos = Camera.main.transform.localPosition;
         mainCameraRotation = Camera.main.transform.localEulerAngles;
-        feidOfView = Camera.main.fieldOfView;
+        mainCameraFieldOfView = Camera.main.fieldOfView;
 
         maskRenderer.enabled = true;
         curCameraData = cameraStateDict[Game.CameraState.MASK];
@@ -178,7 +178,7 @@ public class CameraView : FrameWork.BaseEntity
         disableSceneClick(false);
     }
 
-    void OnMoveEneter()
+    void OnMoveEnter()
     {
         changePath(Game.CameraState.MOVE);
         ViewManager.GetInstance().isLock = true;
@@ -191,7 +191,7 @@ public class CameraView : FrameWork.BaseEntity
         ViewManager.GetInstance().isLock = false;
     }
 
-    void OnEndingEneter()
+    void OnEndingEnter()
     {
         disableSceneClick(true);
     }
@@ -212,7 +212,7 @@ public class CameraView : FrameWork.BaseEntity
         }
     }
 
-    void OnInMaskEneter()
+    void OnInMaskEnter()
     {
         ViewManager.GetInstance().isPause = true;
     }
@@ -222,7 +222,7 @@ public class CameraView : FrameWork.BaseEntity
         ViewManager.GetInstance().isPause = false;
     }
 
-    void OnOutMaskEneter()
+    void OnOutMaskEnter()
     {
         ViewManager.GetInstance().isPause = true;
         maskRenderer.enabled = true;
@@ -237,7 +237,7 @@ public class CameraView : FrameWork.BaseEntity
         endCamera();
     }
 
-    void OnDefaultEneter()
+    void OnDefaultEnter()
     {
 
     }
@@ -251,7 +251,7 @@ public class CameraView : FrameWork.BaseEntity
         IsPause = false;
 
         isRecover = true;
-        isMoveing = false;
+        isMoving = false;
         pathID = 0;
         runTime = 0;
 
@@ -265,8 +265,8 @@ public class CameraView : FrameWork.BaseEntity
         }
         
         dicPahts = new System.Collections.Generic.Dictionary<short, cameraPathCfg>();
-        BootStrap bs = GameObject.FindObjectOfType<BootStrap>();
-        if (bs != null)
+        BootStrap bootStrap = GameObject.FindObjectOfType<BootStrap>();
+        if (bootStrap != null)
         {
             Debug.Log("Already have canvas");
         }
@@ -296,8 +296,7 @@ public class CameraView : FrameWork.BaseEntity
             {
                 cameraStateList.Add(Game.CameraState.OUTMASK);
                 this.transform.position = cameraPos;
-                string str = ResumeManager.Instance.readCameraParameter();
-                setCameraParameter(str, 0);
+                setCameraParameter(ResumeManager.Instance.readCameraParameter(), 0);
                 GameObject go = zone.F(ResumeManager.Instance.readCamerZone());
                 if (go)
                 {
@@ -318,7 +317,7 @@ public class CameraView : FrameWork.BaseEntity
         if (logo != null)
         {
             BootStrap.GetInstance<BootStrap>().onActionMode = true;
-            EventManager.dispatchEvent(105, false);
+            EventManager.dispatchEvent(EventID.EV_HIDE_ITEM, false);
             if (curCameraState != Game.CameraState.LOGOING)
             {
                 cameraStateList.Add(Game.CameraState.OUTMASK);
@@ -348,10 +347,10 @@ public class CameraView : FrameWork.BaseEntity
 
     public void setCameraParameter(string data, float time)
     {
-        StartCoroutine(camraParameter(data, time));
+        StartCoroutine(cameraParameter(data, time));
     }
 
-    IEnumerator camraParameter(string data, float time)
+    IEnumerator cameraParameter(string data, float time)
     {
         yield return new WaitForSeconds(time);
 
@@ -395,7 +394,7 @@ public class CameraView : FrameWork.BaseEntity
 
     public void beforeCamera()
     {
-        EventManager.dispatchEvent(513, new object[0]);
+        EventManager.dispatchEvent(EventID.EV_CAMERA_BEFORE, new object[0]);
     }
 
     public void endCamera()
@@ -408,7 +407,7 @@ public class CameraView : FrameWork.BaseEntity
             }
             else
             {
-                EventManager.dispatchEvent(514, new object[0]);
+                EventManager.dispatchEvent(EventID.EV_CAMERA_END, new object[0]);
             }
         }
         
@@ -418,7 +417,7 @@ public class CameraView : FrameWork.BaseEntity
     {
         string data = mainCameraPos.x.ToString(CultureInfo.InvariantCulture) + "," + mainCameraPos.y.ToString(CultureInfo.InvariantCulture) + "," +
             mainCameraPos.z.ToString(CultureInfo.InvariantCulture) + "," + mainCameraRotation.x.ToString(CultureInfo.InvariantCulture) + "," +
-            mainCameraRotation.y.ToString(CultureInfo.InvariantCulture) + "," + mainCameraRotation.z.ToString(CultureInfo.InvariantCulture) + "," + feidOfView.ToString(CultureInfo.InvariantCulture);
+            mainCameraRotation.y.ToString(CultureInfo.InvariantCulture) + "," + mainCameraRotation.z.ToString(CultureInfo.InvariantCulture) + "," + mainCameraFieldOfView.ToString(CultureInfo.InvariantCulture);
         setCameraParameter(data, 1.5f);
         Transform t = cameraPath.transform.FindChild("temp");
         if (t)
@@ -431,7 +430,7 @@ public class CameraView : FrameWork.BaseEntity
 
     }
 
-    public void logoUpdata(float deltTime)
+    public void logoUpdate(float deltTime)
     {
         if (dicPahts != null)
         {
@@ -450,7 +449,7 @@ public class CameraView : FrameWork.BaseEntity
         }
     }
 
-    public void outMaskUpdata(float deltTime)
+    public void outMaskUpdate(float deltTime)
     {
         if (inMaskCurve != null && maskRenderer != null)
         {
@@ -469,7 +468,7 @@ public class CameraView : FrameWork.BaseEntity
         }
     }
 
-    public void inMaskUpdata(float deltTime)
+    public void inMaskUpdate(float deltTime)
     {
         if (inMaskCurve != null && maskRenderer != null)
         {
@@ -490,7 +489,7 @@ public class CameraView : FrameWork.BaseEntity
     }
 
 
-    public void maskUpdata(float deltTime)
+    public void maskUpdate(float deltTime)
     {
         if (maskCurve != null && maskRenderer != null)
         {
@@ -584,7 +583,7 @@ public class CameraView : FrameWork.BaseEntity
         }
     }
 
-    public void moveUpdata(float deltTime)
+    public void moveUpdate(float deltTime)
     {
         if (dicPahts != null)
         {
@@ -604,7 +603,7 @@ public class CameraView : FrameWork.BaseEntity
         }
     }
 
-    public void endUpdata(float deltTime)
+    public void endUpdate(float deltTime)
     {
         if (dicPahts.Count <= 0)
         {
@@ -641,8 +640,7 @@ public class CameraView : FrameWork.BaseEntity
     {
         if (cameraStateList.Count > 0)
         {
-            var obj = cameraStateList[0];
-            return obj;
+            return cameraStateList[0];
         }
         return CameraState.DEFAULT;
     }
@@ -743,7 +741,7 @@ public class CameraView : FrameWork.BaseEntity
     public IEnumerator endMove(float time)
     {
         yield return new WaitForSeconds(time);
-        isMoveing = false;
+        isMoving = false;
     }
 
     public static bool CheckCursorPos()
@@ -781,7 +779,7 @@ public class CameraView : FrameWork.BaseEntity
         {
             return;
         }
-        if (isMoveing)
+        if (isMoving)
             return;
         if (ViewManager.GetInstance().isHaveUI())
             return;
@@ -817,17 +815,17 @@ public class CameraView : FrameWork.BaseEntity
             }
             var p = new Vector3(Input.mousePosition.x, Input.mousePosition.y, -(Camera.main.transform.position.z));
             oldPos = new Vector3(oldPos.x, oldPos.y, -(Camera.main.transform.position.z));
-            Vector3 ss = Camera.main.ScreenToWorldPoint(p) - Camera.main.ScreenToWorldPoint(oldPos);
-            x = ss.x;
-            y = ss.y;
+            Vector3 delta = Camera.main.ScreenToWorldPoint(p) - Camera.main.ScreenToWorldPoint(oldPos);
+            x = delta.x;
+            y = delta.y;
             oldPos = Input.mousePosition;
             if ((_orgPos - this.transform.position).magnitude <= 2)
             {
-                Vector3 oldPos = this.transform.position;
+                Vector3 previousPos = this.transform.position;
                 this.transform.position = new Vector3(-x, -y, 0) + this.transform.position;
                 if (Utils.pointInPolygon(new Vector2(this.transform.position.x, this.transform.position.y), _movingArea))
                 {
-                    _orgPos = oldPos;
+                    _orgPos = previousPos;
                 }
                 else
                 {
@@ -852,7 +850,7 @@ public class CameraView : FrameWork.BaseEntity
             if (!isRecover)
             {
                 isRecover = true;
-                isMoveing = true;
+                isMoving = true;
                 StartCoroutine(endMove(0.5f));
                 iTween.MoveTo(this.gameObject, _orgPos, 0.5f);
             }
@@ -899,25 +897,23 @@ public class CameraView : FrameWork.BaseEntity
 
     public static string Tostring(int type = 0)
     {
-        CameraView sceneMgr = GameObject.FindObjectOfType<CameraView>() ;
+        CameraView cameraView = GameObject.FindObjectOfType<CameraView>() ;
         if (type ==0)
         {
-            string str = Camera.main.transform.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," +
+            return Camera.main.transform.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," +
             Camera.main.transform.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.transform.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + Camera.main.fieldOfView.ToString(CultureInfo.InvariantCulture);
-            return str;
         }
         else if (type == 1)
         {
-            if (Utils.pointInPolygon(new Vector2(sceneMgr.transform.position.x, sceneMgr.transform.position.y), sceneMgr._movingArea))
+            if (Utils.pointInPolygon(new Vector2(cameraView.transform.position.x, cameraView.transform.position.y), cameraView._movingArea))
             {
-                sceneMgr._orgPos = sceneMgr.transform.position;
+                cameraView._orgPos = cameraView.transform.position;
             }
-            string str = sceneMgr._orgPos.x.ToString(CultureInfo.InvariantCulture) +"," + sceneMgr._orgPos.y.ToString(CultureInfo.InvariantCulture) +"," + sceneMgr._orgPos.z.ToString(CultureInfo.InvariantCulture);
-            return str;
+            return cameraView._orgPos.x.ToString(CultureInfo.InvariantCulture) +"," + cameraView._orgPos.y.ToString(CultureInfo.InvariantCulture) +"," + cameraView._orgPos.z.ToString(CultureInfo.InvariantCulture);
         }
         else if (type == 2)
         {
-            return sceneMgr.curZone.name;
+            return cameraView.curZone.name;
         }
         return string.Empty;
     }
