@@ -17,9 +17,9 @@ public class CheckFishInHert : MonoBehaviour
                     fish.destroyFish();
             }, 5f, true, 1, null);
 
-            // Only a live fish raises event 20022.
+            // Only a live fish raises the achievement event.
             if (fish && !fish.isDead)
-                EventManager.dispatchEvent(20022);
+                EventManager.dispatchEvent(EventID.ACHIEVE_FISH_IN_HEART);
         }
     }
 }

@@ -51,12 +51,12 @@ public class ItemTest : MonoBehaviour
 		}
 		_pickState = testPick;
 		_placeState = testPlace;
-		// One-shot: every pick event is dispatched once as event 100, then the flag clears.
+		// One-shot: every pick event is dispatched once as PICK_ITEM, then the flag clears.
 		if (autoPick)
 		{
 			for (int i = 0; i < _pickEvs.Length; i++)
 			{
-				EventManager.dispatchEvent(100, _pickEvs[i]);
+				EventManager.dispatchEvent(PickItemEventType.PICK_ITEM, _pickEvs[i]);
 			}
 			autoPick = false;
 		}
@@ -72,10 +72,10 @@ public class ItemTest : MonoBehaviour
 				if (!(_selectEvs[i] == null))
 				{
 					string text = _selectEvs[i].name;
-					bool flag = _toggles[i];
+					bool wasOn = _toggles[i];
 					_toggles[i] = GUILayout.Toggle(_toggles[i], text, new GUILayoutOption[0]);
 					// The camera moves only when a toggle changes from off to on.
-					if (_toggles[i] && flag != _toggles[i])
+					if (_toggles[i] && wasOn != _toggles[i])
 					{
 						if (_selectEvs[i].name == "Item_trick")
 						{
