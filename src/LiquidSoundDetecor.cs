@@ -41,12 +41,12 @@ public class LiquidSoundDetecor : MonoBehaviour
 
     void FixedUpdate()
     {
-        int num = 0;
+        int particleCount = 0;
         float velocity=0;
         //根据重力取液体是否在碰撞器内
         for (int i = 0; i < checkBoxs.Length; i++)
         {
-            num += Game.LiquidManager.instance.getParticleNum(checkBoxs[i],particleIndex);
+            particleCount += Game.LiquidManager.instance.getParticleNum(checkBoxs[i],particleIndex);
             // Cleared for each box, so the list only holds the current box's particles.
             particlesList.Clear();
             if (sys == null){
@@ -57,11 +57,11 @@ public class LiquidSoundDetecor : MonoBehaviour
                 checkBoxs[i].GetShape(), checkBoxs[i].transform.position.x, checkBoxs[i].transform.position.y, 
                 checkBoxs[i].transform.rotation.eulerAngles.z * Mathf.Deg2Rad);
             
-            int[] selectParticlesCount = new int[1];
+            int[] countBuffer = new int[1];
             // The native result starts with an int holding the number of selected particles; only
             // that one slot is copied first to size the full read.
-            Marshal.Copy(selectedParticles, selectParticlesCount, 0, 1); //索引0是要拷贝的整形数量
-            int selectedParticlesCount = selectParticlesCount[0];
+            Marshal.Copy(selectedParticles, countBuffer, 0, 1); //索引0是要拷贝的整形数量
+            int selectedParticlesCount = countBuffer[0];
 
             float[] particleDetails = new float[0];
             if (selectedParticlesCount <= 0){ continue;}
@@ -85,32 +85,32 @@ public class LiquidSoundDetecor : MonoBehaviour
             }
 
             // Floats per particle: 2 for position, plus 4 color, 1 lifetime, 1 weight, 2 velocity
-            // and 1 user data when enabled. With colors and velocities on, l = 2+4+2 = 8.
-            int l = 0;
-            l += 2;
+            // and 1 user data when enabled. With colors and velocities on, that is 2+4+2 = 8.
+            int floatsPerParticle = 0;
+            floatsPerParticle += 2;
             if (sys.GetColors)
             {
-                l += 4;
+                floatsPerParticle += 4;
             }
             if (sys.GetLifeTimes)
             {
-                l += 1;
+                floatsPerParticle += 1;
             }
             if (sys.GetWeights)
             {
-                l += 1;
+                floatsPerParticle += 1;
             }
             if (sys.GetVelocities)
             {
-                l += 2;
+                floatsPerParticle += 2;
             }
             if (sys.GetUserData)
             {
-                l += 1;
+                floatsPerParticle += 1;
             }
-            // One extra float for the leading count slot. For example, 3 particles with l = 8
-            // gives 3*8+1 = 25.
-            int particleDetailsLength = selectedParticlesCount * l + 1;
+            // One extra float for the leading count slot. For example, 3 particles of 8 floats
+            // give 3*8+1 = 25.
+            int particleDetailsLength = selectedParticlesCount * floatsPerParticle + 1;
             if (particleDetails.Length < particleDetailsLength)
             {
                 particleDetails = new float[(int)(particleDetailsLength * 1.5f)];
@@ -194,7 +194,7 @@ public class LiquidSoundDetecor : MonoBehaviour
         }
 
         // Both limits are strict: the count and the summed speed must each exceed their limit.
-        if (num > particleNumLimit && velocity > particleVelocityLimit)
+        if (particleCount > particleNumLimit && velocity > particleVelocityLimit)
         {
             // isPlaying keeps the sound from being restarted on every physics step while the flow
             // stays above the limits.
