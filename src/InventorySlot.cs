@@ -38,8 +38,7 @@ public class InventorySlot : MonoBehaviour {
 
             // Icon name is the part after the underscore in the localized title.
             Texture2D texture = ResManager.loadIcon("Collections/"+ titleAndStr[1]);
-            Sprite s = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            itemImage.sprite = s;
+            itemImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             itemImage.enabled = true;
             slotBtn.enabled = true;
             
