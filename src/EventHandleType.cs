@@ -2,7 +2,7 @@ namespace AssemblyCSharp
 {
     /// <summary>
     /// Events of the pause menu: the menu closed, the click filter switched, the level or game
-    /// state left, the game continued after a restart. Nothing listens yet.
+    /// state left, the game continued after a restart. Nothing listens to them.
     /// </summary>
     public enum EventHandleType
     {
