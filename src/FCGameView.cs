@@ -234,7 +234,7 @@ public class FCGameView : BaseEntity
 
 				// curGravity is only set by PLAY_GAME, so exiting without a prior play restores a
 				// zero vector.
-				LiquidManager.instance.LpMan.SetWorldGravity((Vector2)curGravity);
+				LiquidManager.instance.LpMan.SetWorldGravity(curGravity);
 				ViewManager.GetInstance().localWindowID = UIFrameWork.WindowID.WindowID_Invaild;
                 // Destroy FC game window.
                 LPShapeTools.DestroyLPFixture(fcGame);
