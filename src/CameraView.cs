@@ -91,8 +91,8 @@ public class CameraView : FrameWork.BaseEntity
     Vector3 mainCameraRotation;
     float mainCameraFieldOfView = 40f;
 
-    string iActulaWidth;
-    string iActulaHeight;
+    string actualWidth;
+    string actualHeight;
 
     string eventName = "0";
 
