@@ -11,14 +11,14 @@ namespace FrameWork
     {
         private bool  _isCompleted = false;
         private bool  _useRealTime = false;
-        private float _dealy;
+        private float _delay;
         private int _loopNum;
         /// <summary>
         /// Non-null while paused or cancelled. Holds the elapsed time captured then, so TimeElapsed
         /// stays frozen.
         /// </summary>
         float? _elapseWhenPause = null;
-        float? _elapseWhenCancle = null;
+        float? _elapseWhenCancel = null;
         private readonly Action _completeAction;
         private readonly Action<float> _updateAction;
         private float _startTime, _lastUpdateTime;
@@ -26,7 +26,7 @@ namespace FrameWork
         public int TimerID { get; private set; }
         internal SubTimer( int id, float delay, Action complete, Action<float> update, int loopNum, bool useRealTime )
         {
-            _dealy = delay;
+            _delay = delay;
             _completeAction = complete;
             _updateAction = update;
             _loopNum = loopNum;
@@ -67,7 +67,7 @@ namespace FrameWork
             if (IsCancelled || IsDone) 
                 return;
             // Setting this snapshot is enough for IsCancelled and IsDone to become true.
-            _elapseWhenCancle = TimeElapsed;
+            _elapseWhenCancel = TimeElapsed;
             return;
         }
         public void pause()
@@ -92,7 +92,7 @@ namespace FrameWork
         }
         public bool IsCancelled
         {
-            get { return _elapseWhenCancle != null; }
+            get { return _elapseWhenCancel != null; }
         }
         public bool IsDone
         {
@@ -104,7 +104,7 @@ namespace FrameWork
         }
         private float FireTime
         {
-            get { return _startTime + _dealy; }
+            get { return _startTime + _delay; }
         }
         private float DeltaTime
         {
@@ -117,9 +117,9 @@ namespace FrameWork
                 // Once the fire time has passed, a running timer reports the full delay even before
                 // update() has run.
                 if (_isCompleted || (!IsPaused && !IsCancelled && WorldTime >= FireTime)) 
-                    return _dealy;
+                    return _delay;
                 // The cancel snapshot wins over the pause snapshot, which wins over live time.
-                return _elapseWhenCancle ?? 
+                return _elapseWhenCancel ?? 
                         _elapseWhenPause ?? 
                         ( WorldTime - _startTime );    
             }
@@ -128,7 +128,7 @@ namespace FrameWork
         {
             get
             {
-                return _dealy - TimeElapsed;
+                return _delay - TimeElapsed;
             }
         }
         public float RatioComplete
@@ -136,9 +136,9 @@ namespace FrameWork
             get
             {
                 // A zero or negative delay counts as finished, which avoids dividing by zero.
-                if (_dealy <= 0)
+                if (_delay <= 0)
                     return 1f;
-                return TimeElapsed / _dealy;
+                return TimeElapsed / _delay;
             }
         }
 
@@ -146,9 +146,9 @@ namespace FrameWork
         {
             get
             {
-                if (_dealy <= 0)
+                if (_delay <= 0)
                     return 1f;
-                return TimeRemaining / _dealy;
+                return TimeRemaining / _delay;
             }
         }
     }
@@ -185,7 +185,7 @@ namespace FrameWork
         /// <summary>
         /// An unknown or already finished id is ignored.
         /// </summary>
-        public static void calcelTimer(int timerID)
+        public static void cancelTimer(int timerID)
         {
             if (timers.ContainsKey(timerID))
             {

@@ -28,7 +28,7 @@ namespace Game
             }
             ErrorMsg.GetComponentInChildren<Text>(true).text = Singleton<LanguageManager>.Instance.getLocalization(id);
             ErrorMsg.SetActive(true);
-            Timer.calcelTimer(_hideTimer);
+            Timer.cancelTimer(_hideTimer);
             _hideTimer = Timer.create(() =>
             {
                 if (ErrorMsg != null)

@@ -19,7 +19,7 @@ namespace Game.Tests
             int id = Timer.create(() => cancelled++, 0.1f, false);
             Player.Frame(3);
             Assert.Equal(0, once);
-            Timer.calcelTimer(id);
+            Timer.cancelTimer(id);
             Player.Frame(30);
             Assert.Equal(1, once);
             Assert.Equal(3, looped);
