@@ -32,14 +32,14 @@ namespace FrameWork
         /// <summary>
         /// When set, unscaled time is used, so input keeps working while timeScale is 0.
         /// </summary>
-        public bool IgoneTimeScale { get; set; }
+        public bool IgnoreTimeScale { get; set; }
 
         public GeneralInput()
         {
             ProTremble = true;
             MinTremble = 0.12f;
             IsFingerClick = false;
-            IgoneTimeScale = false;
+            IgnoreTimeScale = false;
             clickArgs = new ClickArgs();
             pressArgs = new PressArgs();
             dragArgs = new DragArgs();
@@ -63,7 +63,7 @@ namespace FrameWork
                 default:
                     break;
             }
-            var time = IgoneTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+            var time = IgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
             // Decays by half the frame time. At 60 fps that moves about 0.8% toward zero per
             // frame.
             axis = Vector2.Lerp(axis, Vector2.zero, 0.5f * time);
@@ -80,7 +80,7 @@ namespace FrameWork
         private bool IsFingerClick;
 
         private PositionRollback rollback;
-        private Vector3 fristPressPos;
+        private Vector3 firstPressPos;
         private Vector3 lastPos;
         private Vector3 lastDelta;
 
@@ -119,7 +119,6 @@ namespace FrameWork
 
             if (Input.touchCount > 0)
             {
-                var temp = Input.GetTouch(0);
                 if (!IsFingerClick)
                 {
                     IsFingerClick = true;
@@ -144,7 +143,7 @@ namespace FrameWork
             {
                 // Axis is the movement since the oldest position kept in the rollback window,
                 // which covers roughly the last 0.09 s.
-                rollback.Push(Input.mousePosition, IgoneTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
+                rollback.Push(Input.mousePosition, IgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
                 axis = (Vector2)(Input.mousePosition-rollback.Rollback);
                 // Normalised by screen size, so 0.1 means a tenth of the screen.
                 axis.x /= Screen.width;
@@ -158,7 +157,7 @@ namespace FrameWork
                 // updated.
                 if (lastDelta == Vector3.zero)
                     return;
-                OnDrag(Input.mousePosition, lastDelta, Input.mousePosition - fristPressPos);
+                OnDrag(Input.mousePosition, lastDelta, Input.mousePosition - firstPressPos);
                 lastPos = Input.mousePosition;
             }
             else
@@ -174,10 +173,10 @@ namespace FrameWork
         {
             // Clearing axis and the rollback window keeps an earlier swipe from carrying into this
             // press.
-            fristPressPos = lastPos = Input.mousePosition;
+            firstPressPos = lastPos = Input.mousePosition;
             axis = Vector2.zero;
             rollback = new PositionRollback(rollback.RollbackTime);
-            OnPress(true, fristPressPos);
+            OnPress(true, firstPressPos);
         }
 
         void InputUp()
@@ -258,13 +257,13 @@ namespace FrameWork
 
         private DragArgs dragArgs;
 
-        protected void OnDrag(Vector2 currentPos, Vector2 detal, Vector2 totalDetal)
+        protected void OnDrag(Vector2 currentPos, Vector2 delta, Vector2 totalDelta)
         {
             if (Drag != null)
             {
                 dragArgs.CurrentPosition = currentPos;
-                dragArgs.Delta = detal;
-                dragArgs.TotalDelta = totalDetal;
+                dragArgs.Delta = delta;
+                dragArgs.TotalDelta = totalDelta;
                 Drag(this,dragArgs);
             }
         }
@@ -296,7 +295,7 @@ namespace FrameWork
             private float time;
             private struct Record {
                 public Vector3 Pos { get; set; }
-                public float Detal { get; set; }
+                public float Delta { get; set; }
             }
 
             private LinkedList<Record> list;
@@ -308,18 +307,18 @@ namespace FrameWork
                 list = new LinkedList<Record>();
             }
 
-            public void Push(Vector3 pos, float detal)
+            public void Push(Vector3 pos, float delta)
             {
                 // Drops the oldest records while the summed duration exceeds RollbackTime, before
                 // adding the new one. The window can therefore span up to RollbackTime plus one
                 // frame.
                 while (time > RollbackTime)
                 {
-                    time -= list.First.Value.Detal;
+                    time -= list.First.Value.Delta;
                     list.RemoveFirst();
                 }
-                time += detal;
-                list.AddLast(new Record() { Pos = pos,Detal= detal});
+                time += delta;
+                list.AddLast(new Record() { Pos = pos,Delta= delta});
             }
             public Vector3 Rollback {
                 get {
