@@ -31,7 +31,7 @@ namespace FrameWork
             BlockKeyboard = false;
         }
 
-        public void addResponceType<T>() where T : BaseEvent
+        public void addResponseType<T>() where T : BaseEvent
         {
             Type checkType = typeof(T);
             if (!_clickTypes.Contains(checkType))
@@ -40,7 +40,7 @@ namespace FrameWork
             }
         }
 
-        public void removeResponceType<T>() where T : BaseEvent
+        public void removeResponseType<T>() where T : BaseEvent
         {
             Type checkType = typeof(T);
             if (_clickTypes.Contains(checkType))

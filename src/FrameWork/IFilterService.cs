@@ -6,9 +6,9 @@ namespace FrameWork
     {
         void init();
 
-        void addResponceType<T>() where T : BaseEvent;
+        void addResponseType<T>() where T : BaseEvent;
 
-        void removeResponceType<T>() where T : BaseEvent;
+        void removeResponseType<T>() where T : BaseEvent;
 
         bool canClick(Type checkType);
 

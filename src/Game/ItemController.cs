@@ -513,12 +513,12 @@ namespace Game
         {
             if (enable)
             {
-                FilterService.instance.removeResponceType<PlaceItemEvent>();
+                FilterService.instance.removeResponseType<PlaceItemEvent>();
                 this.Boot<BootStrap>().setCursor(false, cursor);
             }
             else
             {
-                FilterService.instance.addResponceType<PlaceItemEvent>();
+                FilterService.instance.addResponseType<PlaceItemEvent>();
                 Utils.SetCursor(cursor, Vector2.zero, CursorMode.ForceSoftware);
             }
         }

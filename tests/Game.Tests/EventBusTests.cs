@@ -118,7 +118,7 @@ namespace Game.Tests
             FilterService.instance.InMask = true;
             Player.Click(trigger.gameObject);
             FilterService.instance.init();
-            FilterService.instance.addResponceType<LeverEvent>();
+            FilterService.instance.addResponseType<LeverEvent>();
             Player.Click(trigger.gameObject);
             Player.Click(trigger.gameObject, 1);
             FilterService.instance.init();
