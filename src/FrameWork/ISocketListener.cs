@@ -15,7 +15,7 @@ namespace FrameWork
 
         void onRecvData(ByteBuffer buffer, CallBack.voidCallBack free);
 
-        void onRevcError(Exception ex);
+        void onRecvError(Exception ex);
 
         void onSendError(Exception ex);
     }

@@ -150,7 +150,7 @@ namespace FrameWork
             }
             catch (Exception ex)
             {
-                _listener.onRevcError(ex);
+                _listener.onRecvError(ex);
                 close();
             }
         }

@@ -68,7 +68,7 @@ namespace Game.Tests
             heard.Add(buffer.readShort() + " " + buffer.readUTF());
             free();
         }
-        public void onRevcError(Exception ex) { heard.Add("receive error"); }
+        public void onRecvError(Exception ex) { heard.Add("receive error"); }
         public void onSendError(Exception ex) { heard.Add("send error"); }
     }
 
