@@ -59,7 +59,7 @@ namespace FrameWork
             {
                 foreach (SoundEvent se in soundEvents)
                 {
-                    se.destory();
+                    se.destroy();
                 }
             }
         }

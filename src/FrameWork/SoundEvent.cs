@@ -90,7 +90,7 @@ namespace FrameWork
             }
         }
 
-        public void destory()
+        public void destroy()
         {
             if (_emitter != null)
             {
