@@ -85,7 +85,7 @@ public class SamllGameView : UIBaseWindow
             }
             else
             {
-                item.SetBtnNomalState();
+                item.SetBtnNormalState();
             }
         }
     }
@@ -115,7 +115,7 @@ public class SamllGameView : UIBaseWindow
             }
             else
             {
-                item.SetBtnNomalState();
+                item.SetBtnNormalState();
             }
         }
     }

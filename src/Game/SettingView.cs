@@ -120,7 +120,7 @@ namespace Game
                 }
                 else
                 {
-                    item.SetBtnNomalState();
+                    item.SetBtnNormalState();
                 }
             }
         }
@@ -148,7 +148,7 @@ namespace Game
                 }
                 else
                 {
-                    item.SetBtnNomalState();
+                    item.SetBtnNormalState();
                 }
             }
         }

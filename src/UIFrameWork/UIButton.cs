@@ -97,7 +97,7 @@ namespace UIFrameWork
         /// <summary>
         /// Puts the visual state back to Normal whatever the pointer or selection state.
         /// </summary>
-        public void SetBtnNomalState()
+        public void SetBtnNormalState()
         {
             base.DoStateTransition(SelectionState.Normal, false);
         }
