@@ -111,7 +111,7 @@ namespace FrameWork
                 controller.CurrentEntity = null;
             }
             BeforeCtrlEntity.Remove(entity);
-            removeEnityCmd(entity);
+            removeEntityCmd(entity);
         }
 
         /// <summary>
@@ -276,10 +276,10 @@ namespace FrameWork
             // An unknown command name is ignored without an error.
             if (CommandHash.ContainsKey(cmdName))
             {
-                ICommand ins = CommandHash[cmdName];
-                if (ins != null)
+                ICommand command = CommandHash[cmdName];
+                if (command != null)
                 {
-                    ins.execute(paramList);
+                    command.execute(paramList);
                 }
             }
         }
@@ -291,10 +291,10 @@ namespace FrameWork
             {
                 return null;
             }
-            string treeName = type.FullName;
-            if (Controllers.ContainsKey(treeName))
+            string typeName = type.FullName;
+            if (Controllers.ContainsKey(typeName))
             {
-                return Controllers[treeName];
+                return Controllers[typeName];
             }
             return null;
     
@@ -386,7 +386,7 @@ namespace FrameWork
             }
         }
 
-        private static void removeEnityCmd(IEntity entity)
+        private static void removeEntityCmd(IEntity entity)
         {
             if (TypeUtils.IsAssignable(typeof(ICommand), entity.GetType()))
             {
