@@ -71,12 +71,12 @@ namespace FrameWork
         /// </summary>
         public void clearTable<T>() where T : BasePO, new()
         {
-            List<T> tes=getAll<T>();
-            if (tes != null && tes.Count > 0)
+            List<T> rows=getAll<T>();
+            if (rows != null && rows.Count > 0)
             {
-                for (int i = 0; i < tes.Count; i++)
+                for (int i = 0; i < rows.Count; i++)
                 {
-                    _conn.Delete(tes[i]);
+                    _conn.Delete(rows[i]);
                 }
             }
         }
@@ -223,8 +223,8 @@ namespace FrameWork
             // an insert.
             lock (_lock)
             {
-                object temp = _conn.Find(t.Id, _conn.GetMapping(t.GetType()));
-                if (temp == null)
+                object row = _conn.Find(t.Id, _conn.GetMapping(t.GetType()));
+                if (row == null)
                 {
                     t.save();
                 }
