@@ -90,7 +90,7 @@ public class Ticker : BaseEntity
             if (_countDown <= 0)
             {
                 // 截止时间到，派发事件
-                EventManager.dispatchEvent(4);
+                EventManager.dispatchEvent(EventID.COUNT_DOWN_END);
                 StopAllCoroutines();
                 break;
             }
@@ -134,28 +134,28 @@ public class Ticker : BaseEntity
     #region 事件响应
 
     /// <summary>
-    /// Builds a new list on each access. Event 3 starts the count and event 5 stops it, matching
-    /// handleEvent.
+    /// Builds a new list on each access. COUNT_DOWN_BEGIN starts the count and EV_STOP_TIMER stops
+    /// it, matching handleEvent.
     /// </summary>
     public override List<int> EventList
     {
         get
         {
             List<int> eventList = new List<int>();
-            eventList.Add(3);
-            eventList.Add(5);
+            eventList.Add(EventID.COUNT_DOWN_BEGIN);
+            eventList.Add(EventID.EV_STOP_TIMER);
             return eventList;
         }
     }
 
     public override void handleEvent(int eventID, params object[] paramList)
     {
-        if (eventID == 3)
+        if (eventID == EventID.COUNT_DOWN_BEGIN)
         {
             //开始计数
             controlTimer(true);
         }
-        else if (eventID == 5)
+        else if (eventID == EventID.EV_STOP_TIMER)
         {
             //停止计数
             controlTimer(false);
