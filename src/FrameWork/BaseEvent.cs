@@ -12,7 +12,7 @@ namespace FrameWork
         public SoundEvent[] soundEvents;
 
         [UnityEngine.HideInInspector]
-        public E_NotifyType notifyType = 0;
+        public E_NotifyType notifyType = E_NotifyType.Event;
         [UnityEngine.HideInInspector]
         public int[] eventIDs;
         [UnityEngine.HideInInspector]
