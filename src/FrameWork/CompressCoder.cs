@@ -28,16 +28,16 @@ namespace FrameWork
 		{
 			LZMA.Encoder encoder = new LZMA.Encoder();
 			FileStream fileStream = new FileStream(inFile, FileMode.Open);
-			FileStream fileStream2 = new FileStream(outFile, FileMode.Create);
+			FileStream outFileStream = new FileStream(outFile, FileMode.Create);
 
-			encoder.WriteCoderProperties(fileStream2);
+			encoder.WriteCoderProperties(outFileStream);
 
 			// Write file size
 			long fileLength = fileStream.Length;
-			fileStream2.Write(BitConverter.GetBytes(fileLength), 0, 8);
-			encoder.Code(fileStream, fileStream2, fileStream.Length, -1, null);
-			fileStream2.Flush();
-			fileStream2.Close();
+			outFileStream.Write(BitConverter.GetBytes(fileLength), 0, 8);
+			encoder.Code(fileStream, outFileStream, fileStream.Length, -1, null);
+			outFileStream.Flush();
+			outFileStream.Close();
 			fileStream.Close();
 		}
 
@@ -76,20 +76,20 @@ namespace FrameWork
 
 			FileStream fileStream = new FileStream(inFile, FileMode.Open, FileAccess.Read);
 
-			FileStream fileStream2 = new FileStream(outFile, FileMode.Create, FileAccess.Write);
+			FileStream outFileStream = new FileStream(outFile, FileMode.Create, FileAccess.Write);
 			byte[] properties = new byte[5];
 			// Header order must match the writer: 5 property bytes, then an 8-byte size.
 			fileStream.Read(properties, 0, 5);
-			byte[] array = new byte[8];
-			fileStream.Read(array, 0, 8);
-			long outSize = BitConverter.ToInt64(array, 0);
+			byte[] sizeBytes = new byte[8];
+			fileStream.Read(sizeBytes, 0, 8);
+			long outSize = BitConverter.ToInt64(sizeBytes, 0);
 
 			decoder.SetDecoderProperties(properties);
 			// outSize from the header tells the decoder how many bytes to produce.
-			decoder.Code(fileStream, fileStream2, fileStream.Length, outSize, null);
+			decoder.Code(fileStream, outFileStream, fileStream.Length, outSize, null);
 
-			fileStream2.Flush();
-			fileStream2.Close();
+			outFileStream.Flush();
+			outFileStream.Close();
 			fileStream.Close();
 		}
 
@@ -111,9 +111,9 @@ namespace FrameWork
 
 			byte[] properties = new byte[5];
 			fileStream.Read(properties, 0, 5);
-			byte[] array = new byte[8];
-			fileStream.Read(array, 0, 8);
-			long outSize = BitConverter.ToInt64(array, 0);
+			byte[] sizeBytes = new byte[8];
+			fileStream.Read(sizeBytes, 0, 8);
+			long outSize = BitConverter.ToInt64(sizeBytes, 0);
 
 			decoder.SetDecoderProperties(properties);
 			decoder.Code(fileStream, outStream, fileStream.Length, outSize, null);
@@ -134,14 +134,14 @@ namespace FrameWork
 		{
 			FileStream fileStream = null;
 
-			byte[] array = new byte[0];
+			byte[] bytes = new byte[0];
 			try
 			{
 				fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 				BinaryReader binaryReader = new BinaryReader(fileStream);
 				binaryReader.BaseStream.Seek(0L, SeekOrigin.Begin);
-				array = binaryReader.ReadBytes((int)binaryReader.BaseStream.Length);
-				return array;
+				bytes = binaryReader.ReadBytes((int)binaryReader.BaseStream.Length);
+				return bytes;
 			}
 			catch
 			{
