@@ -60,11 +60,11 @@ namespace FrameWork
         /// Call this before the button's Start, because UIButton only subscribes to updates there.
         /// It replaces any earlier delegate.
         /// </summary>
-        protected void SetBtnDoubleClick(UIButton btnObj, UIButton.DelegateBtnCallback _onDoubleClick)
+        protected void SetBtnDoubleClick(UIButton btnObj, UIButton.DelegateBtnCallback onDoubleClick)
         {
             if (btnObj != null)
             {
-                btnObj.onDoubleClick = _onDoubleClick;
+                btnObj.onDoubleClick = onDoubleClick;
             }
         }
     }
