@@ -74,10 +74,10 @@ namespace UIFrameWork
 
             // The hover sound plays on every enter, before the custom callback.
             BootStrap bootStrap = ABootStrap.GetInstance<BootStrap>();
-            SoundEvent tempSound = bootStrap.menuMouseOverSound;
-            if (tempSound != null)
+            SoundEvent sound = bootStrap.menuMouseOverSound;
+            if (sound != null)
             {
-                tempSound.play();
+                sound.play();
             }
             if (DeleOnPointerEnter != null)
             {
