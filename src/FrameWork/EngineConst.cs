@@ -9,6 +9,6 @@ namespace FrameWork
     public class EngineConst
     {
         public const string GESTURE_LISTENER = "GestureListener";
-        public const char PATH_SEPERATOR = '/';
+        public const char PATH_SEPARATOR = '/';
     }
 }
