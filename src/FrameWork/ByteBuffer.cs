@@ -249,46 +249,46 @@ namespace FrameWork
         }
         public void writeUshort(int value, int index)
         {
-           byte[] len = BitConverter.GetBytes((ushort)value);
+           byte[] bytes = BitConverter.GetBytes((ushort)value);
            if (BitConverter.IsLittleEndian)
             {
-                data[index++] = len[1];
-                data[index++] = len[0];
+                data[index++] = bytes[1];
+                data[index++] = bytes[0];
             }
             else
             {              
-                data[index++] = len[0];
-                data[index++] = len[1];
+                data[index++] = bytes[0];
+                data[index++] = bytes[1];
             }
         }
 
         public void writeShort(int value)
         {
-            byte[] len = BitConverter.GetBytes((short)value);
+            byte[] bytes = BitConverter.GetBytes((short)value);
             if (BitConverter.IsLittleEndian)
             {
-                data[writeIndex++] = len[1];
-                data[writeIndex++] = len[0];
+                data[writeIndex++] = bytes[1];
+                data[writeIndex++] = bytes[0];
             }
             else
             {
-                data[writeIndex++] = len[0];
-                data[writeIndex++] = len[1];
+                data[writeIndex++] = bytes[0];
+                data[writeIndex++] = bytes[1];
             }
         }
 
         public void writeUshort(int value)
         {
-            byte[] len = BitConverter.GetBytes((ushort)value);
+            byte[] bytes = BitConverter.GetBytes((ushort)value);
             if (BitConverter.IsLittleEndian)
             {
-                data[writeIndex++] = len[1];
-                data[writeIndex++] = len[0];
+                data[writeIndex++] = bytes[1];
+                data[writeIndex++] = bytes[0];
             }
             else
             {
-                data[writeIndex++] = len[0];
-                data[writeIndex++] = len[1];
+                data[writeIndex++] = bytes[0];
+                data[writeIndex++] = bytes[1];
             }
         }
 
