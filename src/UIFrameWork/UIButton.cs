@@ -74,10 +74,10 @@ namespace UIFrameWork
 
             // The hover sound plays on every enter, before the custom callback.
             BootStrap bootStrap = ABootStrap.GetInstance<BootStrap>();
-            SoundEvent tempSound = bootStrap.menuMouseOverSound;
-            if (tempSound != null)
+            SoundEvent sound = bootStrap.menuMouseOverSound;
+            if (sound != null)
             {
-                tempSound.play();
+                sound.play();
             }
             if (DeleOnPointerEnter != null)
             {
@@ -97,7 +97,7 @@ namespace UIFrameWork
         /// <summary>
         /// Puts the visual state back to Normal whatever the pointer or selection state.
         /// </summary>
-        public void SetBtnNomalState()
+        public void SetBtnNormalState()
         {
             base.DoStateTransition(SelectionState.Normal, false);
         }
