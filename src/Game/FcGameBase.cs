@@ -1,7 +1,5 @@
 using System;
 using FrameWork;
-using UnityObject = UnityEngine.Object;
-using SystemObject = System.Object;
 
 namespace Game
 {
