@@ -177,13 +177,13 @@ namespace Game
 		public void OnPointerDown(PointerEventData eventData)
 		{
 			buttonactive = true;
-			EventManager.dispatchEvent(508);
+			EventManager.dispatchEvent(EventID.EV_CAMER_PAUSE);
 
 		}
 		
 		public void OnPointerUp(PointerEventData eventData)
 		{
-			EventManager.dispatchEvent(509);
+			EventManager.dispatchEvent(EventID.EV_CAMER_RESUME);
 			buttonactive = false;
 		}
 

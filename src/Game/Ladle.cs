@@ -35,14 +35,14 @@ namespace Game
                 if (!isActive)
                     sprite.color = new Color(0, 0, 0, 0);
             }
-            // Event 509 is also sent by this ladle on pointer up, so any sender of 509 stops
+            // The camera resume event is also sent by this ladle on pointer up, so any sender of it stops
             // dragging.
-            EventManager.addAction(509, stopLadle);
+            EventManager.addAction(EventID.EV_CAMER_RESUME, stopLadle);
         }
 
         void OnDestroy()
         {
-            EventManager.removeAction(509, stopLadle);
+            EventManager.removeAction(EventID.EV_CAMER_RESUME, stopLadle);
         }
 
         public void stopLadle(object o)
@@ -164,12 +164,12 @@ namespace Game
         public void OnPointerDown(PointerEventData eventData)
         {
             buttonactive = true;
-            EventManager.dispatchEvent(508);
+            EventManager.dispatchEvent(EventID.EV_CAMER_PAUSE);
         }
 
         public void OnPointerUp(PointerEventData eventData)
         {
-            EventManager.dispatchEvent(509);
+            EventManager.dispatchEvent(EventID.EV_CAMER_RESUME);
             buttonactive = false;
         }
         #endregion
