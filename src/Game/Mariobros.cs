@@ -440,7 +440,7 @@ namespace Game
 						if (magnitude <= 2f * this._radius)
 						{
 							Debug.Log("die because slime with jelly " + 0x17F);
-							FrameWork.EventManager.dispatchEvent(0x284, new object[]
+							FrameWork.EventManager.dispatchEvent(EventID.EV_FC_WRONG_TAG, new object[]
 							{
 								new Vector3((center.x + lppgcB.GetCenter().x) / 2f, (center.y + lppgcB.GetCenter().y) / 2f, 0.05f)
 							});
@@ -465,7 +465,7 @@ namespace Game
 						if (magnitude2 <= 0.6f)
 						{
 							Debug.Log("die because slime with jelly " + 399);
-							FrameWork.EventManager.dispatchEvent(0x284, new object[]
+							FrameWork.EventManager.dispatchEvent(EventID.EV_FC_WRONG_TAG, new object[]
 							{
 								new Vector3((center2.x + b.x) / 2f, (center2.y + b.y) / 2f, 0.05f)
 							});
@@ -488,7 +488,7 @@ namespace Game
 						if (magnitude3 <= 0.6f)
 						{
 							Debug.Log("die because slime with jelly " + 414);
-							FrameWork.EventManager.dispatchEvent(0x284, new object[]
+							FrameWork.EventManager.dispatchEvent(EventID.EV_FC_WRONG_TAG, new object[]
 							{
 								new Vector3((center3.x + b2.x) / 2f, (center3.y + b2.y) / 2f, 0.05f)
 							});
@@ -626,21 +626,21 @@ namespace Game
 			{
 				return new List<int>
 				{
-					0x26F,
-					0x270,
-					0x271,
-					0x284
+					EventID.EV_MARIOBROS_EMITTER,
+					(int)GameState.GAME_OVER,
+					(int)GameState.ANIMATION_OVER,
+					EventID.EV_FC_WRONG_TAG
 				};
 			}
 		}
 
 		public override void handleEvent(int eventID, params object[] paramList)
 		{
-			// Event 0x284 is checked outside this chain, so it always reaches its own handler
+			// The wrong-tag event is checked outside this chain, so it always reaches its own handler
 			// below.
-			if (eventID != 0x26F)
+			if (eventID != EventID.EV_MARIOBROS_EMITTER)
 			{
-				if (eventID == 0x270)
+				if (eventID == (int)GameState.GAME_OVER)
 				{
 					bool flag = (bool)paramList[0];
 					if (!this.isGameOver)
@@ -648,7 +648,7 @@ namespace Game
 						this.GameOver(flag);
 					}
 				}
-				else if (eventID == 0x271)
+				else if (eventID == (int)GameState.ANIMATION_OVER)
 				{
 					GameObject gameObject = paramList[0] as GameObject;
 					if (gameObject != null)
@@ -660,7 +660,7 @@ namespace Game
 			}
 			// Raised by FixedUpdate on a contact, with the midpoint of the two bodies at z 0.05
 			// for the marker.
-			if (eventID == 0x284)
+			if (eventID == EventID.EV_FC_WRONG_TAG)
 			{
 				Vector3 position = (Vector3)paramList[0];
 				this.wrongTag.transform.position = position;
@@ -700,7 +700,7 @@ namespace Game
 					marioLoseSound.play();
 				}
 			}
-			FrameWork.EventManager.dispatchEvent(0x26E, new object[]
+			FrameWork.EventManager.dispatchEvent(EVENT.Game_stopTiming, new object[]
 			{
 				isWin
 			});
@@ -708,7 +708,7 @@ namespace Game
 			// schedules the replay event.
 			if (isWin)
 			{
-				Singleton<GConfig>.Instance.betaExtraGame.Add(7);
+				Singleton<GConfig>.Instance.betaExtraGame.Add(Constant.ITEM_MARIOBROS_GAME);
 				Singleton<GConfig>.Instance.saveDate();
 				base.StartCoroutine(this.ienumeratorGameOver());
 			}
@@ -722,20 +722,20 @@ namespace Game
 		{
 			// WaitForSeconds uses scaled time, so this delay stalls while timeScale is 0.
 			yield return new WaitForSeconds(5f);
-			FrameWork.EventManager.dispatchEvent(0x69, new object[]
+			FrameWork.EventManager.dispatchEvent(EVENT.FcGame_isWin, new object[]
 			{
 				true
 			});
-			FrameWork.EventManager.dispatchEvent(0x26D, new object[0]);
+			FrameWork.EventManager.dispatchEvent(EVENT.FcGame_claimReward, new object[0]);
 			yield break;
 		}
 
 		private IEnumerator ienumeratorReplayGame()
 		{
 			yield return new WaitForSeconds(3f);
-			FrameWork.EventManager.dispatchEvent(0x272, new object[]
+			FrameWork.EventManager.dispatchEvent(EVENT.FcGame_replay, new object[]
 			{
-				7
+				(int)GameConsoleType.Mario
 			});
 			yield break;
 		}
