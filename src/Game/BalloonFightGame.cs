@@ -267,7 +267,7 @@ namespace Game{
 			{
 				// Only a win records extra game 8 and saves; a loss reloads the same game after 3
 				// seconds.
-				GConfig.Instance.betaExtraGame.Add(8);
+				GConfig.Instance.betaExtraGame.Add(Constant.ITEM_BALLOONFIGHT_GAME);
 				GConfig.Instance.saveDate();//保存游戏状态
 				StartCoroutine(ienumeratorGameOver());
 			}
@@ -291,7 +291,7 @@ namespace Game{
 		{
 			yield return new WaitForSeconds(3f);
 			
-			EventManager.dispatchEvent(Const.E_RELOAD_GAME, 8);//重新打开游戏
+			EventManager.dispatchEvent(Const.E_RELOAD_GAME, (int)GameConsoleType.BalloonFight);//重新打开游戏
 		}
 
 		private void createLiquid(Vector3 liquidPos, int liquidType){

@@ -79,7 +79,7 @@ namespace Game
         {
             // IDs checked here: 6 tetris, 8 balloonfight, 7 mario, 9 twinbee. ItemController
             // treats the same item IDs 6–9 specially.
-            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(6))
+            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(Constant.ITEM_TETRIS_GAME))
             {
                 tetrisTag.SetActive(true);
             }
@@ -88,7 +88,7 @@ namespace Game
                 tetrisTag.SetActive(false);
             }
 
-            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(8))
+            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(Constant.ITEM_BALLOONFIGHT_GAME))
             {
                 balloonTag.SetActive(true);
             }
@@ -97,7 +97,7 @@ namespace Game
                 balloonTag.SetActive(false);
             }
 
-            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(7))
+            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(Constant.ITEM_MARIOBROS_GAME))
             {
                 marioTag.SetActive(true);
             }
@@ -106,7 +106,7 @@ namespace Game
                 marioTag.SetActive(false);
             }
 
-            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(9))
+            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(Constant.ITEM_TWINBEE_GAME))
             {
                 twinbeeTag.SetActive(true);
             }
@@ -117,10 +117,10 @@ namespace Game
 
             // The code is shown only when all of 6, 7, 8 and 9 are present. Otherwise the text is
             // cleared.
-            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(6) &&
-                Singleton<GConfig>.Instance.betaExtraGame.Contains(8) &&
-                Singleton<GConfig>.Instance.betaExtraGame.Contains(9) &&
-                Singleton<GConfig>.Instance.betaExtraGame.Contains(7))
+            if (Singleton<GConfig>.Instance.betaExtraGame.Contains(Constant.ITEM_TETRIS_GAME) &&
+                Singleton<GConfig>.Instance.betaExtraGame.Contains(Constant.ITEM_BALLOONFIGHT_GAME) &&
+                Singleton<GConfig>.Instance.betaExtraGame.Contains(Constant.ITEM_TWINBEE_GAME) &&
+                Singleton<GConfig>.Instance.betaExtraGame.Contains(Constant.ITEM_MARIOBROS_GAME))
             {
                 string[] codes = BetaUtil.generateCode();
                 // Layout: the first three parts are joined by '-' and the fourth goes on the next

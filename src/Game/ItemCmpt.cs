@@ -35,7 +35,7 @@ namespace Game
             Localization et = transform.GetChild<Localization>();
             if (et != null)
             {
-                et.setLang(itemID + 500);
+                et.setLang(itemID + Constant.ITEM_TIP_BASE);
             }
 
             _tip.SetActive(false);
@@ -89,7 +89,7 @@ namespace Game
                 if (et != null)
                 {
                     // Uses the same key as initAll, so the shared panel shows this item's text.
-                    et.setLang(itemId + 500);
+                    et.setLang(itemId + Constant.ITEM_TIP_BASE);
                 }
                 
                 ItemView.itemDesc.transform.position = new Vector3(transform.position.x + 10f, transform.position.y - 2, transform.position.z);

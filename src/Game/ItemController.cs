@@ -153,8 +153,8 @@ namespace Game
                 {
                     // Items 51–56 fly to the bottom right (x = Screen.width). All others fly to
                     // (-20, -20) at the bottom left.
-                    if (pickEv.itemID == 52 || pickEv.itemID == 51 || pickEv.itemID == 53
-                        || pickEv.itemID == 54 || pickEv.itemID == 55 || pickEv.itemID == 56)
+                    if (pickEv.itemID == Constant.ITEM_1STAR_DRAGONBALL || pickEv.itemID == Constant.ITEM_4STAR_DRAGONBALL || pickEv.itemID == Constant.ITEM_DIARY_1
+                        || pickEv.itemID == Constant.ITEM_DIARY_2 || pickEv.itemID == Constant.ITEM_DIARY_3 || pickEv.itemID == Constant.ITEM_BLOG)
                     {
                         iTween.MoveTo(pickedTemp, iTween.Hash("time", 1.0f, "easeType", iTween.EaseType.easeInBack, "islocal", false
                                 , "position", new Vector3(Screen.width, -20, 0)));
@@ -169,37 +169,37 @@ namespace Game
                 }
 
                 // Items 6–9 are recorded in GConfig.extramGame.
-                if (pickEv.itemID == 6 || pickEv.itemID == 7
-                    || pickEv.itemID == 8 || pickEv.itemID == 9)
+                if (pickEv.itemID == Constant.ITEM_TETRIS_GAME || pickEv.itemID == Constant.ITEM_MARIOBROS_GAME
+                    || pickEv.itemID == Constant.ITEM_BALLOONFIGHT_GAME || pickEv.itemID == Constant.ITEM_TWINBEE_GAME)
                 {
                     Singleton<GConfig>.Instance.extramGame.Add(pickEv.itemID);
                 }
 
                 // Collection unlocks: 52→600, 51→601, 56→602, 53→603, 54→604, 55→605. Note that 56
                 // comes before 53.
-                if (pickEv.itemID == 52)
+                if (pickEv.itemID == Constant.ITEM_1STAR_DRAGONBALL)
                 {
-                    Singleton<CollectionManager>.Instance.addCollection(600);
+                    Singleton<CollectionManager>.Instance.addCollection(Constant.COLLECTION_1STAR_DRAGONBALL);
                 }
-                if (pickEv.itemID == 51)
+                if (pickEv.itemID == Constant.ITEM_4STAR_DRAGONBALL)
                 {
-                    Singleton<CollectionManager>.Instance.addCollection(601);
+                    Singleton<CollectionManager>.Instance.addCollection(Constant.COLLECTION_4STAR_DRAGONBALL);
                 }
-                if (pickEv.itemID == 56)
+                if (pickEv.itemID == Constant.ITEM_BLOG)
                 {
-                    Singleton<CollectionManager>.Instance.addCollection(602);
+                    Singleton<CollectionManager>.Instance.addCollection(Constant.COLLECTION_BLOG);
                 }
-                if (pickEv.itemID == 53)
+                if (pickEv.itemID == Constant.ITEM_DIARY_1)
                 {
-                    Singleton<CollectionManager>.Instance.addCollection(603);
+                    Singleton<CollectionManager>.Instance.addCollection(Constant.COLLECTION_DIARY_1);
                 }
-                if (pickEv.itemID == 54)
+                if (pickEv.itemID == Constant.ITEM_DIARY_2)
                 {
-                    Singleton<CollectionManager>.Instance.addCollection(604);
+                    Singleton<CollectionManager>.Instance.addCollection(Constant.COLLECTION_DIARY_2);
                 }
-                if (pickEv.itemID == 55)
+                if (pickEv.itemID == Constant.ITEM_DIARY_3)
                 {
-                    Singleton<CollectionManager>.Instance.addCollection(605);
+                    Singleton<CollectionManager>.Instance.addCollection(Constant.COLLECTION_DIARY_3);
                 }
             }
         }
@@ -228,7 +228,7 @@ namespace Game
                     // Item 11 picks its cursor from the liquid gravity. Upward y gives the
                     // anti-gravity cursor, zero gives the zero-gravity one, downward gives the
                     // normal one.
-                    if (CurrentSelectItem == 11)
+                    if (CurrentSelectItem == Constant.ITEM_GRAVITY_SCALE)
                     {
                         if (g.y > 0)
                         {
@@ -373,18 +373,18 @@ namespace Game
                         }
                         CurrentUseItem = CurrentSelectItem;
 
-                        if (CurrentUseItem == 2)
+                        if (CurrentUseItem == Constant.ITEM_FLOWER)
                         {
                             EventManager.dispatchEvent((int)CVS_TRAN.CVS_SLEEP_TRAN);
                         }
-                        if (CurrentUseItem == 3)
+                        if (CurrentUseItem == Constant.ITEM_COIN_HOOK)
                         {
                             EventManager.dispatchEvent((int)CVS_TRAN.CVS_SHARP_TRAN);
                         }
-                        if (CurrentUseItem == 6 ||
-                            CurrentUseItem == 7 ||
-                            CurrentUseItem == 8 ||
-                            CurrentUseItem == 9)
+                        if (CurrentUseItem == Constant.ITEM_TETRIS_GAME ||
+                            CurrentUseItem == Constant.ITEM_MARIOBROS_GAME ||
+                            CurrentUseItem == Constant.ITEM_BALLOONFIGHT_GAME ||
+                            CurrentUseItem == Constant.ITEM_TWINBEE_GAME)
                         {
                             // Only the ArrayList form carries minigame events. Each ID in mds is
                             // sent with the path at the same index, so paths must be at least as
@@ -413,14 +413,14 @@ namespace Game
                         UIManager.instance.showErrorMsg(1004, 3.0f);
                         // Item 11 returns before placeItem, so its use state is not ended here
                         // even when UseNum reaches 0.
-                        if (model.ItemID == 11)
+                        if (model.ItemID == Constant.ITEM_GRAVITY_SCALE)
                         {
                             return;
                         }
                         // When the returned timer is positive, ending the use waits that many
                         // seconds, and clicks stay disabled until then.
                         float timer = model.placeItem(placeEv, CurrentUseItem);
-                        if (model.ItemID == 4 || model.ItemID == 3)
+                        if (model.ItemID == Constant.ITEM_COIN_ID || model.ItemID == Constant.ITEM_COIN_HOOK)
                         {
                             sendEvent((int)ItemView.ItemEvent.ItemChanged);
                         }
@@ -440,7 +440,7 @@ namespace Game
                         }
                         // Item 12 ends its selection right after each placement. If the earlier
                         // end already reset the selection, this only clears onActionMode.
-                        if (model.ItemID == 12)
+                        if (model.ItemID == Constant.ITEM_FINGERPRINT)
                         {
                             unselectItem(model.ItemID);
                         }
@@ -481,7 +481,7 @@ namespace Game
             {
                 return false;
             }
-            if (CurrentSelectItem == 11)
+            if (CurrentSelectItem == Constant.ITEM_GRAVITY_SCALE)
             {
                 return false;
             }

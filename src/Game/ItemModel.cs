@@ -95,7 +95,7 @@ namespace Game
             {
                 // Item 3 is shown on the spot with its coin animation and opens the spot's target
                 // instead of being destroyed; -1 means there is no animation to wait for.
-                if(itemID == 3)//做音效的道具为持续
+                if(itemID == Constant.ITEM_COIN_HOOK)//做音效的道具为持续
                 {
                     Item.transform.localPosition = Vector3.zero;
                     Item.setParent(placeEv.gameObject.transform);

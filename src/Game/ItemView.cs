@@ -49,7 +49,7 @@ namespace Game
             {
                 // Item 11 is the gravity tool. Each click cycles gravity 0 → -1 → 1 → 0: normal
                 // (0, -9.8), then zero, then reversed (0, 9.8), and switches the cursor to match.
-                if (SelfController.CurrentSelectItem == 11)
+                if (SelfController.CurrentSelectItem == Constant.ITEM_GRAVITY_SCALE)
                 {
                     // Clicks on UI are ignored so that using the inventory does not flip gravity.
                     if (SelfController.checkUI())
@@ -82,7 +82,7 @@ namespace Game
 
                     }
                 }
-                else if (SelfController.CurrentSelectItem == 14)
+                else if (SelfController.CurrentSelectItem == Constant.ITEM_CHANGECOLOR)
                 {
                     if (SelfController.checkUI())
                     {
@@ -177,7 +177,7 @@ namespace Game
             }
 
             // Items 51–56 are never added to the inventory; the pick only removes the object.
-            if (this.lastItemModel.ItemID != 52 && this.lastItemModel.ItemID != 51 && this.lastItemModel.ItemID != 53 && this.lastItemModel.ItemID != 54 && this.lastItemModel.ItemID != 55 && this.lastItemModel.ItemID != 56)
+            if (this.lastItemModel.ItemID != Constant.ITEM_1STAR_DRAGONBALL && this.lastItemModel.ItemID != Constant.ITEM_4STAR_DRAGONBALL && this.lastItemModel.ItemID != Constant.ITEM_DIARY_1 && this.lastItemModel.ItemID != Constant.ITEM_DIARY_2 && this.lastItemModel.ItemID != Constant.ITEM_DIARY_3 && this.lastItemModel.ItemID != Constant.ITEM_BLOG)
             {
                 this.addItemToview();
 
