@@ -208,7 +208,7 @@ public class CameraView : FrameWork.BaseEntity
         }
         else
         {
-            DWSceneManager.Instance.LoadNexeScene();
+            DWSceneManager.Instance.LoadNextScene();
         }
     }
 

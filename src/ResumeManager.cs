@@ -152,7 +152,7 @@ public class ResumeManager : Singleton<ResumeManager>
     public void saveSceneID(JsonWriter jsonwriter)
     {
         jsonwriter.WritePropertyName("SceneID");
-        jsonwriter.Write(DWSceneManager.Instance.getCureSceneName());
+        jsonwriter.Write(DWSceneManager.Instance.getCurSceneName());
     }
     /// <summary>
     /// 保存门

@@ -79,17 +79,17 @@ namespace Game
 						// and cameraInfo "a,b,c". int.Parse throws if the first field is not an
 						// integer.
 						if (!string.IsNullOrEmpty (baseEvent.eventParams [i])) {
-							string[] tempStr = baseEvent.eventParams [i].Split (',');
-							float pent = int.Parse (tempStr [0]) / 100.0f;
+							string[] fields = baseEvent.eventParams [i].Split (',');
+							float newPercent = int.Parse (fields [0]) / 100.0f;
 							// Progress only ever rises, so revisiting an earlier checkpoint keeps
 							// the higher percent.
-							if (pent > percent) {
-								percent = pent;
+							if (newPercent > percent) {
+								percent = newPercent;
 							}
 							// With fewer than four fields the camera falls back to camera view A
 							// and an error is logged.
-							if (tempStr.Length > 3) {
-								cameraInfo = tempStr [1] + "," + tempStr [2] + "," + tempStr [3]; //读取触发器参数 
+							if (fields.Length > 3) {
+								cameraInfo = fields [1] + "," + fields [2] + "," + fields [3]; //读取触发器参数 
 							} else {
 								cameraInfo = CameraView.Tostring ((int)CameraViewType.ViewType_camerA);
 								Debug.LogError ("存档相机参数错误:" + Utils.getGameobjectPath (baseEvent.gameObject));
@@ -130,13 +130,13 @@ namespace Game
 					if(baseEvent.eventIDs[i] == GameEventID.GameEvent_SavePortal)
 					{
 						if (!string.IsNullOrEmpty (baseEvent.eventParams [i])) {
-							string[] tempStr = baseEvent.eventParams [i].Split (',');
-							float pent = int.Parse (tempStr [0]) / 100.0f;
-							if (pent > percent) {
-								percent = pent;
+							string[] fields = baseEvent.eventParams [i].Split (',');
+							float newPercent = int.Parse (fields [0]) / 100.0f;
+							if (newPercent > percent) {
+								percent = newPercent;
 							}
-							if (tempStr.Length > 3) {
-								cameraInfo = tempStr [1] + "," + tempStr [2] + "," + tempStr [3]; //读取触发器参数 
+							if (fields.Length > 3) {
+								cameraInfo = fields [1] + "," + fields [2] + "," + fields [3]; //读取触发器参数 
 							} else {
 								cameraInfo = CameraView.Tostring ((int)CameraViewType.ViewType_camerA);
 								Debug.LogError ("存档相机参数错误:" + Utils.getGameobjectPath (baseEvent.gameObject));
@@ -164,7 +164,7 @@ namespace Game
 						// synchronous save, then added back.
 						LiquidManager.instance.expireLiquidList.Remove(LiquidType.LiquidType_redFlag);
 						// Marks the save as a portal resume. saveInfo marks "resume_main" instead.
-						curSceneParm = "resume_poral";
+						curSceneParm = Constant.RESUME_PORAL;
 						// Portal saves keep no particle data, but the list object is kept for later
 						// reuse.
 						if (particleInfoList != null) {
@@ -191,7 +191,7 @@ namespace Game
 			LPManager lmanager = GameObject.FindObjectOfType<LPManager> ();
 
 			wallZone = CameraView.Tostring ((int)CameraViewType.ViewType_temp2);
-			curSceneParm = "resume_main";
+			curSceneParm = Constant.RESUME_MAIN;
 			RingGame ringGame = GameObject.FindObjectOfType<RingGame> ();
 			if (ringGame) {
 				isActiveRingGame = ringGame.isActive;
@@ -286,16 +286,16 @@ namespace Game
 		/// <summary>
 		/// 获取当前场景名
 		/// </summary>
-		/// <returns>The cure scene name.</returns>
-		public string getCureSceneName()
+		/// <returns>The current scene name.</returns>
+		public string getCurSceneName()
 		{
 			return curScene;
 		}
 		/// <summary>
 		/// 获取当前存档Index
 		/// </summary>
-		/// <returns>The cure save index.</returns>
-		public int getCureSaveIndex()
+		/// <returns>The current save index.</returns>
+		public int getCurSaveIndex()
 		{
 			return curSaveIndex;
 		}
@@ -365,12 +365,12 @@ namespace Game
 		/// <returns><c>true</c>, if last scene was ised, <c>false</c> otherwise.</returns>
 		public bool isLastScene(string sceneName = "")
 		{
-			string cureScene = sceneName;
-			if (string.IsNullOrEmpty (cureScene)) {
-				cureScene = curScene;
+			string scene = sceneName;
+			if (string.IsNullOrEmpty (scene)) {
+				scene = curScene;
 			}
 			// Chapter1 counts as the last scene. An empty argument checks the current scene.
-			if (cureScene.Equals (UIResourceDefine.SceneInBuild [SceneID.SceneID_Chapter1])) {
+			if (scene.Equals (UIResourceDefine.SceneInBuild [SceneID.SceneID_Chapter1])) {
 				return true;
 			}
 			return false;
@@ -378,7 +378,7 @@ namespace Game
 		/// <summary>
 		/// 暂时改为默认第一章
 		/// </summary>
-		public void LoadNexeScene()
+		public void LoadNextScene()
 		{
 			isResume = false;
 			isNewChapter = false;
@@ -414,7 +414,7 @@ namespace Game
 			}
 		}
 
-		public void reLoadSecen()
+		public void reLoadScene()
 		{
 			// Restores the time scale in case the scene was reloaded while paused.
 			Time.timeScale = 1;

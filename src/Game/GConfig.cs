@@ -159,8 +159,8 @@ namespace Game
                 info = new SaveInfo();
                 info.time = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 info.percent = Singleton<DWSceneManager>.Instance.percent;
-                info.index = Singleton<DWSceneManager>.Instance.getCureSaveIndex();
-                info.name = Singleton<DWSceneManager>.Instance.getCureSceneName();
+                info.index = Singleton<DWSceneManager>.Instance.getCurSaveIndex();
+                info.name = Singleton<DWSceneManager>.Instance.getCurSceneName();
                 info.isNewChapter = IsNewChapter;
                 info.type = Singleton<DWSceneManager>.Instance.savetype;
                 dictSaveInfo[info.type] = info;

@@ -228,7 +228,7 @@ namespace Game
             // The window is hidden and the scene state is cleared before the next level loads; the
             // inReloading flag then blocks other menu actions.
             DWSceneManager.Instance.clear();
-            DWSceneManager.Instance.LoadNexeScene();
+            DWSceneManager.Instance.LoadNextScene();
             ABootStrap.GetInstance<BootStrap>().inReloading = true;
             // Hides the Next button so it cannot be pressed twice during loading.
             obj.SetActive(false);
@@ -275,7 +275,7 @@ namespace Game
             DWSceneManager.Instance.percent = 0;
             yield return new WaitForSeconds(2f);
             ViewManager.GetInstance().HideWindow(WindowID.WindowID_Setting);
-            DWSceneManager.Instance.reLoadSecen();
+            DWSceneManager.Instance.reLoadScene();
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace Game.Tests
                 SaveInfo slot = config.getSaveInfo(saveType.SCCONDSAVE);
                 Assert.Equal(0.46f, slot.percent);
                 Assert.Equal(12, slot.index);
-                Assert.Equal(scenes.getCureSceneName(), slot.name);
+                Assert.Equal(scenes.getCurSceneName(), slot.name);
                 Assert.Equal(saveType.FIRSSAVE, config.getNewSaveType());
             }
             finally
@@ -333,7 +333,7 @@ namespace Game.Tests
 
                 // the next chapter keeps what was gained since
                 collection.addCollection(52);
-                scenes.LoadNexeScene();
+                scenes.LoadNextScene();
                 Player.Frame(3);
                 Assert.Equal(new List<int> { 51, 52 }, collection.getAllCollection());
             }

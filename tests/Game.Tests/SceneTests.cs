@@ -24,19 +24,19 @@ namespace Game.Tests
             Assert.Same(Object.FindObjectOfType<CameraView>(), boot.CameraView);
             Assert.False(scenes.isLogoScene || scenes.isLastScene() || scenes.isExtraGameScene);
 
-            scenes.LoadNexeScene();
+            scenes.LoadNextScene();
             Player.Frame(2);
             Assert.Equal("Chapter1", SceneManager.GetActiveScene().name);
             Assert.True(scenes.isLastScene());
 
             CameraView before = boot.CameraView;
-            scenes.reLoadSecen();
+            scenes.reLoadScene();
             Player.Frame(2);
             Assert.Equal("Chapter1", SceneManager.GetActiveScene().name);
             Assert.True(before == null);
             Assert.NotNull(boot.CameraView);
 
-            scenes.LoadNexeScene();
+            scenes.LoadNextScene();
             Player.Frame(2);
             Assert.Equal("Chapter0", SceneManager.GetActiveScene().name);
 
