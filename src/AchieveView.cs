@@ -88,7 +88,7 @@ public class AchieveView : BaseEntity
         {
             LPFixtureBox _triggerBox = GameObject.Find("Chapter_0/clock/AchieveColor").GetComponent<LPFixtureBox>();
             LPFixtureBox _parBox = _triggerBox.gameObject.F<LPFixtureBox>("trigger");
-            if (LiquidManager.instance.exisParticleEx(_parBox))
+            if (LiquidManager.instance.existParticleEx(_parBox))
             {
                 // paramList[1] holds "r,g,b,range" with channels on a 0-255 scale.
                 string valueStr = (string)paramList[1];
@@ -177,7 +177,7 @@ public class AchieveView : BaseEntity
             Color color1 = new Color(tColor[0], tColor[1], tColor[2]);
             List<LPParticle> list = LiquidManager.instance.getAllParticleInShape(_triggerBox, 0);
             if (list == null || list.Count == 0) return;
-            Color color2 = LiquidManager.instance.getAvarageColor(list) * 255;
+            Color color2 = LiquidManager.instance.getAverageColor(list) * 255;
             if (LiquidManager.instance.getCompColor2(color1, color2) < tColor[3])
             {
                 AchieveManager.Instance.saveAchieve((int)GameEvent.DINOSAUR_ACHEIVE);
@@ -240,7 +240,7 @@ public class AchieveView : BaseEntity
     private bool checekColor(int[] tColor, LPFixtureBox coloBox)
     {
         int tRange = tColor[3];
-        Color lastColor = LiquidManager.instance.getAvarageColor(coloBox, 0) * 255;
+        Color lastColor = LiquidManager.instance.getAverageColor(coloBox, 0) * 255;
         float disR = Mathf.Abs(tColor[0] - lastColor.r);
         float disG = Mathf.Abs(tColor[1] - lastColor.g);
         float disB = Mathf.Abs(tColor[2] - lastColor.b);
@@ -263,7 +263,7 @@ public class AchieveView : BaseEntity
         {
             if (cId == (int)GameEvent.FIND_ALCHEMY)
             {
-                if (_dinoEggHeartBox != null && LiquidManager.instance.exisParticleColor(_dinoEggHeartBox, 0, eggColor))
+                if (_dinoEggHeartBox != null && LiquidManager.instance.existParticleColor(_dinoEggHeartBox, 0, eggColor))
                 {
                     AchieveManager.Instance.saveAchieve((int)GameEvent.FIND_ALCHEMY);
                     _checkList.Remove(cId);
@@ -280,7 +280,7 @@ public class AchieveView : BaseEntity
                     if (list == null || list.Count == 0) return;
                     if (list.Count > particleNum)
                     {
-                        Color color2 = LiquidManager.instance.getAvarageColor(list) * 255;
+                        Color color2 = LiquidManager.instance.getAverageColor(list) * 255;
                         if (LiquidManager.instance.getCompColor2(goldFcGameColor, color2) < goldFcGameLostRate)
                         {
                             AchieveManager.Instance.saveAchieve((int)GameEvent.CHECK_FC_GAME_EXIST);

@@ -199,7 +199,7 @@ namespace Game
 				return finalColor;
 			}
 			for ( int i=0; i < checkBoxs.Length; i++){
-				Color colorPart = LiquidManager.instance.getAvarageColor(checkBoxs[i],3) * LiquidManager.instance.getParticleNum(checkBoxs[i], 3)/(float)totalNum ;
+				Color colorPart = LiquidManager.instance.getAverageColor(checkBoxs[i],3) * LiquidManager.instance.getParticleNum(checkBoxs[i], 3)/(float)totalNum ;
 				finalColor.r += colorPart.r;
 				finalColor.g += colorPart.g;
 				finalColor.b += colorPart.b;

@@ -31,7 +31,7 @@ namespace Game
 		{
 			// The unit turns on only after particles have stayed in the trigger for longer than
 			// triggerTime in total.
-			if(!isActive&&trigger!=null&&LiquidManager.instance.exisParticle(trigger,0))
+			if(!isActive&&trigger!=null&&LiquidManager.instance.existParticle(trigger,0))
 			{
 				// The frame's time is added, so the count follows seconds whatever the frame rate.
 				ttime+=Time.deltaTime;

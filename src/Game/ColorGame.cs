@@ -62,7 +62,7 @@ namespace Game
             // Once all three targets are matched, the puzzle stops sampling, so nothing can be
             // undone after the gate opens.
             if (_successNum >= 3) return;
-            if (LiquidManager.instance.exisParticle(_triggerFix, 1))
+            if (LiquidManager.instance.existParticle(_triggerFix, 1))
             {
                 // Restarts from a single step after a dry spell, so a long negative value doesn't
                 // delay the next check.

@@ -80,7 +80,7 @@ namespace Game
         {
             // Blue water must stay inside the trigger; the timer never resets when water leaves,
             // so short visits add up.
-            if (!isActive && trigger != null && LiquidManager.instance.exisParticle(trigger, Game.WaterType.WATER_BLUE))
+            if (!isActive && trigger != null && LiquidManager.instance.existParticle(trigger, Game.WaterType.WATER_BLUE))
             {
                 // Adds the frame's time, so the wait matches triggerTime in seconds.
                 tankTimer += Time.deltaTime;

@@ -65,7 +65,7 @@ namespace Game
         /// <summary>
         /// Whether particles of that system, or of any system for -1, lie in the fixture.
         /// </summary>
-        public bool exisParticle(LPFixture fixture, int systemIndex = -1)
+        public bool existParticle(LPFixture fixture, int systemIndex = -1)
         {
             if (LpMan == null || fixture == null)
             {
@@ -99,7 +99,7 @@ namespace Game
         /// <summary>
         /// Pours a background's hidden liquid group into its particle system (by default the one it names).
         /// </summary>
-        public void showLique(LPParticleGroup group, LPParticleSystem system = null)
+        public void showLiquid(LPParticleGroup group, LPParticleSystem system = null)
         {
             if (group != null && system == null && LpMan != null)
             {
@@ -129,9 +129,9 @@ namespace Game
         /// <summary>
         /// The mean colour (0-1) of that system's particles in the fixture's shape; black when there are none.
         /// </summary>
-        public Color getAvarageColor(LPFixture fixture, int systemIndex)
+        public Color getAverageColor(LPFixture fixture, int systemIndex)
         {
-            return getAvarageColor(getAllParticleInShape(fixture, systemIndex));
+            return getAverageColor(getAllParticleInShape(fixture, systemIndex));
         }
 
         /// <summary>
@@ -210,12 +210,12 @@ namespace Game
         /// <summary>
         /// Whether particles of any system lie in the box, while it is not dirty from a recent change.
         /// </summary>
-        public bool exisParticleEx(LPFixtureBox box)
+        public bool existParticleEx(LPFixtureBox box)
         {
-            return box != null && !box.isDirty && exisParticle(box);
+            return box != null && !box.isDirty && existParticle(box);
         }
 
-        public bool exisParticleColor(LPFixtureBox box, int systemIndex, Color color)
+        public bool existParticleColor(LPFixtureBox box, int systemIndex, Color color)
         {
             return getAllParticleInShape(box, systemIndex).Exists(particle => particle._Color == color);
         }
@@ -242,7 +242,7 @@ namespace Game
         /// <summary>
         /// The mean colour of the particles, channels 0-1; clear when there are none.
         /// </summary>
-        public Color getAvarageColor(List<LPParticle> particles)
+        public Color getAverageColor(List<LPParticle> particles)
         {
             Color sum = Color.clear;
             foreach (LPParticle particle in particles)

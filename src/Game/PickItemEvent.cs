@@ -315,7 +315,7 @@ namespace Game
                         // Time is counted only during fixed steps when liquid touches the fixture;
                         // it accumulates and is never reset, so interrupted flows add up until
                         // triggerTime is passed.
-                        if (LiquidManager.instance.exisParticle(_itemFixture))
+                        if (LiquidManager.instance.existParticle(_itemFixture))
                         {
                             _countTime += Time.fixedDeltaTime;
                         }

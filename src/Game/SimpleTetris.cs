@@ -105,11 +105,11 @@ namespace Game
             yield return new WaitForSeconds(time);
             if (type == TetrisType.GUAIZI)
             {
-                LiquidManager.instance.showLique(lique1);
+                LiquidManager.instance.showLiquid(lique1);
             }
             else
             {
-                LiquidManager.instance.showLique(lique2);
+                LiquidManager.instance.showLiquid(lique2);
             }
         }
 

@@ -76,7 +76,7 @@ namespace Game
             // reset when the liquid leaves.
             if (!isActiveTank)
             {
-                if (LiquidManager.instance.exisParticle(tankTrigger))
+                if (LiquidManager.instance.existParticle(tankTrigger))
                 {
                     tankTimer += Time.fixedDeltaTime;
                     if (tankTimer > ABootStrap.GetInstance<BootStrap>().triggerTime)  //如果触发时间 超过阀值
@@ -89,7 +89,7 @@ namespace Game
             //出水口
             if (!isActivePipe)
             {
-                if (LiquidManager.instance.exisParticle(pipeTrigger))
+                if (LiquidManager.instance.existParticle(pipeTrigger))
                 {
                     pipeTimer += Time.fixedDeltaTime;
                     if (pipeTimer > ABootStrap.GetInstance<BootStrap>().triggerTime)

@@ -240,7 +240,7 @@ namespace  Game
                 for (int i = 0; i < _bgGroups.Count; i++)
                 {
                     if (_bgGroups[i].gameObject.active)
-                        LiquidManager.instance.showLique(_bgGroups[i], _bgSys[i]);
+                        LiquidManager.instance.showLiquid(_bgGroups[i], _bgSys[i]);
                 }
             }
         }
@@ -277,7 +277,7 @@ namespace  Game
             }
             if (_bgGroups.Count > 0)
             {
-                // _bgSys is filled index for index with _bgGroups; showLique pairs them by that
+                // _bgSys is filled index for index with _bgGroups; showLiquid pairs them by that
                 // index.
                 _bgSys = new LPParticleSystem[_bgGroups.Count];
                 for (int i = 0; i < _bgGroups.Count; i++)
@@ -379,7 +379,7 @@ namespace  Game
                         {
                             for (int i = 0; i < _bgGroups.Count; i++)
                             {
-                                LiquidManager.instance.showLique(_bgGroups[i], _bgSys[i]);
+                                LiquidManager.instance.showLiquid(_bgGroups[i], _bgSys[i]);
                             }
                         }
 
@@ -495,7 +495,7 @@ namespace  Game
             if (isPause) return;
             if (triggerData.checkTrigger && _countTimer <0)
             {
-                if (LiquidManager.instance.exisParticle(_fixtureBox, particleIndex))
+                if (LiquidManager.instance.existParticle(_fixtureBox, particleIndex))
                 {
                     _triggerTimer += Time.fixedDeltaTime;
                     if (_triggerTimer > this.Boot<BootStrap>().triggerTime)
