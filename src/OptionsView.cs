@@ -183,7 +183,7 @@ public class OptionsView : UIBaseWindow
 
     public void saveSound()
     {
-        GConfig.Instance.saveDate();
+        GConfig.Instance.saveData();
     }
 
 
@@ -305,7 +305,7 @@ public class OptionsView : UIBaseWindow
         // Uses the index chosen with the arrows, so resolution and full-screen state are applied
         // together in one call.
         Screen.SetResolution(Screen.resolutions[_curResId].width, Screen.resolutions[_curResId].height, _isFullScreen);
-        GConfig.Instance.saveDate();
+        GConfig.Instance.saveData();
     }
 
     public void onBack(UIButton obj)

@@ -342,9 +342,9 @@ public class SaveItem : UIMonoBehaviour
                 GConfig.Instance.lastSceneType = saveType.NONE;
                 DWSceneManager.Instance.savetype = saveType.NONE;
             }
-            // Removing from dictSaveInfo alone changes memory only; saveDate writes the removal
+            // Removing from dictSaveInfo alone changes memory only; saveData writes the removal
             // out.
-            GConfig.Instance.saveDate();
+            GConfig.Instance.saveData();
         }
     }
     /// <summary>

@@ -268,7 +268,7 @@ namespace Game{
 				// Only a win records extra game 8 and saves; a loss reloads the same game after 3
 				// seconds.
 				GConfig.Instance.betaExtraGame.Add(Constant.ITEM_BALLOONFIGHT_GAME);
-				GConfig.Instance.saveDate();//保存游戏状态
+				GConfig.Instance.saveData();//保存游戏状态
 				StartCoroutine(ienumeratorGameOver());
 			}
 			else

@@ -61,7 +61,7 @@ namespace Game
                 lastSceneParm = string.Empty;
                 lastSceneType = saveType.NONE;
 
-                saveDate();
+                saveData();
             }
             else
             {
@@ -80,7 +80,7 @@ namespace Game
                         info.index = (int)array[i]["Index"];
                         info.time = (string)array[i]["time"];
                         info.name = (string)array[i]["SceneName"];
-                        // percent is stored as text; see saveDate.
+                        // percent is stored as text; see saveData.
                         info.percent = float.Parse((string)array[i]["percent"]);
                         // Slots are keyed by type, so if the file repeats a Type, the last entry
                         // is kept.
@@ -142,7 +142,7 @@ namespace Game
         public void setOldPlayer()
         {
             isNewPlayer = false;
-            saveDate();
+            saveData();
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace Game
         /// cleared in memory either way. When savetype is NONE nothing is written, so the cleared
         /// flag reaches the file only on a later save.
         /// </summary>
-        public void setSaveInfo(bool IsNewChapter = false)
+        public void setSaveInfo(bool isNewChapter = false)
         {
             if (isNewPlayer) isNewPlayer = false;
             if (Singleton<DWSceneManager>.Instance.savetype != saveType.NONE)
@@ -161,15 +161,15 @@ namespace Game
                 info.percent = Singleton<DWSceneManager>.Instance.percent;
                 info.index = Singleton<DWSceneManager>.Instance.getCurSaveIndex();
                 info.name = Singleton<DWSceneManager>.Instance.getCurSceneName();
-                info.isNewChapter = IsNewChapter;
+                info.isNewChapter = isNewChapter;
                 info.type = Singleton<DWSceneManager>.Instance.savetype;
                 dictSaveInfo[info.type] = info;
-                saveDate();
+                saveData();
             }
         }
         public void saveVolume()
         {
-            saveDate();
+            saveData();
         }
         /// <summary>
         /// Returns the first free slot, checked in the order first, second, third. Returns NONE
@@ -204,7 +204,7 @@ namespace Game
         /// <summary>
         /// Rewrites the whole file from memory on each call.
         /// </summary>
-        public void saveDate()
+        public void saveData()
         {
             StringBuilder sb = new StringBuilder();
             JsonWriter writer = new JsonWriter(sb);
@@ -236,11 +236,11 @@ namespace Game
                 writer.WritePropertyName("Load");
                 writer.WriteArrayStart();
 
-                foreach (var temp in dictSaveInfo)
+                foreach (var entry in dictSaveInfo)
                 {
 
                     writer.WriteObjectStart();
-                    SaveInfo info = temp.Value;
+                    SaveInfo info = entry.Value;
 
                     writer.WritePropertyName("Type");
                     writer.Write((int)info.type);
@@ -260,8 +260,7 @@ namespace Game
                     writer.WritePropertyName("percent");
                     // Rounded to two places, so 0.456 is written as "0.46". init reads it back
                     // with float.Parse.
-                    string per = Math.Round(info.percent, 2) + "";
-                    writer.Write(per);
+                    writer.Write(Math.Round(info.percent, 2) + "");
                     
                     // Written for every slot but never read by init.
                     writer.WritePropertyName("version");

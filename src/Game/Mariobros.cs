@@ -709,7 +709,7 @@ namespace Game
 			if (isWin)
 			{
 				Singleton<GConfig>.Instance.betaExtraGame.Add(Constant.ITEM_MARIOBROS_GAME);
-				Singleton<GConfig>.Instance.saveDate();
+				Singleton<GConfig>.Instance.saveData();
 				base.StartCoroutine(this.ienumeratorGameOver());
 			}
 			else

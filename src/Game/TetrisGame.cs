@@ -114,7 +114,7 @@ namespace Game
             if (isWin)
             {
                 Singleton<GConfig>.Instance.betaExtraGame.Add(Constant.ITEM_TETRIS_GAME);
-                Singleton<GConfig>.Instance.saveDate();
+                Singleton<GConfig>.Instance.saveData();
                 StartCoroutine(ienumeratorGameOver());
             }
             else

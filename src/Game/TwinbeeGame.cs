@@ -502,7 +502,7 @@ namespace Game
 			{
 				//记录到gconfig
 				FrameWork.Singleton<GConfig>.Instance.betaExtraGame.Add(9);
-				FrameWork.Singleton<GConfig>.Instance.saveDate();
+				FrameWork.Singleton<GConfig>.Instance.saveData();
 				StartCoroutine(ienumeratorGameOver());
 			}
 			else
