@@ -32,10 +32,10 @@ namespace Game
             _viewIcon.sprite = icon;
             gameObject.SetActive(true);
 
-            Localization et = transform.GetChild<Localization>();
-            if (et != null)
+            Localization localization = transform.GetChild<Localization>();
+            if (localization != null)
             {
-                et.setLang(itemID + Constant.ITEM_TIP_BASE);
+                localization.setLang(itemID + Constant.ITEM_TIP_BASE);
             }
 
             _tip.SetActive(false);
@@ -85,11 +85,11 @@ namespace Game
             _tip.SetActive(false);
             if (ItemView.itemDesc)
             {
-                Localization et = ItemView.itemDesc.GetChild<Localization>();
-                if (et != null)
+                Localization localization = ItemView.itemDesc.GetChild<Localization>();
+                if (localization != null)
                 {
                     // Uses the same key as initAll, so the shared panel shows this item's text.
-                    et.setLang(itemId + Constant.ITEM_TIP_BASE);
+                    localization.setLang(itemId + Constant.ITEM_TIP_BASE);
                 }
                 
                 ItemView.itemDesc.transform.position = new Vector3(transform.position.x + 10f, transform.position.y - 2, transform.position.z);
@@ -106,7 +106,7 @@ namespace Game
             }
         }
 
-        public void destory()
+        public void destroy()
         {
             Destroy(gameObject);
         }

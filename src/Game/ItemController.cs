@@ -286,7 +286,7 @@ namespace Game
             model.UseNum--;
             if (model.UseNum == 0)
             {
-                model.ItemUI.destory();
+                model.ItemUI.destroy();
                 AllModels.Remove(CurrentSelectItem);
                 rearrangeItem(model.ViewSort);
             }
@@ -356,7 +356,7 @@ namespace Game
                         // The last use destroys the slot and shifts the later slots.
                         if (model.UseNum == 0)
                         {
-                            model.ItemUI.destory();
+                            model.ItemUI.destroy();
                             AllModels.Remove(CurrentSelectItem);
                             rearrangeItem(model.ViewSort);
                         }

@@ -59,15 +59,15 @@ namespace Game
 
             // The picked object's trigger events are removed and its fixtures turned into sensors,
             // so the stored item no longer fires scene logic or pushes liquid.
-            TriggerEvent[] listTri = pickEv.GetChildren<TriggerEvent>();
-            foreach(TriggerEvent tri in listTri)
+            TriggerEvent[] triggers = pickEv.GetChildren<TriggerEvent>();
+            foreach(TriggerEvent trigger in triggers)
             {
-                GameObject.Destroy(tri);
+                GameObject.Destroy(trigger);
             }
-            LPFixture[] ff = pickEv.GetChildren<LPFixture>();
-            foreach(LPFixture f in ff)
+            LPFixture[] fixtures = pickEv.GetChildren<LPFixture>();
+            foreach(LPFixture fixture in fixtures)
             {
-                f.IsSensor = true;
+                fixture.IsSensor = true;
             }
 
             // Hides the picked object after 0.1 seconds instead of at once, so the pick sound and
@@ -84,7 +84,7 @@ namespace Game
 
         public void DestroyModel()
         {
-            this._itemUI.destory();
+            this._itemUI.destroy();
         }
 
         //放置道具 如果是save就直接放置
@@ -106,11 +106,11 @@ namespace Game
                         itemAnim.enabled = true;
                         itemAnim.Play("trick_coins", 0, 0);
                     }
-                    Target tar = placeEv.GetChild<Target>();
+                    Target target = placeEv.GetChild<Target>();
 
-                    if(tar!=null)
+                    if(target!=null)
                     {
-                        tar.openTarget(placeEv.emitTime, true);
+                        target.openTarget(placeEv.emitTime, true);
                     }
                     placeEv.isUse = true;
                     return -1;
@@ -197,13 +197,12 @@ namespace Game
             // must exist.
             RectTransform iconRect = this._itemUI.transform.Find("icon").GetComponent<RectTransform>();
 
-            Rect r = new Rect(
+            return new Rect(
                 iconRect.position.x,
                 iconRect.position.y,
                 iconRect.rect.width * iconRect.localScale.x,
                 iconRect.rect.height * iconRect.localScale.y
                 );
-            return r;
         }
     }
 }
