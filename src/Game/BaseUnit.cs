@@ -16,9 +16,9 @@ namespace Game
 		
 		protected float mult=1;
 
-		private float ttime;
+		private float triggerTimer;
 		protected virtual void Awake()
-		{	ttime = 0;
+		{	triggerTimer = 0;
 			isActive = false;
 			curve=AnimationCurve.EaseInOut(0,0f,1,1);
 			box2D=GetComponent<BoxCollider2D>();
@@ -34,8 +34,8 @@ namespace Game
 			if(!isActive&&trigger!=null&&LiquidManager.instance.existParticle(trigger,0))
 			{
 				// The frame's time is added, so the count follows seconds whatever the frame rate.
-				ttime+=Time.deltaTime;
-				if(ttime>ABootStrap.GetInstance<BootStrap>().triggerTime)
+				triggerTimer+=Time.deltaTime;
+				if(triggerTimer>ABootStrap.GetInstance<BootStrap>().triggerTime)
 				{
 					isActive = true;
 					isShow = true ;

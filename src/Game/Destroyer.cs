@@ -16,10 +16,10 @@ namespace Game
 		public bool destroyLiquid = true;
 		public int index = 0;
 		IntPtr _shapePtr;
-		LPParticleSystem _paiticle;
+		LPParticleSystem _particle;
 		// Use this for initialization
 		void Start () {
-			_paiticle = LiquidManager.instance.LpMan.getParticle(index);
+			_particle = LiquidManager.instance.LpMan.getParticle(index);
 			_shapePtr = this.Get<LPFixture>().GetShape();
 		}
 		
@@ -44,7 +44,7 @@ namespace Game
 			{
                 	// Runs every physics step while open, deleting particles of system index
                 	// inside the fixture shape at this object's position.
-                	LPAPIParticleSystems.DestroyParticlesInShape(_paiticle.GetPtr(), _shapePtr, this.transform.position.x, this.transform.position.y, 0.0f, false);
+                	LPAPIParticleSystems.DestroyParticlesInShape(_particle.GetPtr(), _shapePtr, this.transform.position.x, this.transform.position.y, 0.0f, false);
 			}
 		}
 		public void setOpen(bool open){

@@ -10,17 +10,17 @@ namespace Game
 		private Target _target;
         private LPParticleGroup _pg;
 		
-		private float _freqency;
+		private float _frequency;
 		
 		private LPManager _lpMan;
 		
 		private int _index;
 		
 	    /// <summary>
-	    /// Starts stopped; set IsRunning to true to begin emitting a group every freqency seconds
+	    /// Starts stopped; set IsRunning to true to begin emitting a group every frequency seconds
 	    /// of real time.
 	    /// </summary>
-	    public EmitLiquid(Target target, LPParticleGroup pg, float freqency)
+	    public EmitLiquid(Target target, LPParticleGroup pg, float frequency)
 	    {
 		    LoopInFixed = true;
 		    IsRunning = false;
@@ -29,15 +29,15 @@ namespace Game
 			_target = target;
 			_index = target.index;
 			
-			setFreqency(freqency);
+			setFrequency(frequency);
 			
 	    }
 	  
-	    public void setFreqency(float freqency){
-		    _freqency = freqency;
+	    public void setFrequency(float frequency){
+		    _frequency = frequency;
 		    // Clamped to 0.01 so a zero or negative value cannot make it emit on every fixed step.
-		    if (_freqency <= 0.01f){
-			    _freqency = 0.01f;
+		    if (_frequency <= 0.01f){
+			    _frequency = 0.01f;
 		    }
 	    }
 
@@ -53,7 +53,7 @@ namespace Game
 		    {
 			    _pg.LinearVelocity = _target.getDirect();
 			    _pg.Initialise(_lpMan.getParticle(_index));
-				    _realTime = Time.realtimeSinceStartup + _freqency;
+				    _realTime = Time.realtimeSinceStartup + _frequency;
 									
 		    }
 	    }

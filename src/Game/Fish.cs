@@ -29,9 +29,9 @@ namespace Game
         /// true shows the live sprite and hides the dead one; false swaps them and schedules
         /// destruction in five seconds.
         /// </summary>
-        public void setFishState(bool isTActive)
+        public void setFishState(bool isAlive)
         {
-            if (isTActive)
+            if (isAlive)
             {
                 sprite.enabled = true;
                 sprite.material.color = new Color(1, 1, 1, 1);

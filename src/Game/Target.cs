@@ -125,7 +125,7 @@ namespace Game
 			{
 				if (_emit != null)
 				{
-					_emit.setFreqency(frequency);
+					_emit.setFrequency(frequency);
 				}
 				_lastFreq = frequency;
 			}
