@@ -55,11 +55,11 @@ namespace Game
 			
 			if (buttonactive)
 			{
-				Vector3 MouseScreen = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
+				Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
 				
 				mj.ActiveMouseJoint(true);
 				
-				mj.SetTarget(MouseScreen);
+				mj.SetTarget(mouseWorld);
 			}
 			
 			// Colour checks run only on every fifth frame; dragging above runs every frame.
@@ -208,11 +208,11 @@ namespace Game
 		}
 
 		public int getBowlParticleNum(){
-			int i = 0;
+			int total = 0;
 			for (int j = 0; j < checkBoxs.Length; j++){
-				i += LiquidManager.instance.getParticleNum(checkBoxs[j], 3);
+				total += LiquidManager.instance.getParticleNum(checkBoxs[j], 3);
 			}
-			return i;
+			return total;
 		}
 
 		void OnDestroy(){

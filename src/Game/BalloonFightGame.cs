@@ -327,8 +327,7 @@ namespace Game{
 		}
 
 		private int getParticleOutside(){
-			int outside = LiquidManager.instance.getParticleNum(wholeContainer, 3);
-			return outside;
+			return LiquidManager.instance.getParticleNum(wholeContainer, 3);
 		}
 
 		/// <summary>
@@ -366,7 +365,7 @@ namespace Game{
 		}
 
 		private void generateBalloon(){
-			Vector3 MouseScreen = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
+			Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
 			// Overwritten below, so the drawn value is never used.
 			int objType = Random.Range(1, 3);
 			int ranError = 50;
@@ -397,7 +396,7 @@ namespace Game{
 			newObj.transform.parent = transform;
 			
 			// Placed at the pointer first; Init then moves it to the side it starts from.
-			newObj.transform.position = MouseScreen;
+			newObj.transform.position = mouseWorld;
 			newObj.transform.localPosition = new Vector3(newObj.transform.localPosition.x, newObj.transform.localPosition.y, 0.1f);
 			newObj.transform.localScale = Vector3.one;
 			newObj.name = "TestCreatePlayer";
