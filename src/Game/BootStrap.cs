@@ -248,10 +248,10 @@ namespace Game
 				if(_otherBgm == null)
 				{
 					_otherBgm = new List<AudioSource>();
-					AudioSource[] audioSource = FindObjectsOfType<AudioSource>();
-					for (int i = 0; i < audioSource.Length; i++)
+					AudioSource[] audioSources = FindObjectsOfType<AudioSource>();
+					for (int i = 0; i < audioSources.Length; i++)
 					{
-						_otherBgm.Add(audioSource[i]);
+						_otherBgm.Add(audioSources[i]);
 					}
 				}
 				return _otherBgm;
@@ -432,12 +432,12 @@ namespace Game
 			setCursor(false);
 			// A trigger BoxCollider2D reports overlaps without blocking movement, and a kinematic
 			// Rigidbody2D keeps physics from moving the object.
-			GameObject[] destoryObjs = GameObject.FindGameObjectsWithTag(Constant.DESTORY_TAG);
-			foreach (var destoryObj in destoryObjs)
+			GameObject[] destroyObjs = GameObject.FindGameObjectsWithTag(Constant.DESTORY_TAG);
+			foreach (var destroyObj in destroyObjs)
 			{
-				BoxCollider2D collider = destoryObj.addCmpt<BoxCollider2D>();
+				BoxCollider2D collider = destroyObj.addCmpt<BoxCollider2D>();
 				collider.isTrigger = true;
-				Rigidbody2D rigidbody = destoryObj.addCmpt<Rigidbody2D>();
+				Rigidbody2D rigidbody = destroyObj.addCmpt<Rigidbody2D>();
 				rigidbody.isKinematic = true;
 			}
 		}

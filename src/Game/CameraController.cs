@@ -16,20 +16,20 @@ namespace Game
         {
             get
             {
-                List<int> list1 = new List<int>();
-                list1.Add((int)GameEvent.CAMERA_LOGO);
-                list1.Add((int)GameEvent.CAMERA_MASK);
-                list1.Add((int)GameEvent.CAMERA_GUIDE);
-                list1.Add((int)GameEvent.CAMERA_END_IDLE);
-                list1.Add((int)GameEvent.CAMERA_STATE_CHANGE);
-                list1.Add((int)GameEvent.CAMERA_MOVE);
-                list1.Add((int)GameEvent.CHECK_POINT_TOUCH);
-                list1.Add((int)GameEvent.GAME_OVER);
-                list1.Add((int)GameEvent.GAME_TO_CONTINUE);
-                list1.Add((int)GameEvent.CAMERA_FOCUS);
-                list1.Add((int)GameEvent.INSIDE_MASK);
-                list1.Add((int)GameEvent.OUTSIDE_MASK);
-                return list1;
+                List<int> events = new List<int>();
+                events.Add((int)GameEvent.CAMERA_LOGO);
+                events.Add((int)GameEvent.CAMERA_MASK);
+                events.Add((int)GameEvent.CAMERA_GUIDE);
+                events.Add((int)GameEvent.CAMERA_END_IDLE);
+                events.Add((int)GameEvent.CAMERA_STATE_CHANGE);
+                events.Add((int)GameEvent.CAMERA_MOVE);
+                events.Add((int)GameEvent.CHECK_POINT_TOUCH);
+                events.Add((int)GameEvent.GAME_OVER);
+                events.Add((int)GameEvent.GAME_TO_CONTINUE);
+                events.Add((int)GameEvent.CAMERA_FOCUS);
+                events.Add((int)GameEvent.INSIDE_MASK);
+                events.Add((int)GameEvent.OUTSIDE_MASK);
+                return events;
             }
         }
 

@@ -34,11 +34,11 @@ namespace Game
         {
             // 初始化数据
             _triggerFix = this.F<LPFixture>("checkEdge/trigger");
-            BoxCollider2D wc = this.F<BoxCollider2D>("checkEdge/container");
+            BoxCollider2D container = this.F<BoxCollider2D>("checkEdge/container");
             //获取进程音量触发器
             _progressSound = this.Get<StudioEventEmitter>();
-            _boxPos = wc.transform.position;
-            _boxSize = wc.size;
+            _boxPos = container.transform.position;
+            _boxSize = container.size;
             _triggerTime = this.Boot<BootStrap>().triggerTime;
             // 配置颜色挑战
             foreach (var it in configs)
@@ -165,7 +165,7 @@ namespace Game
             UIManager.instance.showErrorMsg((int)ErrorIds.GateOpened, 3);
             // Looked up under the parent, so the gate must be a sibling path "gate/Gate". A
             // missing gate throws at the last line, after the targets are disabled.
-            var _gate = transform.parent.F<GateEvent>("gate/Gate");
+            var gate = transform.parent.F<GateEvent>("gate/Gate");
             if (Target_R)
                 Target_R.disableTarget();
             if (Target_B)
@@ -179,7 +179,7 @@ namespace Game
                 switchFixture.openGate(false, true);
                 switchFixture.diabelclick();
             }
-            _gate.OpenGate();
+            gate.OpenGate();
         }
     }
 

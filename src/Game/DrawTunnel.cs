@@ -18,8 +18,8 @@ namespace Game
 			
 			// If a leftPath child already exists the meshes are taken as built and nothing is
 			// added again.
-			var path1 = transform.F(LEFT_NAME);
-			if(path1 == null )
+			var leftPath = transform.F(LEFT_NAME);
+			if(leftPath == null )
 			{
 				LPFixtureChainShape[] shapes = GetComponents<LPFixtureChainShape> ();
 				for (int i = 0; i < shapes.Length; i++) {
@@ -36,11 +36,11 @@ namespace Game
 		
 		private void createMesh(List<Vector3> vecList , string name)
 		{
-			Vector2[] poitns = new Vector2[vecList.Count];
+			Vector2[] points = new Vector2[vecList.Count];
 			for (int i = 0; i < vecList.Count; i++) {
-				poitns[i] = new Vector2(vecList[i].x,vecList[i].y);
+				points[i] = new Vector2(vecList[i].x,vecList[i].y);
 			}
-			createMesh (poitns,name);
+			createMesh (points,name);
 		}
 		
 		
@@ -51,14 +51,14 @@ namespace Game
 		private void createMesh(Vector2[] linePoints, string name)
 		{
 			// Line to polygon
-			Vector2[] positons = Utils.line2Poly(lineWidth, linePoints);
+			Vector2[] positions = Utils.line2Poly(lineWidth, linePoints);
 			
-			int[] indices = calcTriangle(positons);
-			Vector3[] meshPositions = new Vector3[positons.Length];
+			int[] indices = calcTriangle(positions);
+			Vector3[] meshPositions = new Vector3[positions.Length];
 			
 			for(int i = 0; i < meshPositions.Length; i++)
 			{
-				meshPositions[i] = positons[i];	
+				meshPositions[i] = positions[i];	
 			}
 			
 			Mesh mesh = new Mesh();
@@ -78,9 +78,9 @@ namespace Game
 			{
 				// The polygon runs down one side and back along the other, so vertex i pairs with
 				// Length-1-i; one side gets U=0 and the other U=1.
-				int oppsiteIndex = meshPositions.Length - 1 - i;
+				int oppositeIndex = meshPositions.Length - 1 - i;
 				uvs[i] = new Vector2(0, uvRates[i]);
-				uvs[oppsiteIndex] = new Vector2(1, uvRates[i]);
+				uvs[oppositeIndex] = new Vector2(1, uvRates[i]);
 			}
 			mesh.uv = uvs;
 			
