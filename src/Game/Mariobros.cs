@@ -155,21 +155,21 @@ namespace Game
 				};
 				for (int i = 0; i < this.jellyPoints.transform.childCount; i++)
 				{
-					JellyConfig component = this.jellyPoints.transform.GetChild(i).GetComponent<JellyConfig>();
-					if (component)
+					JellyConfig config = this.jellyPoints.transform.GetChild(i).GetComponent<JellyConfig>();
+					if (config)
 					{
-						component.init(jellies, i, this.m_purpleParticleSys, this.m_yellowParticleSys);
+						config.init(jellies, i, this.m_purpleParticleSys, this.m_yellowParticleSys);
 					}
 				}
 			}
 			// The emitters open once, half a second after start.
 			FrameWork.Timer.create(delegate
 			{
-				for (int i2 = 0; i2 < this.ListEmitter.Count; i2++)
+				for (int i = 0; i < this.ListEmitter.Count; i++)
 				{
-					if (this.ListEmitter[i2] != null)
+					if (this.ListEmitter[i] != null)
 					{
-						this.ListEmitter[i2].openGate(false, true);
+						this.ListEmitter[i].openGate(false, true);
 					}
 				}
 			}, 0.5f, true, 1, null);
@@ -177,11 +177,11 @@ namespace Game
 
 		private void setBtnClick(GameObject btnObj, Mariobros.func onClick)
 		{
-			SceneButton component = btnObj.GetComponent<SceneButton>();
-			if (component != null)
+			SceneButton button = btnObj.GetComponent<SceneButton>();
+			if (button != null)
 			{
 				// The lambda captures btnObj, so the handler receives the button that was clicked.
-				component.onClick.AddListener(delegate
+				button.onClick.AddListener(delegate
 				{
 					onClick(btnObj);
 				});
@@ -196,9 +196,9 @@ namespace Game
 				// The physics fixture is deleted before the GameObject is destroyed.
 				for (int i = this.JellyAList.Count - 1; i >= 0; i--)
 				{
-					GameObject gameObject = this.JellyAList[i];
-					gameObject.GetComponent<LPFixtureCircle>().Delete();
-					UnityEngine.Object.Destroy(gameObject);
+					GameObject jelly = this.JellyAList[i];
+					jelly.GetComponent<LPFixtureCircle>().Delete();
+					UnityEngine.Object.Destroy(jelly);
 					this.JellyAList.RemoveAt(i);
 				}
 			}
@@ -206,9 +206,9 @@ namespace Game
 			{
 				for (int j = this.JellyBList.Count - 1; j >= 0; j--)
 				{
-					GameObject gameObject2 = this.JellyBList[j];
-					gameObject2.GetComponent<LPFixtureCircle>().Delete();
-					UnityEngine.Object.Destroy(gameObject2);
+					GameObject jelly = this.JellyBList[j];
+					jelly.GetComponent<LPFixtureCircle>().Delete();
+					UnityEngine.Object.Destroy(jelly);
 					this.JellyBList.RemoveAt(j);
 				}
 			}
@@ -312,8 +312,8 @@ namespace Game
 			gameObject.transform.position = position;
 			gameObject.SetActive(true);
 			LPShapeTools.InitLPFixture(gameObject);
-			LPBody component = gameObject.GetComponent<LPBody>();
-			component.ApplyForceToBody(new Vector2(force, 0f));
+			LPBody body = gameObject.GetComponent<LPBody>();
+			body.ApplyForceToBody(new Vector2(force, 0f));
 			this.JellyAList.Add(gameObject);
 		}
 
@@ -325,8 +325,8 @@ namespace Game
 			gameObject.transform.position = position;
 			gameObject.SetActive(true);
 			LPShapeTools.InitLPFixture(gameObject);
-			LPBody component = gameObject.GetComponent<LPBody>();
-			component.ApplyForceToBody(new Vector2(force, 0f));
+			LPBody body = gameObject.GetComponent<LPBody>();
+			body.ApplyForceToBody(new Vector2(force, 0f));
 			this.JellyBList.Add(gameObject);
 		}
 
@@ -457,9 +457,9 @@ namespace Game
 					Vector2 center2 = lppgcA2.GetCenter();
 					for (int l = this.JellyBList.Count - 1; l >= 0; l--)
 					{
-						GameObject gameObject = this.JellyBList[l];
-						Vector2 b = gameObject.transform.position;
-						float magnitude2 = (center2 - b).magnitude;
+						GameObject jelly = this.JellyBList[l];
+						Vector2 jellyPos = jelly.transform.position;
+						float magnitude2 = (center2 - jellyPos).magnitude;
 						// The fixed 0.6 is measured from the jelly's transform position, not from
 						// a particle centre, so it does not follow the slime radius.
 						if (magnitude2 <= 0.6f)
@@ -467,7 +467,7 @@ namespace Game
 							Debug.Log("die because slime with jelly " + 399);
 							FrameWork.EventManager.dispatchEvent(EventID.EV_FC_WRONG_TAG, new object[]
 							{
-								new Vector3((center2.x + b.x) / 2f, (center2.y + b.y) / 2f, 0.05f)
+								new Vector3((center2.x + jellyPos.x) / 2f, (center2.y + jellyPos.y) / 2f, 0.05f)
 							});
 							this.isGameOver = true;
 							return;
@@ -482,15 +482,15 @@ namespace Game
 					Vector2 center3 = lppgcB2.GetCenter();
 					for (int n = this.JellyAList.Count - 1; n >= 0; n--)
 					{
-						GameObject gameObject2 = this.JellyAList[n];
-						Vector2 b2 = gameObject2.transform.position;
-						float magnitude3 = (center3 - b2).magnitude;
+						GameObject jelly = this.JellyAList[n];
+						Vector2 jellyPos = jelly.transform.position;
+						float magnitude3 = (center3 - jellyPos).magnitude;
 						if (magnitude3 <= 0.6f)
 						{
 							Debug.Log("die because slime with jelly " + 414);
 							FrameWork.EventManager.dispatchEvent(EventID.EV_FC_WRONG_TAG, new object[]
 							{
-								new Vector3((center3.x + b2.x) / 2f, (center3.y + b2.y) / 2f, 0.05f)
+								new Vector3((center3.x + jellyPos.x) / 2f, (center3.y + jellyPos.y) / 2f, 0.05f)
 							});
 							this.isGameOver = true;
 							return;
@@ -500,10 +500,10 @@ namespace Game
 				}
 				if (this.SlimeAList.Count > 0)
 				{
-					int num = this.SlimeAList.Count - 1;
-					while (num >= 0)
+					int index = this.SlimeAList.Count - 1;
+					while (index >= 0)
 					{
-						LPParticleGroupCircle lppgcC = this.SlimeAList[num];
+						LPParticleGroupCircle lppgcC = this.SlimeAList[index];
 						if (this.checkDestroySlime(lppgcC))
 						{
 							this._totalSlimeNum--;
@@ -513,15 +513,15 @@ namespace Game
 							lppgcC.Delete();
 							UnityEngine.Object.Destroy(lppgcC.gameObject);
 						}
-						num--;
+						index--;
 					}
 				}
 				if (this.SlimeBList.Count > 0)
 				{
-					int num2 = this.SlimeBList.Count - 1;
-					while (num2 >= 0)
+					int index = this.SlimeBList.Count - 1;
+					while (index >= 0)
 					{
-						LPParticleGroupCircle lppgcD = this.SlimeBList[num2];
+						LPParticleGroupCircle lppgcD = this.SlimeBList[index];
 						if (this.checkDestroySlime(lppgcD))
 						{
 							this._totalSlimeNum--;
@@ -529,37 +529,37 @@ namespace Game
 							lppgcD.Delete();
 							UnityEngine.Object.Destroy(lppgcD.gameObject);
 						}
-						num2--;
+						index--;
 					}
 				}
 				if (this.JellyAList.Count > 0)
 				{
-					int num3 = this.JellyAList.Count - 1;
-					while (num3 >= 0)
+					int index = this.JellyAList.Count - 1;
+					while (index >= 0)
 					{
-						GameObject gameObject3 = this.JellyAList[num3];
-						if (this.checkDestroyJelly(gameObject3))
+						GameObject jelly = this.JellyAList[index];
+						if (this.checkDestroyJelly(jelly))
 						{
-							this.JellyAList.RemoveAt(num3);
-							gameObject3.GetComponent<LPFixtureCircle>().Delete();
-							UnityEngine.Object.Destroy(gameObject3);
+							this.JellyAList.RemoveAt(index);
+							jelly.GetComponent<LPFixtureCircle>().Delete();
+							UnityEngine.Object.Destroy(jelly);
 						}
-						num3--;
+						index--;
 					}
 				}
 				if (this.JellyBList.Count > 0)
 				{
-					int num4 = this.JellyBList.Count - 1;
-					while (num4 >= 0)
+					int index = this.JellyBList.Count - 1;
+					while (index >= 0)
 					{
-						GameObject gameObject4 = this.JellyBList[num4];
-						if (this.checkDestroyJelly(gameObject4))
+						GameObject jelly = this.JellyBList[index];
+						if (this.checkDestroyJelly(jelly))
 						{
-							this.JellyBList.RemoveAt(num4);
-							gameObject4.GetComponent<LPFixtureCircle>().Delete();
-							UnityEngine.Object.Destroy(gameObject4);
+							this.JellyBList.RemoveAt(index);
+							jelly.GetComponent<LPFixtureCircle>().Delete();
+							UnityEngine.Object.Destroy(jelly);
 						}
-						num4--;
+						index--;
 					}
 				}
 				if (this._totalSlimeNum <= 0)
@@ -586,17 +586,17 @@ namespace Game
 
 		private bool checkDestroyJelly(GameObject jelly)
 		{
-			Vector2 vector = this._destroyeLeft.transform.position;
-			Vector2 vector2 = jelly.transform.position;
-			float num = (vector2 - vector).magnitude;
-			if (num < 1f)
+			Vector2 destroyerPos = this._destroyeLeft.transform.position;
+			Vector2 jellyPos = jelly.transform.position;
+			float distance = (jellyPos - destroyerPos).magnitude;
+			if (distance < 1f)
 			{
 				Debug.Log("destroy jelly");
 				return true;
 			}
-			vector = this._destroyeRight.transform.position;
-			num = (vector2 - vector).magnitude;
-			if (num < 1f)
+			destroyerPos = this._destroyeRight.transform.position;
+			distance = (jellyPos - destroyerPos).magnitude;
+			if (distance < 1f)
 			{
 				Debug.Log("destroy jelly");
 				return true;
@@ -642,19 +642,19 @@ namespace Game
 			{
 				if (eventID == (int)GameState.GAME_OVER)
 				{
-					bool flag = (bool)paramList[0];
+					bool isWin = (bool)paramList[0];
 					if (!this.isGameOver)
 					{
-						this.GameOver(flag);
+						this.GameOver(isWin);
 					}
 				}
 				else if (eventID == (int)GameState.ANIMATION_OVER)
 				{
-					GameObject gameObject = paramList[0] as GameObject;
-					if (gameObject != null)
+					GameObject slime = paramList[0] as GameObject;
+					if (slime != null)
 					{
-						LPShapeTools.DestroyLPFixture(gameObject);
-						UnityEngine.Object.Destroy(gameObject);
+						LPShapeTools.DestroyLPFixture(slime);
+						UnityEngine.Object.Destroy(slime);
 					}
 				}
 			}
