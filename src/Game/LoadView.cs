@@ -16,22 +16,19 @@ namespace Game
         {
 
             ItemList = new List<SaveItem>();
-            SaveItem itemSave1 = null;
-            itemSave1 = this.gameObject.F<SaveItem>("1");
+            SaveItem itemSave1 = this.gameObject.F<SaveItem>("1");
             itemSave1.setLoadView(this);
            
             itemSave1.setType(saveType.FIRSSAVE);
             ItemList.Add(itemSave1);
 
-            SaveItem itemSave2 = null;
-            itemSave2 = this.gameObject.F<SaveItem>("2");
+            SaveItem itemSave2 = this.gameObject.F<SaveItem>("2");
             itemSave2.setLoadView(this);
             
             itemSave2.setType(saveType.SCCONDSAVE);
             ItemList.Add(itemSave2);
 
-            SaveItem itemSave3 = null;
-            itemSave3 = this.gameObject.F<SaveItem>("3");
+            SaveItem itemSave3 = this.gameObject.F<SaveItem>("3");
             itemSave3.setLoadView(this);
             
             itemSave3.setType(saveType.THIRDSAVE);
