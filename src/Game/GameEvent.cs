@@ -27,7 +27,7 @@ namespace Game
         // Achievements: each name takes one EventID achievement id, the one AchieveView saves under it.
         // Set by the code: the toy car, the rescue zone, the dino egg heart, the sound detector (20014),
         // the fish in the heart (20022), the long shape (20011, from SimpleTetris), the diaries and the FC
-        // games. A revoking event takes an id outside defaultachieveList. The other pairings are guesses.
+        // games. A revoking event takes an id outside defaultachieveList.
         DOUBT_ACHEIVE = EventID.ACHIEVE_NONSMOKER,
         GESTURE_ACHEIVE = EventID.USE_SMOKER,
         SHOCKBALL_ACHEIVE = EventID.ACHIEVE_FLOWER,
