@@ -368,17 +368,17 @@ namespace Game{
 			Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
 			// Overwritten below, so the drawn value is never used.
 			int objType = Random.Range(1, 3);
-			int ranError = 50;
+			int blueChance = 50;
 			if (blueBalloonNum == 0 || redBalloonNum == 0){
-				ranError = 50;
+				blueChance = 50;
 			}else{
 				// The chance of blue falls as blue grows: 6 blue and 2 red gives 25, so blue comes
 				// on a roll under 25.
-				ranError = 100 - (int)((float)blueBalloonNum/(float)(blueBalloonNum + redBalloonNum)*100);
+				blueChance = 100 - (int)((float)blueBalloonNum/(float)(blueBalloonNum + redBalloonNum)*100);
 			}
 			int ranRate = Random.Range(0, 100);
-			Debug.Log ("random: " + ranRate + " limit: "+ranError);
-			if (ranRate < ranError){
+			Debug.Log ("random: " + ranRate + " limit: "+blueChance);
+			if (ranRate < blueChance){
 				objType = 1;
 			}else{
 				objType = 2;

@@ -386,19 +386,19 @@ namespace Game
                             CurrentUseItem == Constant.ITEM_BALLOONFIGHT_GAME ||
                             CurrentUseItem == Constant.ITEM_TWINBEE_GAME)
                         {
-                            // Only the ArrayList form carries minigame events. Each ID in mds is
+                            // Only the ArrayList form carries minigame events. Each ID in eventIds is
                             // sent with the path at the same index, so paths must be at least as
-                            // long as mds. PLAY_EXTRA_GAME with the item ID follows.
+                            // long as eventIds. PLAY_EXTRA_GAME with the item ID follows.
                             if (paramList[0] is ArrayList)
                             {
                                 ArrayList arrList = paramList[0] as ArrayList;
-                                int[] mds = arrList[1] as int[];
+                                int[] eventIds = arrList[1] as int[];
                                 string[] paths = arrList[2] as string[];
-                                if (mds != null && mds.Length > 0)
+                                if (eventIds != null && eventIds.Length > 0)
                                 {
-                                    for (int i = 0; i < mds.Length; i++)
+                                    for (int i = 0; i < eventIds.Length; i++)
                                     {
-                                        sendEvent(mds[i], placeEv.gameObject, paths[i]);
+                                        sendEvent(eventIds[i], placeEv.gameObject, paths[i]);
                                     }
 
                                     sendEvent((int)BootStrap.BOOTSTPAPEVENT.PLAY_EXTRA_GAME, CurrentUseItem);

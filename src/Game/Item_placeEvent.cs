@@ -174,12 +174,12 @@ namespace Game
             if (activeBody != null)
             {
                 GameObject bodyParent = activeBody.gameObject;
-                LPBody[] allBody = bodyParent.GetChildren<LPBody>();
-                foreach (LPBody s in allBody)
+                LPBody[] bodies = bodyParent.GetChildren<LPBody>();
+                foreach (LPBody body in bodies)
                 {
                     // Every body under the active body is initialised before the parent is
                     // activated, so the physics bodies exist when it shows.
-                    s.Initialise(this.Boot<BootStrap>().LpManager);
+                    body.Initialise(this.Boot<BootStrap>().LpManager);
                 }
                 bodyParent.SetActive(true);
             }
