@@ -294,7 +294,7 @@ namespace Game
 			{
 				for (int i = 0; i < bgMusic.Count; i++)
 				{
-					bgMusic[i].SetVolume((float)Singleton<GConfig>.Instance.musicVolume / 100f);
+					bgMusic[i].SetVolume(Singleton<GConfig>.Instance.musicVolume / 100f);
 				}
 			}
 			// The logo scene gets no ambience snapshot. Every other scene starts snapshot 0.
