@@ -55,11 +55,11 @@ namespace Game
 			
 			if (buttonactive)
 			{
-				Vector3 MouseScreen = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
+				Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
 				
 				mj.ActiveMouseJoint(true);
 				
-				mj.SetTarget(MouseScreen);
+				mj.SetTarget(mouseWorld);
 			}
 			
 			// Colour checks run only on every fifth frame; dragging above runs every frame.
@@ -177,13 +177,13 @@ namespace Game
 		public void OnPointerDown(PointerEventData eventData)
 		{
 			buttonactive = true;
-			EventManager.dispatchEvent(508);
+			EventManager.dispatchEvent(EventID.EV_CAMER_PAUSE);
 
 		}
 		
 		public void OnPointerUp(PointerEventData eventData)
 		{
-			EventManager.dispatchEvent(509);
+			EventManager.dispatchEvent(EventID.EV_CAMER_RESUME);
 			buttonactive = false;
 		}
 
@@ -199,7 +199,7 @@ namespace Game
 				return finalColor;
 			}
 			for ( int i=0; i < checkBoxs.Length; i++){
-				Color colorPart = LiquidManager.instance.getAvarageColor(checkBoxs[i],3) * LiquidManager.instance.getParticleNum(checkBoxs[i], 3)/(float)totalNum ;
+				Color colorPart = LiquidManager.instance.getAverageColor(checkBoxs[i],3) * LiquidManager.instance.getParticleNum(checkBoxs[i], 3)/(float)totalNum ;
 				finalColor.r += colorPart.r;
 				finalColor.g += colorPart.g;
 				finalColor.b += colorPart.b;
@@ -208,11 +208,11 @@ namespace Game
 		}
 
 		public int getBowlParticleNum(){
-			int i = 0;
+			int total = 0;
 			for (int j = 0; j < checkBoxs.Length; j++){
-				i += LiquidManager.instance.getParticleNum(checkBoxs[j], 3);
+				total += LiquidManager.instance.getParticleNum(checkBoxs[j], 3);
 			}
-			return i;
+			return total;
 		}
 
 		void OnDestroy(){

@@ -267,8 +267,8 @@ namespace Game{
 			{
 				// Only a win records extra game 8 and saves; a loss reloads the same game after 3
 				// seconds.
-				GConfig.Instance.betaExtraGame.Add(8);
-				GConfig.Instance.saveDate();//保存游戏状态
+				GConfig.Instance.betaExtraGame.Add(Constant.ITEM_BALLOONFIGHT_GAME);
+				GConfig.Instance.saveData();//保存游戏状态
 				StartCoroutine(ienumeratorGameOver());
 			}
 			else
@@ -291,7 +291,7 @@ namespace Game{
 		{
 			yield return new WaitForSeconds(3f);
 			
-			EventManager.dispatchEvent(Const.E_RELOAD_GAME, 8);//重新打开游戏
+			EventManager.dispatchEvent(Const.E_RELOAD_GAME, (int)GameConsoleType.BalloonFight);//重新打开游戏
 		}
 
 		private void createLiquid(Vector3 liquidPos, int liquidType){
@@ -327,8 +327,7 @@ namespace Game{
 		}
 
 		private int getParticleOutside(){
-			int outside = LiquidManager.instance.getParticleNum(wholeContainer, 3);
-			return outside;
+			return LiquidManager.instance.getParticleNum(wholeContainer, 3);
 		}
 
 		/// <summary>
@@ -366,20 +365,20 @@ namespace Game{
 		}
 
 		private void generateBalloon(){
-			Vector3 MouseScreen = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
+			Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 20.0f));
 			// Overwritten below, so the drawn value is never used.
 			int objType = Random.Range(1, 3);
-			int ranError = 50;
+			int blueChance = 50;
 			if (blueBalloonNum == 0 || redBalloonNum == 0){
-				ranError = 50;
+				blueChance = 50;
 			}else{
 				// The chance of blue falls as blue grows: 6 blue and 2 red gives 25, so blue comes
 				// on a roll under 25.
-				ranError = 100 - (int)((float)blueBalloonNum/(float)(blueBalloonNum + redBalloonNum)*100);
+				blueChance = 100 - (int)((float)blueBalloonNum/(float)(blueBalloonNum + redBalloonNum)*100);
 			}
 			int ranRate = Random.Range(0, 100);
-			Debug.Log ("random: " + ranRate + " limit: "+ranError);
-			if (ranRate < ranError){
+			Debug.Log ("random: " + ranRate + " limit: "+blueChance);
+			if (ranRate < blueChance){
 				objType = 1;
 			}else{
 				objType = 2;
@@ -397,7 +396,7 @@ namespace Game{
 			newObj.transform.parent = transform;
 			
 			// Placed at the pointer first; Init then moves it to the side it starts from.
-			newObj.transform.position = MouseScreen;
+			newObj.transform.position = mouseWorld;
 			newObj.transform.localPosition = new Vector3(newObj.transform.localPosition.x, newObj.transform.localPosition.y, 0.1f);
 			newObj.transform.localScale = Vector3.one;
 			newObj.name = "TestCreatePlayer";

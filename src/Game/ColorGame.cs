@@ -34,11 +34,11 @@ namespace Game
         {
             // 初始化数据
             _triggerFix = this.F<LPFixture>("checkEdge/trigger");
-            BoxCollider2D wc = this.F<BoxCollider2D>("checkEdge/container");
+            BoxCollider2D container = this.F<BoxCollider2D>("checkEdge/container");
             //获取进程音量触发器
             _progressSound = this.Get<StudioEventEmitter>();
-            _boxPos = wc.transform.position;
-            _boxSize = wc.size;
+            _boxPos = container.transform.position;
+            _boxSize = container.size;
             _triggerTime = this.Boot<BootStrap>().triggerTime;
             // 配置颜色挑战
             foreach (var it in configs)
@@ -62,7 +62,7 @@ namespace Game
             // Once all three targets are matched, the puzzle stops sampling, so nothing can be
             // undone after the gate opens.
             if (_successNum >= 3) return;
-            if (LiquidManager.instance.exisParticle(_triggerFix, 1))
+            if (LiquidManager.instance.existParticle(_triggerFix, 1))
             {
                 // Restarts from a single step after a dry spell, so a long negative value doesn't
                 // delay the next check.
@@ -165,7 +165,7 @@ namespace Game
             UIManager.instance.showErrorMsg((int)ErrorIds.GateOpened, 3);
             // Looked up under the parent, so the gate must be a sibling path "gate/Gate". A
             // missing gate throws at the last line, after the targets are disabled.
-            var _gate = transform.parent.F<GateEvent>("gate/Gate");
+            var gate = transform.parent.F<GateEvent>("gate/Gate");
             if (Target_R)
                 Target_R.disableTarget();
             if (Target_B)
@@ -179,7 +179,7 @@ namespace Game
                 switchFixture.openGate(false, true);
                 switchFixture.disableClick();
             }
-            _gate.OpenGate();
+            gate.OpenGate();
         }
     }
 
