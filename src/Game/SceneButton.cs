@@ -27,7 +27,7 @@ namespace Game {
                 deleOnPointerEnter(this);
             }
         }
-        public void setBtnNormalState() {
+        public void setBtnNomalState() {
             DoStateTransition(SelectionState.Normal, false);
         }
 
