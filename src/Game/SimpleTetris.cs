@@ -95,11 +95,11 @@ namespace Game
                 }
                 // Liquid appears three seconds after the animation starts, chosen by the piece
                 // type at that moment.
-                StartCoroutine(showLique(3f));
+                StartCoroutine(showLiquid(3f));
             }
         }
 
-        private IEnumerator showLique(float time)
+        private IEnumerator showLiquid(float time)
         {
 
             yield return new WaitForSeconds(time);
