@@ -521,7 +521,7 @@ namespace Game
 		private IEnumerator ienumeratorReplayGame()
 		{
 			yield return new WaitForSeconds(3f);
-			FrameWork.EventManager.dispatchEvent(EVENT.FcGame_replay, Constant.ITEM_TWINBEE_GAME);
+			FrameWork.EventManager.dispatchEvent(EVENT.FcGame_replay, (int)GameConsoleType.TwinBee);
 		}
 
 		//生成云层
